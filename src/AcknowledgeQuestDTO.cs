@@ -1,0 +1,7 @@
+/// <summary>
+/// Reply to an acknowledge request.
+/// </summary>
+public class AcknowledgeQuestDTO
+{
+	public bool status;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Popup part that holds a reward wheel to populate.
+/// </summary>
+public class BaseSlotsWheel : BaseElement {
+
+    public SlotsWheel SlotsWheel;
+}

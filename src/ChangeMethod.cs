@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback receiving one float; any void method taking a float fits.
+/// </summary>
+public delegate void ChangeMethod(float v);

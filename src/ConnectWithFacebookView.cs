@@ -1,0 +1,11 @@
+using UnityEngine.UI;
+
+/// <summary>
+/// View holding the prompt text and the connect button.
+/// </summary>
+public class ConnectWithFacebookView : WindowElement
+{
+	public Text Text;
+
+	public Button ConnectButton;
+}

@@ -1,0 +1,5 @@
+public class EventPersonDTO : PlayerAvatarDTO
+{
+	public int place;
+	public int points;
+}

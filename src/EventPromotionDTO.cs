@@ -1,0 +1,5 @@
+public class EventPromotionDTO
+{
+	public ItemIdDTO[] items;
+	public int toEnd;
+}

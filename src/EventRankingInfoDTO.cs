@@ -1,0 +1,6 @@
+public class EventRankingInfoDTO
+{
+	public EventPersonDTO me;
+	public int max;
+	public BadgeDTO badge;
+}

@@ -1,0 +1,5 @@
+public class EventRewardsDTO
+{
+	public EventRewardDTO[] points;
+	public EventRewardDTO[] place;
+}

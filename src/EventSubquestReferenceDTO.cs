@@ -1,0 +1,6 @@
+public class EventSubquestReferenceDTO
+{
+	public int id;
+	public int points;
+	public bool complete;
+}

@@ -1,0 +1,6 @@
+using UnityEngine.UI;
+
+public class FullscreenWithContentConnector : WindowComponent
+{
+	public SlotsWheel SlotsWheel;
+}

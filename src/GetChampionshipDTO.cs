@@ -1,0 +1,8 @@
+public class GetChampionshipDTO
+{
+	public PersonInChampionshipDTO[] people;
+	public InfoChampionshipDTO info;
+	public string message;
+
+	public int status;
+}

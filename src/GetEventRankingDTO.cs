@@ -1,0 +1,6 @@
+public class GetEventRankingDTO
+{
+	public EventPersonDTO[] people;
+	public EventRankingInfoDTO info;
+	public RewardDTO[] rewards;
+}

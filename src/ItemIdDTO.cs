@@ -1,0 +1,4 @@
+public class ItemIdDTO
+{
+	public int id;
+}

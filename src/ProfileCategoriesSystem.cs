@@ -1,0 +1,19 @@
+using System;
+
+public class ProfileCategoriesSystem : AGameSystem
+{
+    /// <summary>
+    /// A null pageType is passed on unchanged to init.
+    /// </summary>
+    public void OpenProfileCategories(string playerId, Type pageType = null)
+    {
+        // The response is cached per player id.
+        App.Endpoints.SendAndRespond<PlayerStatsDTO>(BRARIMEX.MessageType.GET_PLAYER_STATS, (stats) =>
+        {
+            var categories = App.WindowsManager.OpenWindow<ProfileCategories>();
+
+            categories.init(playerId, stats, pageType);
+        }
+        , cahed: true, parameters: new[] { playerId });
+    }
+}

@@ -1,0 +1,6 @@
+public class RankChangeDTO
+{
+	public bool levelChanged;
+	public int level;
+	public bool levelRankPromotion;
+}

@@ -1,0 +1,6 @@
+using UnityEngine.UI;
+
+/// <summary>
+/// Shop variant of the storage main category with no changes.
+/// </summary>
+public class ShopMainCategory : StorageMainCategory {}

@@ -1,0 +1,5 @@
+public class ShopRestrictionDTO
+{
+  public int id;
+  public int remaining;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members, so an instance carries only its type.
+/// </summary>
+public class ShopSlotEventPromoContext {
+
+}

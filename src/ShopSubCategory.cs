@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shop variant of the storage subcategory with no changes.
+/// </summary>
+public class ShopSubCategory : StorageSubCategory {}

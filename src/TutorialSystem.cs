@@ -1,0 +1,18 @@
+using UnityEngine;
+using JS;
+
+public class TutorialSystem : AGameSystem {
+	
+	public Sprite[] tutorialImages;
+	
+	[SubscribeTo(typeof(GetInitialDataDTO))]
+	public void onInitalData(FishMessageType mt,GetInitialDataDTO msg, Data json = null, System.Object data = null) {
+		// The tutorial opens when the profile is missing or its tutorial flag is set. Otherwise
+		// this system disables itself.
+		if(msg.profile != null && !msg.profile.tutorial) {
+			enabled = false;
+			return;
+		}
+		@_._WindowsManager.OpenWindow<TutorialWindow>();
+	}
+}

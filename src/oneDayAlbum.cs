@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker element type.
+/// </summary>
+public class oneDayAlbum : WindowElement
+{
+}
