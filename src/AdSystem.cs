@@ -89,7 +89,7 @@ public class AdSystem : AGameSystem {
         this.AdsDTO = null;
     }
 
-	[BRARIMEX.SubscribeTo(typeof(InitialDataDTO))]
+	[SubscribeTo(typeof(InitialDataDTO))]
 	public void InitialDataHasArrived(BRARIMEX.MessageType mt, InitialDataDTO msg, JS.Data json, BuffDTO buff) {
 			// Each new initial data rebuilds the counters and waterfall, so ShowEvery counts
 			// restart from zero.

@@ -10,11 +10,11 @@ public class AlbumFishSlot : WindowComponent {
 
 	public void fillWithData(FishDTO fish) 
 	{
-		getElementByName("panelLegendary").SetActive(fish.isLegendary);
+		GetElementByName("panelLegendary").SetActive(fish.isLegendary);
 
 		// fishItem is kept so onClick can open the info for the same fish.
 		fishItem = @_.Model.FisheryModel.GetFish(fish.id, true);
-		@_.textureManager.SetTexture(getElementByName("panelFish"), fishItem.big_img_url);
+		@_.TextureManager.SetTexture(GetElementByName("panelFish"), fishItem.big_img_url);
 		GetElementByName<UnityEngine.UI.Text>("textName").text = fishItem.name;
 		GetElementByName<UnityEngine.UI.Text>("textPoints").text = fish.pointsEarned + "/" + fish.pointsLimit;
 
@@ -26,11 +26,11 @@ public class AlbumFishSlot : WindowComponent {
         GetElementByName<UnityEngine.UI.Image>("panelFish").material = weight > 0.0001 ? null : GrayFish;
 
 
-		GameObject panelStars = getElementByName("panelStars");
+		GameObject panelStars = GetElementByName("panelStars");
 		// Star i is lit when stars >= i, so 3 lights stars 1 to 3. The star panel is hidden when
 		// stars is 0.
 		for (int i = 1; i <= 5; i++) {
-			getElementByName("panelStar" + i + "Active").SetActive(fish.stars >= i);
+			GetElementByName("panelStar" + i + "Active").SetActive(fish.stars >= i);
 		}
 		panelStars.SetActive(fish.stars != 0);
 	}

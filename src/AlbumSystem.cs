@@ -1,3 +1,4 @@
+using App = _;
 using UnityEngine;
 
 public class AlbumSystem : AGameSystem
@@ -9,8 +10,8 @@ public class AlbumSystem : AGameSystem
     {
         var myLevel = level == 0 ? App.Model.Profile.level : level;
 
-        App.Endpoints.SendAndRespond<FishAlbumRankDTO>(BRARIMEX.MessageType.GET_ALBUM_RANKING, response: albumDTO =>
-            App.WindowsManager.OpenWindow<AlbumRanking>().FillWithData(albumDTO), cahed: true, parameters: new object[] { myLevel });
+        App.Endpoints.SendAndRespond<FishAlbumRankDTO>(BRARIMEX.MessageType.GET_ALBUM_RANKING, new object[] { myLevel }, true, albumDTO =>
+            App.WindowsManager.OpenWindow<AlbumRanking>().FillWithData(albumDTO));
     }
 
     internal void openAlbum()
@@ -22,7 +23,7 @@ public class AlbumSystem : AGameSystem
     {
         var playerId = App.GetSystem<LoginSystem>().portalId;
 
-        App.Endpoints.SendAndRespond<PlayerStatsDTO>(BRARIMEX.MessageType.GET_PLAYER_STATS, stats=>
+        App.Endpoints.SendAndRespond<PlayerStatsDTO>(BRARIMEX.MessageType.GET_PLAYER_STATS, new object[] {playerId}, true, stats=>
         {
             var profileCategories=App.WindowsManager.OpenWindow<ProfileCategories>();
             profileCategories.init(playerId, stats, typeof(AlbumProfilePage));
@@ -30,6 +31,6 @@ public class AlbumSystem : AGameSystem
             // page straight to the training fish.
             var pageToSkipTo=GameObject.FindObjectOfType<AlbumProfilePage>();
             pageToSkipTo.onRightClicked();
-        }, cahed: true, parameters: new[] {playerId});
+        });
     }
 }

@@ -78,7 +78,7 @@ public class BlackjackPersonalResult : WindowComponent
 			int? num = this.clubId;
 			if (num.HasValue)
 			{
-				_.GetSystem<ClubSystem>().OpenClubWindow(new ClubWindowOpenContextOther(this.clubId.Value), ClubWindow.Panels.INFO);
+				_.GetSystem<ClubSystem>().OpenClubWindow(new ClubWindowOpenContextOther(this.clubId.Value), 0);
 			}
 		});
 	}

@@ -60,7 +60,7 @@ public class BlackjackRoomSlot : WindowElement
 		// when also short of currency.
 		if (!this.room.requirements.CheckRestrictions(_.Model.Profile.level))
 		{
-			_.WindowsManager.OpenWindow<MessageSmallWindow>(false).Init(OftenUsedLockits.GetLockit("facepalmHeadernotEnoughLevel"), null, MessageSmallWindow.Clasp.None);
+			_.WindowsManager.OpenWindow<MessageSmallWindow>(false).Init(OftenUsedLockits.GetLockit("facepalmHeadernotEnoughLevel"), null);
 			return;
 		}
 		// Entering the queue requires a balance at least equal to the fee in the fee's own
@@ -68,7 +68,7 @@ public class BlackjackRoomSlot : WindowElement
 		if (_.Model.Profile.Currencies.Get(this.room.fee._currency) < this.room.fee.value)
 		{
 			string message = OftenUsedLockits.GetLockit("tooPoorHeader").Replace("{currency}", this.room.fee._currency.Geritive);
-			_.WindowsManager.OpenWindow<MessageSmallWindow>(false).Init(message, null, MessageSmallWindow.Clasp.None);
+			_.WindowsManager.OpenWindow<MessageSmallWindow>(false).Init(message, null);
 			return;
 		}
 		_.GetSystem<RoomSystem>().EnterQueue(RoomSystem.RoomType.blackJack, this.id);

@@ -1,3 +1,4 @@
+using g = _;
 using UnityEngine.UI;
 using UnityEngine;
 

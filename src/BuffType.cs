@@ -10,5 +10,6 @@ public enum BuffType {
 	quickcatch,
 	licence,
 	sonar,
-	_null_
+	_null_,
+	chum
 }

@@ -15,7 +15,7 @@ public class BuffsSystem : AGameSystem {
 	/// <summary>
 	/// Cached once, since Enum.GetValues allocates a new array on every call.
 	/// </summary>
-	static readonly Array ALL_BUFF_TYPES = Enum.GetValues(typeof(BuffType));
+	static readonly System.Array ALL_BUFF_TYPES = Enum.GetValues(typeof(BuffType));
 	double sinceLastUpdate = 0;
 	public int timeDiff {
 		get;

@@ -11,12 +11,12 @@ public class ButtonWatch : MonoBehaviour {
 	public void onClick () {
 		// Only one DebugWindow is opened at a time. The DevOverlay stays hidden while it is open
 		// and comes back when it closes.
-		if(@_._WindowsManager.getWindow<DebugWindow>() == null){
-			DebugWindow dw = @_._WindowsManager.OpenWindow<DebugWindow>() ;
-			dw.onClosed += delegate(WindowComponent wc) {
+		if(@_.WindowsManager.GetWindow<DebugWindow>() == null){
+			DebugWindow dw = @_.WindowsManager.OpenWindow<DebugWindow>() ;
+			dw.OnClosed += delegate {
 				devPanel.SetActive(true);
 			};
-			dw.init();
+			dw.Init();
 			devPanel.SetActive(false);
 		}
 	}

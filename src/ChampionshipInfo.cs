@@ -19,7 +19,7 @@ public class ChampionshipInfo : ChampionshipSubpage
         List<FishDTO> storageItems = new List<FishDTO>(ChampionshipInfoDTO.info.fishes);
 
         ScrollBehaviour swipe = GetComponent<ScrollBehaviour>();
-        swipe.PopulateScroll<FishInfoSlot, FishDTO>(storageItems, "simplify");
+        swipe.PopulateScroll<FishInfoSlot, FishDTO>(storageItems, new object[] { "simplify" });
 
         // Only status 1 runs a countdown; every other status hides the timer and shows the
         // finished text.

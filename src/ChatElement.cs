@@ -106,7 +106,7 @@ public class ChatElement : WindowElement
         }
 
         @_.GetSystem<WindowSystem>().AddAvatar<AvatarWindow>(GetElementByName("avatarPlaceholder"),
-            avatarSocialPlayerProfile.getPhotoURL(), playerProfile: avatarPortalId);
+            avatarSocialPlayerProfile.getPhotoURL(), 0, null, avatarPortalId);
     }
 
     private void activateGiftButton(bool activate)
@@ -124,8 +124,8 @@ public class ChatElement : WindowElement
         {
             shoutDTO.pid, clubId
         },
-            cache: true,
-            respond: (BuffSendRequestDTO msg) =>
+            true,
+            (BuffSendRequestDTO msg) =>
             {
                 if (msg == null)
                 {
@@ -174,8 +174,8 @@ public class ChatElement : WindowElement
         {
             sendTo, clubId, tmp.id
         },
-            cache: true,
-            respond: (SuccessDTO msg) =>
+            true,
+            (SuccessDTO msg) =>
             {
                 if (msg.success)
                 {

@@ -103,16 +103,16 @@ public class ClubShoutboxWindow : SingleTab
     public void onAskForGiftClicked()
     {
         // The tab refreshes whatever the reply is.
-        @_.Endpoints.SendAndRespond<SuccessDTO>(MessageType.SEND_CLUB_GIFT_REQUEST_MESSAGE, new[] {string.Empty},
-            cache: true,
-            respond: msg => { RefreshMe(); });
+        @_.Endpoints.SendAndRespond<SuccessDTO>(MessageType.SEND_CLUB_GIFT_REQUEST_MESSAGE, new object[] {string.Empty},
+            true,
+            msg => { RefreshMe(); });
     }
 
     public void onSupportYourClubClicked()
     {
         @_.Endpoints.SendAndRespond(MessageType.CLUB_BONUS_AVAILABLE, null,
-            cache: true,
-            respond: (AvailableDTO dto) =>
+            true,
+            (AvailableDTO dto) =>
             {
                 if (dto.available)
                 {
@@ -138,9 +138,9 @@ public class ClubShoutboxWindow : SingleTab
         // Empty text sends nothing, but the prompt still moves down.
         if (inputText.text != string.Empty)
         {
-            @_.Endpoints.SendAndRespond<SuccessDTO>(MessageType.CLUB_SHOUT, new[] {inputText.text, ClubId.ToString()},
-                cache: true,
-                respond: msg => { RefreshMe(); });
+            @_.Endpoints.SendAndRespond<SuccessDTO>(MessageType.CLUB_SHOUT, new object[] {inputText.text, ClubId.ToString()},
+                true,
+                msg => { RefreshMe(); });
         }
 
         movePromptToBottom();

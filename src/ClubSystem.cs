@@ -51,7 +51,7 @@ public class ClubSystem : AGameSystem
 
 	internal void enterClub(ClubFrontDTO dto)
 	{
-		_.Endpoints.SendAndRespond<SuccessDTO>(BRARIMEX.MessageType.ENTER_CLUB, new object[]{dto.id}, request: true, responseCallback: enterClubResponse);
+		_.Endpoints.SendAndRespond<SuccessDTO>(BRARIMEX.MessageType.ENTER_CLUB, new object[]{dto.id}, true, enterClubResponse);
 	}
 
 	/// <summary>
@@ -75,6 +75,6 @@ public class ClubSystem : AGameSystem
 	{
 		// The argument order, recipient then club id then item id, is what the server receives.
 		_.Endpoints.SendAndRespond<SuccessDTO>(BRARIMEX.MessageType.CLUB_BUFF_SEND, 
-			new object[]{who, clubId, dto.id}, true, responseCallback: clubBuffSendwResponse);
+			new object[]{who, clubId, dto.id}, true, clubBuffSendwResponse);
 	}
 }

@@ -164,8 +164,8 @@ public class ClubWindowCreate : WindowElement
         // limit shown on the form.
         @_.Endpoints.SendAndRespond<ClubFrontDTO>(BRARIMEX.MessageType.EDIT_CLUB,
             new object[] {clubId, club.description, club.symbol, club.type, club.level, 50},
-            cache: true,
-            respond: result =>
+            true,
+            result =>
             {
                 // A null result leaves the window open and the profile unchanged.
                 if (result != null)
@@ -201,8 +201,8 @@ public class ClubWindowCreate : WindowElement
                     @_.WindowsManager.CloseWindow<YesNoWindow>();
                     @_.Endpoints.SendAndRespond<SuccessDTO>(BRARIMEX.MessageType.REMOVE_CLUB,
                         new object[] {(pageAction as ClubWindowCreate.Edit).clubFrontDTO.id},
-                        cache: true,
-                        respond: msg =>
+                        true,
+                        msg =>
                         {
                             // Club data is cleared from the profile only on success, but the
                             // windows close either way.
@@ -227,8 +227,8 @@ public class ClubWindowCreate : WindowElement
         var club = getValuesFromPage();
         @_.Endpoints.SendAndRespond<ClubFrontDTO>(BRARIMEX.MessageType.CREATE_CLUB,
             new object[] {club.name, club.description, club.symbol, club.type, club.level, 50},
-            cache: true,
-            respond: result =>
+            true,
+            result =>
             {
                 if (result != null)
                 {

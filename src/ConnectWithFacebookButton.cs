@@ -1,4 +1,4 @@
-using _;
+using static _;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,12 +6,12 @@ public class ConnectWithFacebookButton : WindowComponent
 {
     public void Start()
     {
-        GetElementByName<Text>("textConnectFb").text = string.Format("{0} {1}!", GetSystem<FacebookTeaserSystem>().getRewardAmt(), getLockit("gold.name"));
+        GetElementByName<Text>("textConnectFb").text = string.Format("{0} {1}!", GetSystem<FacebookTeaserSystem>().getRewardAmt(), GetLockit("gold.name"));
     }
 
     public void showTeaser()
     {
-        GetSystem<LoginSystem>().showTeaser();
+        GetSystem<FacebookTeaserSystem>().showTeaser();
     }
 
     public void loginFb()

@@ -75,8 +75,8 @@ public class DebugWindow : WindowComponent
 			if (_.GetSystem<PaymentsSystem>().Goldpacks.FirstOrDefault(t => t.Value(Currency.Gold) == _.GetSystem<PaymentsSystem>().Goldpacks.First(v => v.Value(Currency.Gold) > 0).Value(Currency.Gold)) != null)
 			{
 				_.WindowsManager.OpenWindow<GoldpackLotteryNew>(false).Init(GoldpackType.GOLDPACK,
-					value: _.GetSystem<PaymentsSystem>().Goldpacks.First(t => t.Value(Currency.Gold) > 0).Value(Currency.Gold),
-					isFromDebugWindow: true);
+					goldpackBoughtAmount: _.GetSystem<PaymentsSystem>().Goldpacks.First(t => t.Value(Currency.Gold) > 0).Value(Currency.Gold),
+					hasBonus: true);
 			}
 		});
 
@@ -93,13 +93,13 @@ public class DebugWindow : WindowComponent
 		private static readonly Action ShowTapjoyRewardedAd = new Action("Show Tapjoy Rewarded App (main screen)", debugWindow => {
 			// Tries the regular Tapjoy network first, then the no-floor one, and logs which one
 			// showed.
-			if (_.GetSystem<AdSystem>().TapjoyAdNetwork.ShowRewarded(source: AdSystem.Source.MainScreenIconRewardedClicked, rewardCallback: () => { Debug.Log(  "Tapjoy ad finished."); })) Debug.Log("Showing rewarded tapjoy.");
-			else if (_.GetSystem<AdSystem>().TapjoyNoFloorAdNetwork.ShowRewarded(source: AdSystem.Source.MainScreenIconRewardedClicked, rewardCallback: () => { Debug.Log("Tapjoy nofloor ad finished"); })) Debug.Log("Showing rewarded tapjoy no floor.");
+			if (_.GetSystem<AdSystem>().TapjoyAdNetwork.ShowRewarded(null, AdSystem.Source.MainScreenIconRewardedClicked, () => { Debug.Log(  "Tapjoy ad finished."); })) Debug.Log("Showing rewarded tapjoy.");
+			else if (_.GetSystem<AdSystem>().TapjoyNoFloorAdNetwork.ShowRewarded(null, AdSystem.Source.MainScreenIconRewardedClicked, () => { Debug.Log("Tapjoy nofloor ad finished"); })) Debug.Log("Showing rewarded tapjoy no floor.");
 			else Debug.Log("No reward ready for " + AdSystem.Source.MainScreenIconRewardedClicked.Id + " tapjoy nor tapjoy_nofloor");
 		});
 
 		private static readonly Action ShowHeyzapRewardedAd = new Action("Show Heyzap Rewarded App (main screen)", debugWindow => {
-			if (_.GetSystem<AdSystem>().HeyzapAdNetwork.ShowRewarded(source: AdSystem.Source.MainScreenIconRewardedClicked, rewardCallback: () => { Debug.Log("Heyzap ad finished."); })) Debug.Log("Showing rewarded heyzap.");
+			if (_.GetSystem<AdSystem>().HeyzapAdNetwork.ShowRewarded(null, AdSystem.Source.MainScreenIconRewardedClicked, () => { Debug.Log("Heyzap ad finished."); })) Debug.Log("Showing rewarded heyzap.");
 			else Debug.Log("No reward ready for heyzap");
 		});
 

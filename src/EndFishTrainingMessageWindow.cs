@@ -1,3 +1,4 @@
+using g = _;
 using UnityEngine;
 using UnityEngine.UI;
 using SimpleJSON;
@@ -22,7 +23,7 @@ public class EndFishTrainingMessageWindow : WindowComponent
 
 	public void onClick ()
 	{
-		g.Endpoints.Send (MessageType.SKIP_TRAINING, new object[]{ FishID });
+		g.Endpoints.Send (BRARIMEX.MessageType.SKIP_TRAINING, new object[]{ FishID });
 		// The info window's timer is set to -1 right after sending, without waiting for a reply.
 		fishinfo.timer = -1;
 		closeContainer ();

@@ -37,7 +37,7 @@ public class Equipment {
 	/// <summary>
 	/// Returns null for item types that belong to no slot.
 	/// </summary>
-	internal static Equipment TypeOfItem(ShopDTONamespace.ShopItemDTO itemDTO) {
+	internal static Equipment TypeOfItem(ShopItemDTO itemDTO) {
 		if (EQUIPMENTS.Any(t => t.itemTypes.Any(k => k == itemDTO.type))) {
 			return EQUIPMENTS.First(t => t.itemTypes.Any(k => k == itemDTO.type));
 		} else {

@@ -65,7 +65,7 @@ public class EventAlbumMainConnector : WindowComponent
                 {
                     FullscreenWithContentConnector fullscreenWithContentConnector = @_.WindowsManager.OpenWindow<FullscreenWithContentConnector>(false);
                     new FullscreenWithContentView(fullscreenWithContentConnector, eventInHub.name, tmp.recommended);
-                }, null, null);
+                });
             }),
             new Pair<ButtonIcon, System.Action>(ButtonIcon.Podium, delegate ()
             {
@@ -83,7 +83,7 @@ public class EventAlbumMainConnector : WindowComponent
                     }
                     EventRanking eventRanking = @_.WindowsManager.OpenWindow<EventRanking>(false);
                     eventRanking.Init(eventInHub.name, rank, eventInHub);
-                }, null, null);
+                });
             }),
             new Pair<ButtonIcon, System.Action>(ButtonIcon.Badge, delegate ()
             {
@@ -159,13 +159,13 @@ public class EventAlbumMainConnector : WindowComponent
             // The text update goes through the obsolete view's static method; it works the same as
             // this class's own UpdateTasks.
             EventAlbumMainView.UpdateTasks(this, msg.fish, intDayId);
-        }, null, null);
+        });
     }
     void SetFish(GameObject slot, FishDTO fish)
     {
-        Text elementByName = slot.GetElementByName<Text>("fishName", true, false);
-        Image elementByName2 = slot.GetElementByName<Image>("fishPortrait", true, false);
-        Text elementByName3 = slot.GetElementByName<Text>("pointsText", true, false);
+        Text elementByName = slot.GetElementByName<Text>("fishName");
+        Image elementByName2 = slot.GetElementByName<Image>("fishPortrait");
+        Text elementByName3 = slot.GetElementByName<Text>("pointsText");
         Button componentInChildren = slot.GetComponentInChildren<Button>();
         ShopItemDTO fishItem = @_.Model.FisheryModel.GetFish(fish.id, true);
         elementByName.text = fishItem.name;

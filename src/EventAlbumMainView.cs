@@ -52,7 +52,7 @@ public class EventAlbumMainView
                 {
                     FullscreenWithContentConnector fullscreenWithContentConnector = @_.WindowsManager.OpenWindow<FullscreenWithContentConnector>(false);
                     new FullscreenWithContentView(fullscreenWithContentConnector, eventInHub.name, tmp.recommended);
-                }, null, null);
+                });
             }),
             new Pair<ButtonIcon, System.Action>(ButtonIcon.Podium, delegate ()
             {
@@ -69,7 +69,7 @@ public class EventAlbumMainView
                     }
                     EventRanking eventRanking = @_.WindowsManager.OpenWindow<EventRanking>(false);
                     eventRanking.Init(eventInHub.name, rank, eventInHub);
-                }, null, null);
+                });
             }),
             new Pair<ButtonIcon, System.Action>(ButtonIcon.Badge, delegate ()
             {

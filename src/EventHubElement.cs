@@ -213,7 +213,7 @@ public class EventHubElement : WindowElement
                     @_.Endpoints.SendAndRespond<EventInHubDTO>(MessageType.ENTER_SEASONAL_EVENT, new object[]
                 {
                     EventInHubDTO.id,
-                }, address: true, response: (msg) =>
+                }, true, (msg) =>
                 {
                     UpdateEvent(msg);
                 });
@@ -223,7 +223,7 @@ public class EventHubElement : WindowElement
                     @_.Endpoints.SendAndRespond<EventInHubDTO>(MessageType.ENTER_SHORT_EVENT, new object[]
                 {
                     EventInHubDTO.id,
-                }, address: true, response: (msg) =>
+                }, true, (msg) =>
                 {
                     UpdateEvent(msg);
                 });
@@ -233,7 +233,7 @@ public class EventHubElement : WindowElement
                     @_.Endpoints.SendAndRespond<EventInHubDTO>(MessageType.ENTER_ALBUM_EVENT, new object[]
                 {
                     EventInHubDTO.id,
-                }, address: true, response: (msg) =>
+                }, true, (msg) =>
                 {
                     UpdateEvent(msg);
                 });
@@ -243,7 +243,7 @@ public class EventHubElement : WindowElement
                     @_.Endpoints.SendAndRespond<EventInHubDTO>(MessageType.ENTER_DONATE_EVENT, new object[]
                 {
                     EventInHubDTO.id,
-                }, address: true, response: (msg) =>
+                }, true, (msg) =>
                 {
                     UpdateEvent(msg);
                 });
@@ -253,7 +253,7 @@ public class EventHubElement : WindowElement
                     @_.Endpoints.SendAndRespond<LotteryEventDTO>(MessageType.GET_LOTTERY_EVENT, new object[]
                     {
                         EventInHubDTO.id
-                    }, address: true, response: (msg) =>
+                    }, true, (msg) =>
                     {
                         UpdateEvent(msg);
                     });
@@ -263,12 +263,12 @@ public class EventHubElement : WindowElement
                     @_.Endpoints.SendAndRespond<EventInHubDTO>(MessageType.ENTER_MAGAZINE_EVENT, new object[]
                     {
                         EventInHubDTO.id
-                    }, address: true, response: (msg) =>
+                    }, true, (msg) =>
                     {
                         UpdateEvent(msg);
                     });
                 }
-            }), addToQueue: false);
+            }));
         }
     }
 

@@ -169,7 +169,7 @@ public class EventInHubDTO
             {
                 EventSeasonalMainConnector eventSeasonalMainConnector = @_.WindowsManager.OpenWindow<EventSeasonalMainConnector>(false);
                 eventSeasonalMainConnector.Init(msg);
-            }, null, null);
+            });
         });
 
         public static readonly Type Short = new Type("short", (int id) =>
@@ -181,7 +181,7 @@ public class EventInHubDTO
             {
                 EventShortMainConnector eventShortMainConnector = @_.WindowsManager.OpenWindow<EventShortMainConnector>(false);
                 eventShortMainConnector.Init(msg);
-            }, null, null);
+            });
         });
 
         public static readonly Type Album = new Type("album", (int id) =>
@@ -193,7 +193,7 @@ public class EventInHubDTO
             {
                 EventAlbumMainConnector eventAlbumMainConnector = @_.WindowsManager.OpenWindow<EventAlbumMainConnector>(false);
                 eventAlbumMainConnector.Init(msg);
-            }, null, null);
+            });
         });
 
         public static readonly Type Donate = new Type("donate", (int id) =>
@@ -206,7 +206,7 @@ public class EventInHubDTO
                 var data = new DonateEventDTO(primary);
                 EventDonateWindow eventDonateWindow = @_.WindowsManager.OpenWindow<EventDonateWindow>(false);
                 eventDonateWindow.Init(data);
-            }, null, null);
+            });
         });
 
         public static readonly Type Lottery = new Type("lottery", (int id) =>
@@ -218,7 +218,7 @@ public class EventInHubDTO
             {
                 LotteryEventWindow lotteryEventWindow = @_.WindowsManager.OpenWindow<LotteryEventWindow>(false);
                 lotteryEventWindow.Init(msg);
-            }, null, null);
+            });
         });
 
         public static readonly Type Blackjack = new Type("blackjack", (int id) =>
@@ -230,7 +230,7 @@ public class EventInHubDTO
             {
                 EventBlackjackMainConnector eventBlackjackMainConnector = @_.WindowsManager.OpenWindow<EventBlackjackMainConnector>(false);
                 eventBlackjackMainConnector.Init(msg);
-            }, null, null);
+            });
         });
 
         public static readonly Type Magazine = new Type("magazine", (int id) =>
@@ -242,7 +242,7 @@ public class EventInHubDTO
             {
                 EventMagazineWindow eventMagazineWindow = @_.WindowsManager.OpenWindow<EventMagazineWindow>(false);
                 eventMagazineWindow.Init(msg);
-            }, null, null);
+            });
         });
 
         /// <summary>

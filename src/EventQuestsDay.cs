@@ -1,5 +1,5 @@
 using System;
-using _;
+using static _;
 
 public class EventQuestsDay : WindowComponent
 {
@@ -10,32 +10,32 @@ public class EventQuestsDay : WindowComponent
     {
         this.index = index;
 
-        getElementByName("panelActive").SetActive(false);
-        getElementByName("panelFailed").SetActive(false);
-        getElementByName("panelCompleted").SetActive(false);
-        getElementByName("panelLocked").SetActive(false);
-        getElementByName("textDate").SetActive(false);
+        GetElementByName("panelActive").SetActive(false);
+        GetElementByName("panelFailed").SetActive(false);
+        GetElementByName("panelCompleted").SetActive(false);
+        GetElementByName("panelLocked").SetActive(false);
+        GetElementByName("textDate").SetActive(false);
 
         switch (fullQuest.status)
         {
             case EventMainQuestDTO.STATUS_ACTUAL:
                 {
-                    getElementByName("panelActive").SetActive(true);
-                    getElementByName("textDate").SetActive(true);
-                    getElementByName("panelInActive").SetActive(false);
-                    getText("textDate").text = fullQuest.label;
+                    GetElementByName("panelActive").SetActive(true);
+                    GetElementByName("textDate").SetActive(true);
+                    GetElementByName("panelInActive").SetActive(false);
+                    GetText("textDate").text = fullQuest.label;
                 }break;
             case EventMainQuestDTO.STATUS_FAILED:
                 {
-                    getElementByName("panelFailed").SetActive(true);
+                    GetElementByName("panelFailed").SetActive(true);
                 }break;
             case EventMainQuestDTO.STATUS_LOCKED:
                 {
-                    getElementByName("panelLocked").SetActive(true);
+                    GetElementByName("panelLocked").SetActive(true);
                 }break;
             case EventMainQuestDTO.STATUS_COMPLETED:
                 {
-                    getElementByName("panelCompleted").SetActive(true);
+                    GetElementByName("panelCompleted").SetActive(true);
                 }break;
         }
 
@@ -44,12 +44,12 @@ public class EventQuestsDay : WindowComponent
 
     public void selectDay()
     {
-        getElementByName("panelCurrent").SetActive(true);
+        GetElementByName("panelCurrent").SetActive(true);
         onSelect(index);
     }
 
     public void unselectDay()
     {
-        getElementByName("panelCurrent").SetActive(false);
+        GetElementByName("panelCurrent").SetActive(false);
     }
 }

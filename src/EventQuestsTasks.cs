@@ -1,5 +1,5 @@
 using UnityEngine;
-using _;
+using static _;
 
 public class EventQuestsTasks : WindowComponent
 {
@@ -7,15 +7,15 @@ public class EventQuestsTasks : WindowComponent
     {
         bool locked = fullQuest.status == EventMainQuestDTO.STATUS_LOCKED;
 
-        getElementByName("panelClosed").SetActive(locked);
+        GetElementByName("panelClosed").SetActive(locked);
 
         if (locked)
         {
-            getText("textClosed").text = getLockit("fls.event.quests.available.from").Replace("{date}", fullQuest.availableFrom);
+            GetText("textClosed").text = GetLockit("fls.event.quests.available.from").Replace("{date}", fullQuest.availableFrom);
         }
         else
         {
-            GetComponent<ScrollBehaviour>().populateScroll<EventQuestsTaskSlot, EventSubquestReferenceDTO>(fullQuest.subquests, new object[] { fullQuest });
+            GetComponent<ScrollBehaviour>().PopulateScroll<EventQuestsTaskSlot, EventSubquestReferenceDTO>(fullQuest.subquests, new object[] { fullQuest });
         }
     }
         

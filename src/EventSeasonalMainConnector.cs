@@ -93,7 +93,7 @@ public class EventSeasonalMainConnector : WindowComponent
             );
 
         /// Day clicked view
-        DaysPanel.GetComponentFromInstance<DaysPanel>().Init(eventInHub.id, eventInHub.days, -1, true, eventInHub.participating, fetchData: true);
+        DaysPanel.GetComponentFromInstance<DaysPanel>().Init(eventInHub.id, eventInHub.days, -1, true, eventInHub.participating);
         // find active day
         int dayId = 1;
         // The first active day with a positive end wins; if none is found, day 1 is used.

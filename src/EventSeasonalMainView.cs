@@ -84,7 +84,7 @@ public class EventSeasonalMainView
             );
 
         /// Day clicked view
-        connector.DaysPanel.GetComponentFromInstance<DaysPanel>().Init(eventInHub.id, eventInHub.days, -1, true, eventInHub.participating, fetchData: true);
+        connector.DaysPanel.GetComponentFromInstance<DaysPanel>().Init(eventInHub.id, eventInHub.days, -1, true, eventInHub.participating);
         // find active day
         int dayId = 1;
         // Falls back to day 1 if no active day with a positive end is found.

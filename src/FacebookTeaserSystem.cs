@@ -1,17 +1,17 @@
-using _;
+using static _;
 
 public class FacebookTeaserSystem : AGameSystem
 {
 
     public void showTeaser()
     {
-        _WindowsManager.OpenWindow<ConnectWithFacebookTeaser>().init();
+        WindowsManager.OpenWindow<ConnectWithFacebookTeaser>().Init();
     }
 
     public void connectWithFacebook()
     {
-        LoginSystem.execAfterRestart += delegate () { _.getSystem<LoginSystem>().logIn(LoginSystem.FacebookPlatform); };
-        GetSystem<LoginSystem>().restartGame();
+        LoginSystem.execAfterRestart += delegate () { _.GetSystem<LoginSystem>().LogIn(LoginSystem.FacebookPlatform); };
+        GetSystem<LoginSystem>().RestartGame();
 
     }
 

@@ -17,7 +17,7 @@ public class FisheryModel {
 		return randomFishery.animation != null && randomFishery.animation.mobile != null;
 	}
 
-	public bool IsCorrectFishType(ShopDTONamespace.ShopItemDTO fish, FishingMode mode) {
+	public bool IsCorrectFishType(ShopItemDTO fish, FishingMode mode) {
 		foreach( string t in fish.fishType ) {
 			if( t == mode.mode ) {
 				return true;
@@ -99,12 +99,12 @@ public class FisheryModel {
 		}
 	}
 
-	public bool ItemMatchFishery(ShopDTONamespace.ShopItemDTO item, int fisheryId) {
+	public bool ItemMatchFishery(ShopItemDTO item, int fisheryId) {
 		FisheryDTO fishery = Fisheries[fisheryId];
 		// True when the item and the fishery share at least one fish type.
 		return fishery.fishType.Any(fishType => item.fishType.Contains(fishType));
 	}
-	public bool ItemMatchCurrentFishery(ShopDTONamespace.ShopItemDTO item) {
+	public bool ItemMatchCurrentFishery(ShopItemDTO item) {
 		return ItemMatchFishery(item, _.GetSystem<FisherySystem>().CurrentFisheryId);
 	}
 

@@ -12,7 +12,7 @@ public class FriendsSlideSlot : WindowElement, IScroll<FriendsSlotInfo>
 	{
 		// The sub-window is added before the type check, so an unsupported type still leaves a
 		// component and only logs an error.
-		WindowElement component = GameObjectExtensions.AddSubWindow(base.gameObject, info.windowType);
+		WindowElement component = (WindowElement)GameObjectExtensions.AddSubWindow(base.gameObject, info.windowType);
 		if (info.windowType == typeof(AvatarNew))
 		{
 			// Facebook avatars are used only when logged in through Facebook.

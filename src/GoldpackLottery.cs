@@ -1,3 +1,4 @@
+using App = _;
 using UnityEngine;
 using System;
 using Object = UnityEngine.Object;
@@ -118,7 +119,7 @@ public class GoldpackLottery : WindowComponent
 		GetElementByName<InjectPrefab>("btnInfo").GetComponentFromInstance<SmallButton>().Init(ButtonIcon.Info, OpenInfoWindow);
 
 		// Refreshes interstitial eligibility every time the window opens.
-		App.Endpoints.SendAndRespond<AdsDTO> (BRARIMEX.MessageType.ADS_ELIGIBILITY, response: ads => {
+		App.Endpoints.SendAndRespond<AdsDTO> (BRARIMEX.MessageType.ADS_ELIGIBILITY, null, false, ads => {
 			App.GetSystem<AdSystem> ().EnableInterstitials (ads.showing.interstitials.enabled);
 		});
 	}
@@ -172,7 +173,7 @@ public class GoldpackLottery : WindowComponent
 		
 		GetElementByName<InjectPrefab>("btnInfo").GetComponentFromInstance<SmallButton>().Init(ButtonIcon.Info, OpenInfoWindow);
 		
-		App.Endpoints.SendAndRespond<AdsDTO> (BRARIMEX.MessageType.ADS_ELIGIBILITY, response: ads => {
+		App.Endpoints.SendAndRespond<AdsDTO> (BRARIMEX.MessageType.ADS_ELIGIBILITY, null, false, ads => {
 			App.GetSystem<AdSystem> ().EnableInterstitials (ads.showing.interstitials.enabled);
 		});
 	}

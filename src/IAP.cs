@@ -1,3 +1,4 @@
+using App = _;
 using System;
 using UnityEngine.Purchasing;
 using System.Linq;

@@ -46,7 +46,7 @@ public class Initializer : MonoBehaviour
 
     public GameObject DevOverlay;
 
-    [SerializeField] public bool ReleaseMode
+    public bool ReleaseMode
     {
         get
         {

@@ -230,7 +230,7 @@ public class LotteryEventWindow : WindowComponent
                     _.Endpoints.Send<LotteryEventDayDTO>(
                         MessageType.GET_LOTTERY_EVENT_DAY,
                         new object[] { dto.id, currentDay.container_id },
-                        response: (msg) =>
+                        onFinished: (msg) =>
                         {
                             currentDay = msg;
                             InitDay();
@@ -244,8 +244,7 @@ public class LotteryEventWindow : WindowComponent
                                 }
                                 _.WindowsManager.OpenWindow<LotteryEventRanking>(addToQueue:false).Init(dto.name, GetLockit("fls.event.lottery.winners.title"), currentDay.winners.list, currency);
                             });
-                        },
-                        addToQueue: false
+                        }
                     );
                 }
                 else
@@ -275,12 +274,11 @@ public class LotteryEventWindow : WindowComponent
         _.Endpoints.Send<LotteryEventDayDTO>(
             BRARIMEX.MessageType.GET_LOTTERY_EVENT_DAY,
             new object[] { EventId, StringDayId },
-            response: (msg) =>
+            onFinished: (msg) =>
             {
                 currentDay = msg;
                 InitDay();
-            },
-            addToQueue: false
+            }
         );
     }
 
@@ -298,8 +296,8 @@ public class LotteryEventWindow : WindowComponent
         _.Endpoints.SendAndRespond<LotteryEventDayDTO>(
             BRARIMEX.MessageType.BUY_LOTTERY_EVENT_TICKET,
             new object[] { dto.id, currentDay.container_id, currentDay.tickets.purchase.currency, 1 },
-            address: true,
-            response: (msg) =>
+            true,
+            (msg) =>
             {
                 if (msg != null)
                 {

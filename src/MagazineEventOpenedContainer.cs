@@ -129,20 +129,20 @@ public class MagazineEventOpenedContainer : MonoBehaviour
             {
                 // Exchange refreshes only after the reply, while start and skip refresh right
                 // after sending.
-                _.Endpoints.Send(MessageType.EXCHANGE_KNOWLEDGE, fish.id, true, null, (obj) =>
+                _.Endpoints.Send(MessageType.EXCHANGE_KNOWLEDGE, new object[] { fish.id }, true, null, (obj) =>
                 {
                     onRefresh();
                 });
             }
             else if (item.training.tokens >= item.training.training_set.tokens)
             {
-                _.Endpoints.Send(MessageType.START_TRAINING, item.id, false);
+                _.Endpoints.Send(MessageType.START_TRAINING, new object[] { item.id }, false);
                 onRefresh();
             }
         }
         else
         {
-            _.Endpoints.Send(MessageType.SKIP_TRAINING, item.id, false);
+            _.Endpoints.Send(MessageType.SKIP_TRAINING, new object[] { item.id }, false);
             onRefresh();
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Tapjoy;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,8 +7,8 @@ public class MessageWallOfText : WindowComponent {
 
 	public void init(string title, string message)
 	{
-		GetElementByName<Text>("textTitle", true).text = getLockit(title);
-		GetElementByName<Text>("textMessage", true).text = getLockit(message);
+		GetElementByName<Text>("textTitle", true).text = GetLockit(title);
+		GetElementByName<Text>("textMessage", true).text = GetLockit(message);
         // The scroll view is optional; without a "swipe" child holding a ScrollRect the reset is
         // skipped.
         GameObject swipe = Helpers.FindRecursive(gameObject, "swipe", false, false);

@@ -1,3 +1,4 @@
+using g = _;
 using UnityEngine;
 using BRARIMEX;
 using UnityEngine.UI;
@@ -29,7 +30,7 @@ public class NetBuffSystem : AGameSystem
 		if (msg != null && msg.fishingOutcome != null)
 			g.WindowsManager.OpenWindow<NetFishingContentWindow> ().init (msg.fishingOutcome);
 		
-		g.GetSystem<BuffsSystem> ().loadBuffs ();
+		g.GetSystem<BuffsSystem> ().loadBuffs (MessageType.GET_BUFFS);
 	}
 	
 	

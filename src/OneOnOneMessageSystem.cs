@@ -9,7 +9,7 @@ using IviDecoders.Stores;
 using P31RestKit;
 using BRARIMEX;
 using BRARIMEX.Rating;
-using BRARIMEX.Rating.Context;
+using static BRARIMEX.Rating.Context;
 
 #region Main OneOnOneMessage System
 
@@ -324,7 +324,7 @@ public class OneOnOneMessageSystem : AGameSystem
         }
         // Runs for all three purchase types, so the shop is re-initialized and unblocked after a
         // subscription as well.
-        @_.GetSystem<PaymentsSystem>().ReInitialize();
+        @_.GetSystem<PaymentsSystem>().ReInitialize(null);
         @_.GetSystem<PaymentsSystem>().blockShop = false;
     }
 

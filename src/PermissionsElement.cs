@@ -3,9 +3,9 @@ using UnityEngine.UI;
 
 using Fish.Android;
 
-public class PermissionsElement : WindowComponent {
+public class PermissionsElement : WindowElement {
 	public void init(Permission permission, string callbackObjectName) {
-		getText("textPermission").text = getLockit(permission.lockit);
+		GetText("textPermission").text = GetLockit(permission.lockit);
 
 		// callbackObjectName names the GameObject that receives the grant result.
 		this.GetElementByName<Button>("requestPermission").onClick.AddListener(delegate() {

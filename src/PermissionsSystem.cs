@@ -26,7 +26,7 @@ public class PermissionsSystem : AGameSystem {
 			}
 		}
 		if (notGrantedPermissions.Count > 0) {
-			window = @_._WindowsManager.OpenWindow<PermissionsWindow>();
+			window = @_.WindowsManager.OpenWindow<PermissionsWindow>();
 			window.init(notGrantedPermissions);
 		}
 		return window;

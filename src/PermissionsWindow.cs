@@ -10,7 +10,7 @@ public class PermissionsWindow : WindowComponent {
 		SlotsWheel sd = GetElementByName<SlotsWheel>("scroll");
 		// gameObject.name is passed so the Android result is delivered back to requestCallback on
 		// this object.
-		sd.populateScroll(delegate(int idx, WindowComponent wc ) {
+		sd.PopulateScroll<PermissionsElement>(delegate(int idx, WindowElement wc ) {
 			((PermissionsElement)wc).init(permissionsToGrant[idx], gameObject.name);
 		}, permissionsToGrant.Count);
 	}
@@ -38,7 +38,7 @@ public class PermissionsWindow : WindowComponent {
 			// The window closes once the last permission is granted. Otherwise the scroll is
 			// rebuilt without the granted row.
 			if (permissionsToGrant.Count == 0) {
-				@_._WindowsManager.CloseWindow<PermissionsWindow>();
+				@_.WindowsManager.CloseWindow<PermissionsWindow>();
 			} else {
 				load();
 			}

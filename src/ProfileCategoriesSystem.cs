@@ -1,3 +1,4 @@
+using App = _;
 using System;
 
 public class ProfileCategoriesSystem : AGameSystem
@@ -7,13 +8,12 @@ public class ProfileCategoriesSystem : AGameSystem
     /// </summary>
     public void OpenProfileCategories(string playerId, Type pageType = null)
     {
-        // The response is cached per player id.
-        App.Endpoints.SendAndRespond<PlayerStatsDTO>(BRARIMEX.MessageType.GET_PLAYER_STATS, (stats) =>
+        App.Endpoints.SendAndRespond<PlayerStatsDTO>(BRARIMEX.MessageType.GET_PLAYER_STATS, new object[] { playerId }, true, (stats) =>
         {
             var categories = App.WindowsManager.OpenWindow<ProfileCategories>();
 
             categories.init(playerId, stats, pageType);
         }
-        , cahed: true, parameters: new[] { playerId });
+        );
     }
 }

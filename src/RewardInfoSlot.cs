@@ -140,7 +140,7 @@ public class RewardInfoSlot : WindowElement
 			this.BadgePlace = Badge.place;
 		}
 
-		if (this.Item != null) _.WindowsManager.OpenWindow<ShopItemInfo>().Init(this.Item, this.Context, false, Amount: this.Amount, showUseButton: this.showUseButtonInUnderWindow);
+		if (this.Item != null) _.WindowsManager.OpenWindow<ShopItemInfo>().Init(this.Item, this.Context, false, amount: this.Amount, buttonuse: this.showUseButtonInUnderWindow);
 		if (this.Currency != null) _.WindowsManager.OpenWindow<ShopItemInfo>().FillWithData(this.Currency, this.Amount);
 		if (this.Badge != null) _.WindowsManager.OpenWindow<ShopItemInfo>().FillWithData(this.Badge, this.BadgePlace);
 	}

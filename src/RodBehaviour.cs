@@ -1,3 +1,4 @@
+using g = _;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -53,7 +53,7 @@ public class RoomSystem : AGameSystem
         switch (type)
         {
             case RoomType.blackJack:
-                @_.Endpoints.Send(MessageType.GET_BLACKJACK_EVENT, id);
+                @_.Endpoints.Send(MessageType.GET_BLACKJACK_EVENT, new object[] { id });
                 break;
             default:
                 Debug.LogWarning("There's no room type " + type + "  sorry :)");
@@ -191,12 +191,12 @@ public class RoomSystem : AGameSystem
 
     public void CheckBlackjackRoom(string id, SendResponse<RoomStatusDTO> onStatus = null)
     {
-        @_.Endpoints.Send(MessageType.CHECK_BLACKJACK_ROOM, id, onResult: onStatus, isSilent: false);
+        @_.Endpoints.Send(MessageType.CHECK_BLACKJACK_ROOM, new object[] { id }, true, null, onStatus);
     }
 
     public void CheckDuel(SendResponse<RoomStatusDTO> onStatus = null)
     {
-        @_.Endpoints.Send(MessageType.CHECK_DUEL, onResult: onStatus, isSilent: false);
+        @_.Endpoints.Send(MessageType.CHECK_DUEL, null, true, null, onStatus);
     }
 
     
@@ -279,7 +279,7 @@ public class RoomSystem : AGameSystem
 
                 // Reset before each request so WaitWhile blocks until the new reply arrives.
                 status = null;
-                @_.Endpoints.Send<DuelQueueStatusDTO>(MessageType.CHECK_QUEUE, onResult: s => status = s, isSilent: false);
+                @_.Endpoints.Send<DuelQueueStatusDTO>(MessageType.CHECK_QUEUE, null, true, null, s => status = s);
                 yield return new WaitWhile(() => status == null);
 
                 // A Waiting status hides forfeit; the popup can still be closed with back.
@@ -324,7 +324,7 @@ public class RoomSystem : AGameSystem
 
         protected override void OnStop()
         {
-            @_.Endpoints.Send(MessageType.LEAVE_BLACKJACK_QUEUE, id);
+            @_.Endpoints.Send(MessageType.LEAVE_BLACKJACK_QUEUE, new object[] { id });
         }
     }
 }

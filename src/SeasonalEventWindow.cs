@@ -1,7 +1,7 @@
 using UnityEngine;
-using _;
+using static _;
 using UnityEngine.UI;
-using Fish.Utils;
+using BRARIMEX;
 
 public class SeasonalEventWindow : WindowComponent
 {
@@ -14,8 +14,8 @@ public class SeasonalEventWindow : WindowComponent
 
     public void init()
     {
-        textureManager.SetTexture(GetElementByName<Image>("bg"), Model.Splashes[0].image);
-        getText("title").text= Model.Splashes[0].title;
+        _.TextureManager.SetTexture(GetElementByName<Image>("bg"), Model.Splashes[0].image);
+        GetText("title").text= Model.Splashes[0].title;
 
     }
 

@@ -7,6 +7,6 @@ using System.Linq;
 public class ShopMainCategories : StorageMainCategories {
     public override void Init(ShopDTO storageModel, StorageSystem currentStorage)
     {
-        GetComponent<ScrollBehaviour>().PopulateScroll<ShopMainCategory, ShopCategoryDTO>(storageModel.maincats.Where((t) => t.id != BuffTypeExtension.GetIdForBackpack(BuffType.clubStrength).Substring(0, t.id.Length)), currentStorage);
+        GetComponent<ScrollBehaviour>().PopulateScroll<ShopMainCategory, ShopCategoryDTO>(storageModel.maincats.Where((t) => t.id != BuffTypeExtension.GetIdForBackpack(BuffType.clubStrength).Substring(0, t.id.Length)), new object[] { currentStorage });
     }
 }

@@ -53,7 +53,7 @@ public class ShopPackageInfo : WindowComponent
     public void onBuyClick()
     {
         // Always buys a quantity of one in the first price's currency.
-        _.Endpoints.Send<SuccessDTO>(BRARIMEX.MessageType.BUY_IN_EVENT_SHOP, shopID, ItemDTO.id, 1, Package.packages[0].prices[0].currency);
+        _.Endpoints.Send<SuccessDTO>(BRARIMEX.MessageType.BUY_IN_EVENT_SHOP, new object[] { shopID, ItemDTO.id, 1, Package.packages[0].prices[0].currency });
     }
 
     void setIngameCurrencyIcon(string currency)

@@ -49,7 +49,7 @@ public class SlideFriends : WindowComponent
                     friend.pointsEarned
                     , false
                     , _.GetSystem<LoginSystem>().CurrentPlatform is FacebookPlugin.FacebookPlatform
-			))
+			), null)
                 );
             }
         }

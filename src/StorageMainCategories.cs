@@ -6,6 +6,6 @@ public class StorageMainCategories : WindowComponent
     public virtual void Init(ShopDTO storageModel, StorageSystem currentStorage)
     {
         ScrollBehaviour sb = GetComponent<ScrollBehaviour>();
-        sb.PopulateScroll<StorageMainCategory, ShopCategoryDTO>(storageModel.maincats, currentStorage);
+        sb.PopulateScroll<StorageMainCategory, ShopCategoryDTO>(storageModel.maincats, new object[] { currentStorage });
     }
 }

@@ -4,7 +4,7 @@ public class StorageSubCategories : WindowComponent {
     /// </summary>
     public void fillWithDTO(ShopSubCategoryDTO[] subcats, StorageSystem currentStorage, string title) {
         ScrollBehaviour sb = GetComponent<ScrollBehaviour>();
-        sb.PopulateScroll<ShopSubCategory, ShopSubCategoryDTO>(subcats, currentStorage);
+        sb.PopulateScroll<ShopSubCategory, ShopSubCategoryDTO>(subcats, new object[] { currentStorage });
         GetElementByName<UnityEngine.UI.Text>("textCategoryName").text = title;
     }
 }

@@ -21,6 +21,6 @@ public class StorageSubCategory : WindowElement, IScroll<ShopSubCategoryDTO> {
     }
 
     public void onSubCategoryClick() {
-        storageSystem.openStorageItems(subcategoryDTO);
+        storageSystem.openStorageItemList(subcategoryDTO);
     }
 }

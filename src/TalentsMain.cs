@@ -1,3 +1,4 @@
+using TalentStringExtensions;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -14,7 +14,7 @@ public class TalentsSystem : AGameSystem {
 	public PlayerStatsDTO playerStatsDTO;
 
 	[SubscribeTo(typeof(PlayerStatsDTO))]
-	public void listenToPlayerTalents(FishMessageType mt, PlayerStatsDTO stats, JS.Data json, System.Object obj) {
+	public void listenToPlayerTalents(BRARIMEX.MessageType mt, PlayerStatsDTO stats, JS.Data json, System.Object obj) {
 		// A null stats message is ignored and the previous playerStatsDTO is kept.
 		if(stats == null){ // Optional can be null!
 			return;
@@ -23,30 +23,30 @@ public class TalentsSystem : AGameSystem {
 		_talentsMainNeedsUpdate = true;
 		// After buying a level, both the open TalentPage and TalentPath are refreshed. The
 		// getWindow results are used without null checks, so both windows must be open.
-		if(mt == FishMessageType.BUY_NEXT_LEVEL_OF_TALENT) {
+		if(mt == BRARIMEX.MessageType.BUY_NEXT_LEVEL_OF_TALENT) {
 			int levelForThisTalent = 0;
-			TalentDTO talentDTO = @_._WindowsManager.getWindow<TalentPage>()._talentDTO;
+			TalentDTO talentDTO = @_.WindowsManager.GetWindow<TalentPage>().ActualTalentDTO;
 			MineTalentLevelDTO[] mtldto = stats.talents.mine;
 			// A talent the player does not own yet has level 0.
 			if (mtldto.Any(t => t.talentId == talentDTO.talentId)) {
 				levelForThisTalent = (mtldto.First(t => t.talentId == talentDTO.talentId).level);
 			}
-			@_._WindowsManager.getWindow<TalentPage>().init(
+			@_.WindowsManager.GetWindow<TalentPage>().Init(
 				talentDTO,
 				playerStatsDTO.player.talentPoints,
 				levelForThisTalent
 			);
-			@_._WindowsManager.getWindow<TalentPath>().fillWithData(
+			@_.WindowsManager.GetWindow<TalentPath>().FillWithData(
 				playerStatsDTO.player.talentPoints,
-				@_._WindowsManager.getWindow<TalentPath>()._talentPathDTO,
+				@_.WindowsManager.GetWindow<TalentPath>().TalentPathDTO,
 				mtldto,
 				playerStatsDTO.talents.reset
 			);
 		}
 		// Choosing a group or resetting paths refreshes ProfileCategories, which must be open.
-		if(FishMessageType.CHOOSE_TALENT_GROUP == mt || FishMessageType.RESET_TALENT_PATHS == mt) {
-			ProfileCategories pcat = @_._WindowsManager.getWindow<ProfileCategories>();
-			pcat.init(stats, null);
+		if(BRARIMEX.MessageType.CHOOSE_TALENT_GROUP == mt || BRARIMEX.MessageType.RESET_TALENT_PATHS == mt) {
+			ProfileCategories pcat = @_.WindowsManager.GetWindow<ProfileCategories>();
+			pcat.init(_.GetSystem<LoginSystem>().portalId, stats, null);
 		}
 	}
 
@@ -60,11 +60,11 @@ public class TalentsSystem : AGameSystem {
 	}
 
 	internal void buyNextLevel(int talentId) {
-		@_.endpoints.send(FishMessageType.BUY_NEXT_LEVEL_OF_TALENT, new object[] { talentId });	
+		@_.Endpoints.Send(BRARIMEX.MessageType.BUY_NEXT_LEVEL_OF_TALENT, new object[] { talentId });	
 	}
 
 	internal void chooseTalentGroup(int groupId) {
-		@_.endpoints.send(FishMessageType.CHOOSE_TALENT_GROUP, new object[] { groupId });
+		@_.Endpoints.Send(BRARIMEX.MessageType.CHOOSE_TALENT_GROUP, new object[] { groupId });
 	}
 
 	/// <summary>
@@ -115,7 +115,7 @@ public class TalentsSystem : AGameSystem {
 	}
 
 	internal void openTalentPath(TalentPathDTO talentPathDTO) {
-		@_._WindowsManager.OpenWindow<TalentPath>().fillWithData(
+		@_.WindowsManager.OpenWindow<TalentPath>().FillWithData(
 			playerStatsDTO.player.talentPoints,
 			talentPathDTO,
 			playerStatsDTO.talents.mine,
@@ -129,15 +129,15 @@ public class TalentsSystem : AGameSystem {
 	/// </summary>
 	void openTalentPage(TalentDTO talentDTO) {
 		MineTalentLevelDTO[] mtldto = playerStatsDTO.talents.mine;
-		TalentPage tp = @_._WindowsManager.getWindow<TalentPage>();
+		TalentPage tp = @_.WindowsManager.GetWindow<TalentPage>();
 		int levelForThisTalent = 0;
 		if (mtldto.Any(t => t.talentId == talentDTO.talentId)) {
 			levelForThisTalent = (mtldto.First(t => t.talentId == talentDTO.talentId).level);
 		}
 		if(tp == null ) {
-			tp = @_._WindowsManager.OpenWindow<TalentPage>();
+			tp = @_.WindowsManager.OpenWindow<TalentPage>();
 		}
-		tp.init(
+		tp.Init(
 			talentDTO,
 			playerStatsDTO.player.talentPoints,
 			levelForThisTalent
@@ -146,6 +146,6 @@ public class TalentsSystem : AGameSystem {
 
 	public void resetTalentPath() {
 		// The reset request carries no arguments.
-		@_.endpoints.send(FishMessageType.RESET_TALENT_PATHS, new object[0]);	
+		@_.Endpoints.Send(BRARIMEX.MessageType.RESET_TALENT_PATHS, new object[0]);	
 	}
 }

@@ -1,3 +1,4 @@
+using App = _;
 using UnityEngine;
 
 public class TrophiesSystem : AGameSystem

@@ -5,14 +5,14 @@ public class TutorialSystem : AGameSystem {
 	
 	public Sprite[] tutorialImages;
 	
-	[SubscribeTo(typeof(GetInitialDataDTO))]
-	public void onInitalData(FishMessageType mt,GetInitialDataDTO msg, Data json = null, System.Object data = null) {
+	[SubscribeTo(typeof(InitialDataDTO))]
+	public void onInitalData(BRARIMEX.MessageType mt,InitialDataDTO msg, Data json = null, System.Object data = null) {
 		// The tutorial opens when the profile is missing or its tutorial flag is set. Otherwise
 		// this system disables itself.
 		if(msg.profile != null && !msg.profile.tutorial) {
 			enabled = false;
 			return;
 		}
-		@_._WindowsManager.OpenWindow<TutorialWindow>();
+		@_.WindowsManager.OpenWindow<TutorialWindow>();
 	}
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System;
-using _;
 
 /// <summary>
 /// Container fuer ein Window

@@ -10,7 +10,6 @@ using Lockit;
 using System.IO;
 using TMPro;
 using BeatsGameAPI;
-using Tapjoy;
 using BrarimexCommon.Crosspromo;
 
 /// <summary>
@@ -167,7 +166,7 @@ public class WindowsManager : MonoBehaviour {
     /// A unique window replaces an existing one of the same type, yet the new instance is built
     /// before the old one is closed, so both exist briefly.
     /// </summary>
-    public T OpenWindow<T>(bool immediate = false) where T : WindowComponent {
+    public T OpenWindow<T>(bool immediate = false, bool addToQueue = true) where T : WindowComponent {
         WindowComponent previousWC = GetWindowOnTop();
         T newWC = LoadPrefab<T>();
         if (newWC.isUniqueWindow()) {
@@ -199,7 +198,7 @@ public class WindowsManager : MonoBehaviour {
     /// Order matters: OnWindowClose is raised while the window is still in the stack,
     /// AfterWindowClose after removal, so only the latter sees the new top window.
     /// </summary>
-    public void CloseWindow(WindowComponent wc, bool immediate = false) {
+    public void CloseWindow(WindowComponent wc, bool immediate = false, bool addToQueue = true) {
         if (wc == null) {
             Debug.LogError("Why would you close window if there isn't any.");
             return;

@@ -1,5 +1,4 @@
 using System;
-using @__ = _.BuildParams;
 
 namespace BRARIMEX
 {
@@ -49,7 +48,7 @@ namespace BRARIMEX
         /// address behind MobileJsonApiUrl are picked up on the next request, not frozen at
         /// startup.
         /// </summary>
-        static string mobileJsonApi() => @__.MobileJsonApiUrl();
+        static string mobileJsonApi() => global::_.BuildParams.MobileJsonApiUrl();
 
         /// <summary>
         /// A null path prints as an empty string here, because string concatenation treats null as
@@ -192,7 +191,7 @@ namespace BRARIMEX
         /// <summary>
         /// The answer is read into a nested model type rather than a DTO.
         /// </summary>
-        public static readonly MessageType GET_MAGAZINE_EVENT_DAY = new MessageType(typeof(MagazineEventModel.Data), "getMagazineEventDay");
+        public static readonly MessageType GET_MAGAZINE_EVENT_DAY = new MessageType(typeof(JS.Data), "getMagazineEventDay");
         public static readonly MessageType GET_MAGAZINE_EVENT_RANK = new MessageType(typeof(MagazineEventRankDTO), "getMagazineEventRank");
         /// <summary>
         /// All five ENTER_* kinds read into EventInHubDTO, the same type as

@@ -185,7 +185,7 @@ namespace FacebookPlugin
 			{
 				_.Service.Call(_.BuildParams.PortalApiUrl(), "getFriends",  delegate(JS.Data json)
 				{
-					if ((bool)json["status"])
+					if (json is JS.Array || (bool)json["status"])
 					{
 						_.GetSystem<LoginSystem>().getProfiles(json).then(delegate(List<SocialPlayerProfile> friendList)
 						{

@@ -59,7 +59,7 @@ public class EventMagazineWindow : WindowComponent
         dto = msg;
         // If no day is Active, FirstOrDefault yields null and IndexOf returns -1, so currentDay
         // becomes -1.
-        var todayDayIndex = Array.IndexOf(dto.days, dto.days.FirstOrDefault(d => d._Status == DayDTO.Status.Active));
+        var todayDayIndex = System.Array.IndexOf(dto.days, dto.days.FirstOrDefault(d => d._Status == DayDTO.Status.Active));
         currentDay = todayDayIndex == -1 ? -1 : todayDayIndex;
 
 
@@ -151,7 +151,7 @@ public class EventMagazineWindow : WindowComponent
         ReinitTopPanel();
         _.TextureManager.SetTexture(backgroundImage, dto.background);
 
-        podiumButton.onClick.AddListener(() => _.Endpoints.SendAndRespond<MagazineEventRankDTO>(MessageType.GET_MAGAZINE_EVENT_RANK, dto.id, true, msg =>
+        podiumButton.onClick.AddListener(() => _.Endpoints.SendAndRespond<MagazineEventRankDTO>(MessageType.GET_MAGAZINE_EVENT_RANK, new object[] { dto.id }, true, msg =>
         {
             _.WindowsManager.OpenWindow<EventRanking>(false).Init(dto.name, msg, dto);
         }));
@@ -196,7 +196,7 @@ public class EventMagazineWindow : WindowComponent
     /// </summary>
     internal void onDaysClick(int eventId, string stringDayId)
     {
-        currentDay = Array.IndexOf(dto.days, dto.days.First(d => d.id == stringDayId));
+        currentDay = System.Array.IndexOf(dto.days, dto.days.First(d => d.id == stringDayId));
         days.ChangeSelected(currentDay + 1);
 
         RefreshDay();
@@ -241,7 +241,7 @@ public class EventMagazineWindow : WindowComponent
         if (currentDay >= 0 && dto.days[currentDay].end < 0)
         {
             _.Timer.onEachSecond -= UpdateTimers;
-            _.Endpoints.SendAndRespond<DonateEventPrimaryDTO>(MessageType.GET_DONATE_EVENT, dto.id, true, primary => {
+            _.Endpoints.SendAndRespond<DonateEventPrimaryDTO>(MessageType.GET_DONATE_EVENT, new object[] { dto.id }, true, primary => {
                 _.WindowsManager.OpenWindow<EventDonateWindow>(false).Init(new DonateEventDTO(primary));
                 _.WindowsManager.CloseWindow(this, false);
             });

@@ -21,7 +21,7 @@ namespace BRARIMEX.Rating
 		public class LevelUp:Context{
 			public LevelUp()
 			{
-				minLevel = Model.MobileApi.minLevelOnLevelUp;
+				minLevel = _.Model.MobileApi.minLevelOnLevelUp;
 			}		
 		}
 
@@ -51,7 +51,7 @@ namespace BRARIMEX.Rating
 			public RecordFish(CaughtFishDTO fish)
 			{
 				Fish = fish;
-				minLevel = Model.MobileApi.minLevelOnRecordFish;
+				minLevel = _.Model.MobileApi.minLevelOnRecordFish;
 			}
 			
 			internal override bool ShouldShowInner ()
@@ -64,7 +64,7 @@ namespace BRARIMEX.Rating
 		internal bool ShouldShow()
 		{
 			// Both the level gate and the context rule must pass.
-			return Model.Profile.level >= minLevel && ShouldShowInner();
+			return _.Model.Profile.level >= minLevel && ShouldShowInner();
 		}
 		
 		internal virtual bool ShouldShowInner()

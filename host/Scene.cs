@@ -1,0 +1,122 @@
+// The engine's part of the start: builds in code the main scene that the game's code expects.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// Builds the main scene as the editor would have saved it: the Initializer with its services,
+    /// the WindowsManager with its canvas, container and view lists, and the systems that must be
+    /// placed in the scene with their fields. Everything is built inactive and switched on at the
+    /// end, the Initializer last, so that its Awake finds the rest.
+    /// </summary>
+    public static class Scene
+    {
+        /// <summary>
+        /// The server protocol version this client speaks (the player settings' value).
+        /// </summary>
+        public const long ProtocolVersion = 1;
+
+        public static Initializer Build()
+        {
+            GameObject canvas = new GameObject("Canvas");
+            canvas.AddComponent<RectTransform>();
+            canvas.AddComponent<Canvas>();
+
+            GameObject managerObject = new GameObject("WindowsManager");
+            managerObject.SetActive(false);
+            WindowsManager manager = managerObject.AddComponent<WindowsManager>();
+            Set(manager, "Canvas", canvas.GetComponent<Canvas>());
+            Set(manager, "WindowContainerPrefab", Resources.Load<GameObject>("WindowContainer"));
+            manager.Blende = Resources.Load<GameObject>("Blende");
+            FillPrefabPaths(manager);
+
+            GameObject devOverlay = new GameObject("DevOverlay");
+
+            GameObject systems = new GameObject("Systems");
+            systems.SetActive(false);
+            PlaceSystems(systems);
+
+            GameObject initializerObject = new GameObject("Initializer");
+            initializerObject.SetActive(false);
+            initializerObject.AddComponent<TimerUpdater>();
+            initializerObject.AddComponent<AssetDownloader>();
+            initializerObject.AddComponent<GoogleAnalyticsV4>();
+            Initializer initializer = initializerObject.AddComponent<Initializer>();
+            initializer.SystemsObject = systems;
+            initializer.DevOverlay = devOverlay;
+            initializer.protocolVersion = ProtocolVersion;
+            initializer.playerSettings_version = "1.0";
+            initializer.playerSettings_bundleVersionCode = 1;
+            initializer.bundleIdentifier = "com.example.fishing";
+            initializer.assetBundleVersion = 1;
+
+            managerObject.SetActive(true);
+            systems.SetActive(true);
+            initializerObject.SetActive(true);
+            return initializer;
+        }
+
+        /// <summary>
+        /// The systems whose fields point at scene objects; the dispatcher adds the others itself.
+        /// </summary>
+        private static void PlaceSystems(GameObject systems)
+        {
+            SoundSystem sound = systems.AddComponent<SoundSystem>();
+            List<AudioSource> sources = new List<AudioSource>();
+            for (int i = 0; i < 3; i++)
+            {
+                sources.Add(new GameObject("AmbientSource" + i).AddComponent<AudioSource>());
+            }
+            sound.sources = sources.ToArray();
+            sound.fastSource = new GameObject("FastSource").AddComponent<AudioSource>();
+
+            FisherySystem fishery = systems.AddComponent<FisherySystem>();
+            fishery.Fishery = new GameObject("Fishery");
+            fishery.Fishery.AddComponent<Image>();
+            new GameObject("FisheryImage").AddComponent<Image>().transform.SetParent(fishery.Fishery.transform);
+            GameObject container = new GameObject("FisheryContainer");
+            new GameObject("FisheryMask").AddComponent<Image>().transform.SetParent(container.transform);
+            fishery.FisheryContainer = container.AddComponent<FisheryContainer>();
+            fishery.changeFisheryTime = 1f;
+        }
+
+        /// <summary>
+        /// The editor's repopulate step: every view under Resources whose root holds a window or
+        /// a window element is listed under its type's name.
+        /// </summary>
+        private static void FillPrefabPaths(WindowsManager manager)
+        {
+            List<WindowsManager.PrefabPath> components = new List<WindowsManager.PrefabPath>();
+            List<WindowsManager.PrefabPath> elements = new List<WindowsManager.PrefabPath>();
+            string root = EngineLoop.ResourcesFolder;
+            foreach (string file in Directory.GetFiles(root, "*.prefab", SearchOption.AllDirectories))
+            {
+                string path = Path.ChangeExtension(Path.GetRelativePath(root, file), null).Replace('\\', '/');
+                GameObject view = Resources.Load<GameObject>(path);
+                WindowComponent window = view == null ? null : view.GetComponent<WindowComponent>();
+                WindowElement element = view == null ? null : view.GetComponent<WindowElement>();
+                if (window != null)
+                {
+                    components.Add(new WindowsManager.PrefabPath { Path = path, TypeString = window.GetType().ToString() });
+                }
+                else if (element != null)
+                {
+                    elements.Add(new WindowsManager.PrefabPath { Path = path, TypeString = element.GetType().ToString() });
+                }
+            }
+            manager.WindowComponentPrefabPaths = components.ToArray();
+            manager.WindowElementPrefabPaths = elements.ToArray();
+        }
+
+        internal static void Set(object target, string field, object value)
+        {
+            FieldInfo info = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            info.SetValue(target, value);
+        }
+    }
+}

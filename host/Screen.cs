@@ -1,0 +1,138 @@
+// The engine's screen and input for a terminal: prints the windows and acts on typed commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// What a player sees and does: the window stack with the top window's texts, buttons,
+    /// toggles and inputs; a click, typing, back. Used by the host and by the tests.
+    /// </summary>
+    public static class Screen
+    {
+        public static WindowComponent Top
+        {
+            get { return _.WindowsManager == null ? null : _.WindowsManager.GetWindowOnTop(); }
+        }
+
+        public static string Describe()
+        {
+            StringBuilder text = new StringBuilder();
+            List<string> stack = new List<string>();
+            WindowComponent top = Top;
+            foreach (WindowComponent window in UnityEngine.Object.FindObjectsOfType<WindowComponent>())
+            {
+                stack.Add(window.GetType().Name);
+            }
+            text.AppendLine("windows: " + (stack.Count == 0 ? "(none)" : string.Join(", ", stack)));
+            if (top == null)
+            {
+                return text.ToString();
+            }
+            text.AppendLine("top: " + top.GetType().Name);
+            foreach (Component part in top.GetComponentsInChildren<Component>(false))
+            {
+                string line = Line(part);
+                if (line != null)
+                {
+                    text.AppendLine("  " + line);
+                }
+            }
+            return text.ToString();
+        }
+
+        private static string Line(Component part)
+        {
+            if (part is Text && ((Text) part).text.Length > 0)
+                return "text " + part.name + ": " + ((Text) part).text.Replace("\n", " / ");
+            if (part is Button)
+                return "button " + part.name + (((Button) part).interactable ? "" : " (disabled)");
+            if (part is Toggle)
+                return "toggle " + part.name + ": " + (((Toggle) part).isOn ? "on" : "off");
+            if (part is InputField)
+                return "input " + part.name + ": " + ((InputField) part).text;
+            return null;
+        }
+
+        /// <summary>
+        /// Finds an active part by name, in the top window first and then anywhere on the canvas.
+        /// </summary>
+        public static T Find<T>(string name) where T : Component
+        {
+            WindowComponent top = Top;
+            IEnumerable<T> candidates = top == null ? new T[0] : top.GetComponentsInChildren<T>(false);
+            T found = candidates.FirstOrDefault(c => c.name == name);
+            return found != null ? found : UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+        }
+
+        /// <summary>
+        /// Runs one command; returns its answer, or null for quit.
+        /// </summary>
+        public static string Execute(string command, Action<float> wait)
+        {
+            try
+            {
+                return Run(command, wait);
+            }
+            catch (Exception e)
+            {
+                // As the engine's event system does: the exception is logged and the game goes on.
+                Debug.LogException(e);
+                return Describe();
+            }
+        }
+
+        private static string Run(string command, Action<float> wait)
+        {
+            string[] words = command.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return "";
+            switch (words[0])
+            {
+                case "quit":
+                    return null;
+                case "show":
+                    return Describe();
+                case "wait":
+                    wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f);
+                    return Describe();
+                case "click":
+                    return Click(words.Length > 1 ? words[1] : "") ?? Describe();
+                case "type":
+                    InputField input = words.Length > 1 ? Find<InputField>(words[1]) : null;
+                    if (input == null) return "no input named " + (words.Length > 1 ? words[1] : "");
+                    input.text = words.Length > 2 ? words[2] : "";
+                    input.onEndEdit.Invoke(input.text);
+                    return Describe();
+                case "back":
+                    Input.PressKey(KeyCode.Escape);
+                    wait(0.1f);
+                    return Describe();
+                default:
+                    return "commands: show | click NAME | type NAME TEXT | back | wait SECONDS | quit";
+            }
+        }
+
+        private static string Click(string name)
+        {
+            Button button = Find<Button>(name);
+            if (button != null)
+            {
+                if (!button.interactable) return name + " is disabled";
+                button.onClick.Invoke();
+                return null;
+            }
+            Toggle toggle = Find<Toggle>(name);
+            if (toggle != null)
+            {
+                toggle.isOn = !toggle.isOn;
+                return null;
+            }
+            return "nothing to click named " + name;
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Purchasing;
+
+namespace BRARIMEX
+{
+    /// <summary>
+    /// What differs between the stores the game is built for: the names sent to the servers, the
+    /// sound file extension, the store links and the store's goldpack list.
+    /// </summary>
+    public class Platform
+    {
+        public readonly string Provider;
+        public readonly string OperatingSystem;
+        public readonly string Extension;
+        public readonly string ReviewAppLink;
+        public readonly string ProductionBundleId = "com.example.fishing";
+        public readonly string DevelopmentBundleId = "com.example.fishing.dev";
+
+        public readonly MessageType GetGoldpacksMessage = new GoldpacksMessageType();
+
+        private Platform(string provider, string operatingSystem, string extension, string reviewAppLink)
+        {
+            Provider = provider;
+            OperatingSystem = operatingSystem;
+            Extension = extension;
+            ReviewAppLink = reviewAppLink;
+        }
+
+        public static Platform FromRuntime(RuntimePlatform runtime)
+        {
+            switch (runtime)
+            {
+                case RuntimePlatform.IPhonePlayer:
+                    return new Platform("apple", "ios", ".mp3", "itms-apps://itunes.apple.com/app/id0");
+                default:
+                    return new Platform("google", "android", ".ogg", "market://details?id=" + Application.identifier);
+            }
+        }
+
+        /// <summary>
+        /// The store link that the server's required-protocol reply gave.
+        /// </summary>
+        public string showAppLink
+        {
+            get { return LoginSystem.AppLink; }
+        }
+
+        public object GetBackendReceiptFromProduct(Product product)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<CommonPurchaseBrarimexPaymentsStatus> GetConfirmationStatuses(object confirmation)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void StoreBrarimexPayload(Product product, BrarimexPayload payload)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool VerifyBrarimexPayloadForProduct(Product product)
+        {
+            throw new NotImplementedException();
+        }
+
+        private class GoldpacksMessageType : MessageType
+        {
+            public GoldpacksMessageType() : base(typeof(PurchasablesDTO), "getGoldpacks")
+            {
+            }
+        }
+    }
+}

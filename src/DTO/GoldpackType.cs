@@ -1,0 +1,5 @@
+public enum GoldpackType
+{
+	GOLDPACK,
+	GEMPACK
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// In-game points a quest gives.
+/// </summary>
+public class IngamePointsDTO
+{
+	public int club_rank;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The rewards of one ranking place.
+/// </summary>
+public class NestedRewardDTO
+{
+	public RewardDTO[] rewards;
+}

@@ -1,0 +1,4 @@
+public class StatusDTO
+{
+	public bool status;
+}

@@ -1,0 +1,6 @@
+public enum TalentLevelStatus
+{
+	Locked,
+	YouCanPay,
+	YouHave
+}

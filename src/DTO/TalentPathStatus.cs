@@ -1,0 +1,7 @@
+public enum TalentPathStatus
+{
+	Disabled,
+	Available,
+	Selected,
+	Completed
+}

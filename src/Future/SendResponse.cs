@@ -1,0 +1,4 @@
+/// <summary>
+/// The callback that ServerActions.Send calls with the deserialized response.
+/// </summary>
+public delegate void SendResponse<T>(T response);

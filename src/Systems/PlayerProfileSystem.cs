@@ -1,0 +1,58 @@
+using System;
+using BRARIMEX;
+
+/// <summary>
+/// Keeps the player's profile up to date from the server's replies and tells the screens.
+/// </summary>
+public class PlayerProfileSystem : AGameSystem
+{
+    public delegate void ProfileChanged();
+    public delegate void ChangedFishingMode();
+    public delegate void LevelUp(LevelInfoDTO levelInfo);
+
+    public static event ProfileChanged OnProfileChanged;
+    public static event ChangedFishingMode onFishingModeChanged;
+    public static event LevelUp onLevelUpEvent;
+
+    public AvatarNew myAvatar;
+
+    /// <summary>
+    /// A profile that comes with any reply (its "player" field, or the answer to
+    /// GET_PLAYER_INFO) replaces the one from the initial data.
+    /// </summary>
+    [SubscribeTo(typeof(ProfileDTO))]
+    public void onPlayerProfile(MessageType mt, ProfileDTO msg, JS.Data json, object data)
+    {
+        if (msg == null || _.InitialData == null)
+        {
+            return;
+        }
+        _.InitialData.profile = msg;
+        if (OnProfileChanged != null)
+        {
+            OnProfileChanged();
+        }
+    }
+
+    public void UseItem(ShopItemDTO item, bool fromStorage)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void refreshProfileData()
+    {
+        throw new NotImplementedException();
+    }
+
+    /// <summary>Stores the magic fish chosen in ChooseMagicFishSlot (by shop item id).</summary>
+    public void setMagicParameter(int id)
+    {
+        throw new NotImplementedException();
+    }
+
+    /// <summary>Updates the fishing mode after a magic fish was chosen (ChooseMagicFishWindow).</summary>
+    public void updateFishingMode()
+    {
+        throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The loading screen between the login and the main screen: shows the PreloaderWindow while the
+/// login steps run, fetches the initial data once the login has succeeded, hands it to the model
+/// and opens the main screen.
+/// </summary>
+public class PreloaderSystem : AGameSystem
+{
+    public enum Step
+    {
+        Logging,
+        AfterLogin
+    }
+
+    public static event Action OnGotInitialData;
+
+    public readonly Steps DoneSteps = new Steps();
+
+    /// <summary>
+    /// The login steps done so far. The first step opens the loading screen.
+    /// </summary>
+    public class Steps
+    {
+        private readonly List<Step> done = new List<Step>();
+
+        public void Clear()
+        {
+            done.Clear();
+        }
+
+        public void AddStep(Step step)
+        {
+            done.Add(step);
+            if (_.WindowsManager.GetWindow<PreloaderWindow>() == null)
+            {
+                _.WindowsManager.OpenWindow<PreloaderWindow>(true);
+            }
+        }
+
+        public bool Contains(Step step)
+        {
+            return done.Contains(step);
+        }
+    }
+
+    private void Awake()
+    {
+        LoginSystem._OnLoginSuccess += onLoginSuccess;
+    }
+
+    private void OnDestroy()
+    {
+        LoginSystem._OnLoginSuccess -= onLoginSuccess;
+    }
+
+    private void onLoginSuccess()
+    {
+        _.Endpoints.Send<InitialDataDTO>(BRARIMEX.MessageType.GET_INITIAL_DATA, null, false, null, onInitialData);
+    }
+
+    /// <summary>
+    /// The initial data is set before anything hears of it, because the main screen and the
+    /// systems read it through the model as they start.
+    /// </summary>
+    private void onInitialData(InitialDataDTO initialData)
+    {
+        _.InitialData = initialData;
+        _.Model.FisheryModel.SetFisheries(initialData.fisheries);
+        if (OnGotInitialData != null)
+        {
+            OnGotInitialData();
+        }
+        _.WindowsManager.OpenWindow<MainScreenWindow>(true);
+        _.WindowsManager.CloseWindow<PreloaderWindow>();
+        _.WindowsManager.CloseWindow<LoginMainWindow>();
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for vendor namespaces that src only imports with `using` and takes no type from: one internal marker type each so that the directive compiles.
+namespace I2.Loc { internal static class NamespaceMarker { } }
+namespace strange.extensions.signal.impl { internal static class NamespaceMarker { } }
+namespace OneSignalPush.MiniJSON { internal static class NamespaceMarker { } }
+namespace Versioning { internal static class NamespaceMarker { } }
+namespace Versioning.Types { internal static class NamespaceMarker { } }
+namespace ModestTree { internal static class NamespaceMarker { } }
+namespace Com.TheFallenGames.OSA.Core { internal static class NamespaceMarker { } }
+namespace BeatsGameAPI { internal static class NamespaceMarker { } }
+namespace Lockit { internal static class NamespaceMarker { } }
+namespace Core.Lockit.Extension { internal static class NamespaceMarker { } }
+namespace pelvelia.lockit.forgame { internal static class NamespaceMarker { } }
+namespace P31RestKit { internal static class NamespaceMarker { } }
+namespace IviDecoders.Stores { internal static class NamespaceMarker { } }
+namespace CI.HttpClient { internal static class NamespaceMarker { } }
+namespace Spin { internal static class NamespaceMarker { } }
+namespace JT { internal static class NamespaceMarker { } }
+namespace Valdavio { internal static class NamespaceMarker { } }
+namespace SimpleJSON { internal static class NamespaceMarker { } }
+namespace PELVELIA.Initialization { internal static class NamespaceMarker { } }

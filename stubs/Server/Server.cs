@@ -1,0 +1,386 @@
+// Stand-in for the game's server: one player's state from data files, answered over HTTP on 127.0.0.1.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace GameServer
+{
+    public sealed class Server : IDisposable
+    {
+        private readonly string dataDir;
+        private readonly int port;
+        private readonly object gate = new object();
+        private readonly bool log = Environment.GetEnvironmentVariable("GAME_SERVER_LOG") == "1";
+        private HttpListener listener;
+
+        // State (guarded by gate).
+        private JsonObject initialData;   // InitialDataDTO template without profile
+        private JsonObject player;        // ProfileDTO of the one player
+        private JsonArray accounts;       // [{login,password,id,name,player_accepted_rodo,friends:[ids]}]
+        private JsonObject protocol;
+        private readonly Dictionary<string, JsonObject> sessions = new Dictionary<string, JsonObject>(); // sid -> account
+        private readonly HashSet<string> devices = new HashSet<string>();
+        private JsonObject lastSaAccount;
+        private int counter;
+
+        public Server(int port = 0, string dataDir = null)
+        {
+            this.port = port != 0 ? port : FreePort();
+            this.dataDir = dataDir ?? Path.Combine(AppContext.BaseDirectory, "ServerData");
+        }
+
+        public string Url { get { return "http://127.0.0.1:" + port; } }
+
+        public void Start()
+        {
+            initialData = (JsonObject)Load("initialData.json");
+            player = (JsonObject)Load("player.json");
+            accounts = (JsonArray)Load("accounts.json");
+            protocol = (JsonObject)Load("protocol.json");
+            listener = new HttpListener();
+            listener.Prefixes.Add(Url + "/");
+            listener.Start();
+            new Thread(Loop) { IsBackground = true, Name = "GameServer" }.Start();
+        }
+
+        public void Dispose()
+        {
+            try { if (listener != null) listener.Close(); } catch (ObjectDisposedException) { }
+            listener = null;
+        }
+
+        private JsonNode Load(string name)
+        {
+            return JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, name)));
+        }
+
+        private static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int p = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return p;
+        }
+
+        private void Loop()
+        {
+            var l = listener;
+            while (l != null && l.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = l.GetContext(); }
+                catch (Exception) { return; }
+                ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
+            }
+        }
+
+        private void Handle(HttpListenerContext ctx)
+        {
+            var req = ctx.Request;
+            string path = req.Url.AbsolutePath;
+            string body;
+            using (var r = new StreamReader(req.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
+            int status = 200;
+            string reply, type = "application/json";
+            try
+            {
+                lock (gate) reply = Route(req.HttpMethod, path, req.Url.Query, body, ref status, ref type);
+            }
+            catch (Exception e)
+            {
+                reply = Err(e.Message).ToJsonString();
+            }
+            if (log) Console.Error.WriteLine(req.HttpMethod + " " + path + " " + Short(body) + " -> " + status + " " + Short(reply));
+            try
+            {
+                byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "");
+                ctx.Response.StatusCode = status;
+                ctx.Response.ContentType = type + "; charset=utf-8";
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception) { }
+        }
+
+        private static string Short(string s)
+        {
+            s = (s ?? "").Replace("\n", " ");
+            return s.Length > 200 ? s.Substring(0, 200) + "..." : s;
+        }
+
+        private string Route(string method, string path, string query, string body, ref int status, ref string type)
+        {
+            Dictionary<string, string> form = Form(method == "GET" ? query.TrimStart('?') : body);
+            if (path == "/lang") return Lang(form);
+            if (path.StartsWith("/lang/") && path.EndsWith(".xml"))
+            {
+                string file = Path.Combine(dataDir, "lang", Path.GetFileName(path));
+                type = "text/xml";
+                if (File.Exists(file)) return File.ReadAllText(file);
+                status = 404;
+                return "";
+            }
+            if (path == "/protocol") return protocol.ToJsonString();
+            if (path == "/fb/mobile/" || path == "/fb/mobile") return GuestLogin(form);
+            if (path.StartsWith("/fb/mobilePayment/init"))
+                return new JsonObject { ["init"] = new JsonObject { ["txid"] = "tx" + (++counter) } }.ToJsonString();
+            if (path == "/sa/login") return SaLogin(form);
+            if (path == "/sa/acceptRodo") return AcceptRodo(form);
+            if (path.StartsWith("/sa/api/")) return SaApi(path.Substring(8), form);
+            if (path == "/api/portal" || path == "/api/mobile")
+            {
+                JsonObject call = JsonNode.Parse(body).AsObject();
+                string m = (string)call["method"];
+                string sid = call["sid"] == null ? null : (string)call["sid"];
+                JsonArray args = call["params"] as JsonArray ?? new JsonArray();
+                JsonNode res = path == "/api/portal" ? Portal(m, sid, args) : Game(m, sid, args);
+                return res == null ? "null" : res.ToJsonString();
+            }
+            status = 404;
+            type = "text/plain";
+            return "not found";
+        }
+
+        private static Dictionary<string, string> Form(string s)
+        {
+            var d = new Dictionary<string, string>();
+            if (string.IsNullOrEmpty(s) || s.TrimStart().StartsWith("{")) return d;
+            foreach (string part in s.Split('&'))
+            {
+                if (part.Length == 0) continue;
+                int i = part.IndexOf('=');
+                string k = WebUtility.UrlDecode(i < 0 ? part : part.Substring(0, i));
+                d[k] = i < 0 ? "" : WebUtility.UrlDecode(part.Substring(i + 1));
+            }
+            return d;
+        }
+
+        private static string Get(Dictionary<string, string> form, string key)
+        {
+            string v;
+            return form.TryGetValue(key, out v) ? v : null;
+        }
+
+        private static JsonObject Ok(JsonObject data)
+        {
+            return new JsonObject { ["success"] = true, ["data"] = data };
+        }
+
+        private static JsonObject Err(string msg)
+        {
+            return new JsonObject { ["success"] = false, ["errors"] = new JsonArray(msg) };
+        }
+
+        // 1. Localisation.
+        private string Lang(Dictionary<string, string> form)
+        {
+            string lang = (Get(form, "lang") ?? "en").ToLowerInvariant();
+            if (lang.Length == 0 || lang.Any(c => !char.IsLetter(c)) || !File.Exists(Path.Combine(dataDir, "lang", lang + ".xml")))
+                lang = "en";
+            return Ok(new JsonObject { ["langfileUrl"] = Url + "/lang/" + lang + ".xml" }).ToJsonString();
+        }
+
+        // 3. Guest login.
+        private string GuestLogin(Dictionary<string, string> form)
+        {
+            string device = Get(form, "device_id") ?? "";
+            bool isRegister = devices.Add(device);
+            var account = new JsonObject { ["id"] = "guest_" + device, ["name"] = (string)player["name"], ["friends"] = new JsonArray() };
+            return Ok(new JsonObject { ["sid"] = NewSession(account), ["isRegister"] = isRegister }).ToJsonString();
+        }
+
+        private string NewSession(JsonObject account)
+        {
+            string sid = "sid" + (++counter) + "_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            sessions[sid] = account;
+            return sid;
+        }
+
+        // 4. Standalone login and API.
+        private string SaLogin(Dictionary<string, string> form)
+        {
+            string login = Get(form, "login"), password = Get(form, "password");
+            JsonObject account = accounts.OfType<JsonObject>().FirstOrDefault(a => (string)a["login"] == login);
+            if (account == null || (string)account["password"] != password)
+                return Err("Wrong login or password").ToJsonString();
+            bool isRegister = account["logged"] == null;
+            account["logged"] = true;
+            lastSaAccount = account;
+            return Ok(new JsonObject
+            {
+                ["sid"] = NewSession(account),
+                ["isRegister"] = isRegister,
+                ["player_accepted_rodo"] = (bool)account["player_accepted_rodo"]
+            }).ToJsonString();
+        }
+
+        private string AcceptRodo(Dictionary<string, string> form)
+        {
+            JsonObject account;
+            string sid = Get(form, "sid");
+            if (sid == null || !sessions.TryGetValue(sid, out account)) account = lastSaAccount;
+            if (account != null) account["player_accepted_rodo"] = true;
+            return Ok(new JsonObject()).ToJsonString();
+        }
+
+        private string SaApi(string name, Dictionary<string, string> form)
+        {
+            JsonObject me;
+            sessions.TryGetValue(Get(form, "sid") ?? "", out me);
+            if (name == "getFriends")
+                return (me == null ? new JsonArray() : (JsonArray)me["friends"].DeepClone()).ToJsonString();
+            if (name == "getProfiles")
+            {
+                JsonArray ids = JsonNode.Parse(Get(form, "friendsIds") ?? "[]").AsArray();
+                return Profiles(ids.Select(i => (string)i), me).ToJsonString();
+            }
+            if (name == "invite")
+                return new JsonObject { ["action"] = "error", ["message"] = "fls.feedback.error.subject" }.ToJsonString();
+            return Err("unknown method").ToJsonString();
+        }
+
+        private JsonObject Profile(JsonObject account, bool mine)
+        {
+            return new JsonObject
+            {
+                ["id"] = (string)account["id"],
+                ["avatar"] = "",
+                ["name"] = (string)account["name"],
+                ["countryCode"] = "pl",
+                ["level"] = mine || account["level"] == null ? (int)player["level"] : (int)account["level"],
+                ["isFbUser"] = false,
+                ["wantsToBeFriend"] = false
+            };
+        }
+
+        private JsonArray Profiles(IEnumerable<string> ids, JsonObject me)
+        {
+            var res = new JsonArray();
+            foreach (string id in ids)
+            {
+                if (string.IsNullOrEmpty(id)) continue;
+                if (id == "!!me!!") { if (me != null) res.Add(Profile(me, true)); continue; }
+                JsonObject acc = accounts.OfType<JsonObject>().FirstOrDefault(a => (string)a["id"] == id);
+                if (acc != null) res.Add(Profile(acc, false));
+            }
+            return res;
+        }
+
+        // 5. Portal.
+        private JsonNode Portal(string method, string sid, JsonArray args)
+        {
+            JsonObject me;
+            string argSid = args.Count > 0 && args[0] is JsonValue ? args[0].ToString() : null;
+            if (!sessions.TryGetValue(sid ?? argSid ?? "", out me)) sessions.TryGetValue(argSid ?? "", out me);
+            switch (method)
+            {
+                case "getPlayerInfo":
+                    return me == null ? new JsonArray() : new JsonArray(Profile(me, true));
+                case "getFriends":
+                    return me == null ? new JsonArray() : me["friends"].DeepClone();
+                case "getProfiles":
+                    var ids = args.Count > 0 && args[0] is JsonArray a ? a.Select(i => (string)i) : Enumerable.Empty<string>();
+                    return Profiles(ids, me);
+                case "selectAccount":
+                    return new JsonObject();
+                case "confirmPurchase":
+                    return new JsonObject { ["status"] = false, ["statuses"] = new JsonArray() };
+                case "registerPlayerVote":
+                    return new JsonObject { ["status"] = false };
+            }
+            return new JsonObject { ["faultCode"] = 2, ["faultString"] = "unknown method" };
+        }
+
+        // 6. Game messages.
+        private JsonNode Game(string method, string sid, JsonArray args)
+        {
+            if (sid == null || !sessions.ContainsKey(sid))
+                return new JsonObject { ["faultCode"] = 1, ["faultString"] = "fls.feedback.error.subject" };
+            switch (method)
+            {
+                case "getInitialData":
+                {
+                    var repo = (JsonObject)initialData.DeepClone();
+                    repo["profile"] = player.DeepClone();
+                    return new JsonObject { ["repository"] = repo, ["magazines"] = new JsonObject { ["amount"] = 0 } };
+                }
+                case "getPlayerInfo":
+                    return Repo(player.DeepClone());
+                case "getFisheryGeneralInfo":
+                case "refreshFishery":
+                {
+                    JsonObject fishery = Fishery(IntArg(args, 0));
+                    if (fishery == null) return new JsonObject { ["faultCode"] = 3, ["faultString"] = "dto.exception.fishery.notFound" };
+                    if (method == "refreshFishery") return Repo(fishery.DeepClone());
+                    var fish = new JsonArray();
+                    foreach (JsonNode f in (JsonArray)fishery["fishes"]) fish.Add(new JsonObject { ["id"] = (int)f["id"], ["training"] = null });
+                    return Repo(new JsonObject
+                    {
+                        ["fishery"] = fishery.DeepClone(),
+                        ["fish"] = fish,
+                        ["recomended"] = new JsonArray(),
+                        ["points"] = new JsonObject { ["current"] = 0, ["total"] = 100 },
+                        ["pointsEarned"] = 0,
+                        ["pointsLimit"] = 100
+                    });
+                }
+                case "getBuffs":
+                {
+                    var buffs = new JsonObject { ["now"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+                    foreach (string b in new[] { "net", "food", "xp", "strength", "clubStrength", "quickcatch", "licence", "sonar" })
+                        buffs[b] = null;
+                    return Repo(buffs);
+                }
+                case "buy":
+                    Buy(IntArg(args, 0), args.Count > 1 && args[1] != null ? args[1].ToString() : "silver", Math.Max(1, IntArg(args, 2)));
+                    return new JsonObject { ["repository"] = player.DeepClone(), ["player"] = player.DeepClone() };
+                case "getGoldpacks":
+                    return Repo(new JsonObject { ["goldpacks"] = new JsonArray(), ["subscriptions"] = new JsonArray() });
+                case "refreshMessages":
+                case "report":
+                    return new JsonObject();
+            }
+            return new JsonObject { ["faultCode"] = 2, ["faultString"] = "unknown method" };
+        }
+
+        // Takes the price of one pack in the chosen currency; an equipped copy of the item gets the amount.
+        private void Buy(int itemId, string currency, int amount)
+        {
+            JsonObject item = ((JsonArray)((JsonObject)initialData["shop"])["all"]).OfType<JsonObject>().FirstOrDefault(i => (int)i["id"] == itemId);
+            if (item == null || item[currency] == null || player[currency] == null) return;
+            int price = (int)item[currency], have = (int)player[currency];
+            if (price > have) return;
+            player[currency] = have - price;
+            foreach (string slot in new[] { "lastRod", "lastLine", "lastHook", "lastReel", "lastBait", "lastLure" })
+            {
+                var eq = player[slot] as JsonObject;
+                if (eq != null && (int)eq["id"] == itemId) eq["amount"] = (int)eq["amount"] + amount;
+            }
+        }
+
+        private static JsonObject Repo(JsonNode value)
+        {
+            return new JsonObject { ["repository"] = value };
+        }
+
+        private static int IntArg(JsonArray args, int i)
+        {
+            if (args.Count <= i || args[i] == null) return 0;
+            int v;
+            return int.TryParse(args[i].ToString(), out v) ? v : 0;
+        }
+
+        private JsonObject Fishery(int id)
+        {
+            return ((JsonArray)initialData["fisheries"]).OfType<JsonObject>().FirstOrDefault(f => (int)f["id"] == id);
+        }
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for UnityEngine.Animator: keeps parameters; a view's "triggerEvents" names the animation events a trigger leads to.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class RuntimeAnimatorController : Object
+    {
+    }
+
+    public class Animator : Behaviour
+    {
+        /// <summary>Stand-in: trigger name -> methods sent (SendMessage) to this GameObject on the frame after SetTrigger.</summary>
+        public Dictionary<string, List<string>> triggerEvents = new Dictionary<string, List<string>>();
+        public RuntimeAnimatorController runtimeAnimatorController;
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+        /// <summary>Stand-in: the last state passed to Play.</summary>
+        public string CurrentState;
+
+        public void SetTrigger(string name)
+        {
+            parameters[name] = true;
+            if (triggerEvents != null && triggerEvents.TryGetValue(name, out List<string> methods) && methods != null)
+            {
+                string[] ms = methods.ToArray();
+                EngineLoop.RunNextFrame(() =>
+                {
+                    if (!Alive(this) || !isActiveAndEnabled) return;
+                    parameters[name] = false;
+                    foreach (string m in ms) gameObject.SendMessage(m, null, SendMessageOptions.RequireReceiver);
+                });
+            }
+        }
+        public void ResetTrigger(string name) { parameters[name] = false; }
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+        public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
+        public void Play(string stateName) { CurrentState = stateName; }
+        public void Play(string stateName, int layer) { CurrentState = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { CurrentState = stateName; }
+    }
+}

@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// One game, started the way the host starts it (same scene code, server stand-in in-process
+    /// on its own copy of the data), driven in simulated time.
+    /// </summary>
+    public sealed class TestGame : IDisposable
+    {
+        public readonly GameServer.Server Server;
+        public readonly string DataDir;
+
+        public TestGame(Action<string> editServerData = null)
+        {
+            DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            string serverData = Path.Combine(DataDir, "server");
+            Copy(Path.Combine(AppContext.BaseDirectory, "ServerData"), serverData);
+            if (editServerData != null) editServerData(serverData);
+            Server = new GameServer.Server(0, serverData);
+            Server.Start();
+            Environment.SetEnvironmentVariable(BuildData.ServerUrlSetting, Server.Url);
+            EngineLoop.Reset();
+            EngineLoop.DataFolder = Path.Combine(DataDir, "device");
+            ClearStatics();
+            Host.Scene.Build();
+        }
+
+        /// <summary>
+        /// Runs frames of 0.1 s until the condition holds; fails after the given simulated time.
+        /// Replies arrive on other threads, so each frame also gives them a moment.
+        /// </summary>
+        public void RunUntil(Func<bool> condition, float seconds = 30f)
+        {
+            for (float t = 0; t < seconds; t += 0.1f)
+            {
+                if (condition()) return;
+                EngineLoop.Frame(0.1f);
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.Fail("Timed out; screen:\n" + Host.Screen.Describe());
+        }
+
+        public void Run(float seconds)
+        {
+            for (float t = 0; t < seconds; t += 0.1f)
+            {
+                EngineLoop.Frame(0.1f);
+                System.Threading.Thread.Sleep(5);
+            }
+        }
+
+        public T Top<T>() where T : WindowComponent
+        {
+            return Host.Screen.Top as T;
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            Server.Dispose();
+            try { Directory.Delete(DataDir, true); } catch (IOException) { }
+        }
+
+        /// <summary>
+        /// A new process would start with the game's static state empty; the tests share one
+        /// process, so the static events and the global access point are cleared between games.
+        /// </summary>
+        private static void ClearStatics()
+        {
+            foreach (Type type in typeof(_).Assembly.GetTypes().Append(typeof(Application)))
+            {
+                if (type.IsGenericTypeDefinition) continue;
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
+                    {
+                        field.SetValue(null, null);
+                    }
+                }
+            }
+            _.IsInitialized = false;
+            _.SessionId = null;
+            _.InitialData = null;
+        }
+
+        private static void Copy(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+        }
+    }
+}
