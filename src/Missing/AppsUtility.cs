@@ -1,13 +1,13 @@
 using System;
 
 /// <summary>
-/// LoginSystem calls AppsUtility.sendApps(playerProfile.id) once the profile arrives after login.
-/// Declared from its caller; not written yet.
+/// Tells the server, after the login, which of the other apps it asks about are installed on the
+/// device; this device can list none, so the list is empty.
 /// </summary>
 public static class AppsUtility
 {
 	public static void sendApps(string playerId)
 	{
-		throw new NotImplementedException();
+		_.Endpoints.Send(BRARIMEX.MessageType.REPORT_APPS, new object[] { playerId, new string[0] });
 	}
 }

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The game's shared sprites and materials, set in the scene: currency icons, flags, ranking ribbons,
-/// button icons, fishing-type icons, card and ribbon sprites, the grayscale material. Declared from its
-/// callers (about 25 files); the getters are not written yet.
+/// button icons, fishing-type icons, card and ribbon sprites, the grayscale material. The icons that
+/// come in sets are loaded from Resources by their set's folder and their name.
 /// </summary>
 public class GraphicsSystem : AGameSystem
 {
@@ -52,26 +52,26 @@ public class GraphicsSystem : AGameSystem
 
 	public Sprite GetCurrencySprite(Currency.EditorCurrency currency)
 	{
-		throw new NotImplementedException();
+		return Resources.Load<Sprite>("Currencies/" + currency);
 	}
 
 	public Sprite GetCountryFlag(string countryCode)
 	{
-		throw new NotImplementedException();
+		return Resources.Load<Sprite>("Flags/" + countryCode);
 	}
 
 	public Sprite GetRankingRibbon(string place)
 	{
-		throw new NotImplementedException();
+		return Resources.Load<Sprite>("Ribbons/" + place);
 	}
 
 	public Sprite GetButtonSprite(ButtonIcon icon)
 	{
-		throw new NotImplementedException();
+		return Resources.Load<Sprite>("ButtonIcons/" + icon);
 	}
 
 	public Sprite GetFishingSprite(FishingType type)
 	{
-		throw new NotImplementedException();
+		return Resources.Load<Sprite>("FishingTypes/" + type);
 	}
 }

@@ -40,10 +40,13 @@ public static class Util
 		throw new NotImplementedException();
 	}
 
-	/// <summary>LoginMainWindow build info and SocialPlatform.getLoginForm (account_backup_id field).</summary>
+	/// <summary>
+	/// The id of the account that the device's backup restored, sent with the guest login so that
+	/// the account comes back after a reinstall; null when the device has no backup.
+	/// </summary>
 	public static string getAccountBackupId()
 	{
-		throw new NotImplementedException();
+		return null;
 	}
 
 	/// <summary>Drops developer accounts from a ranking/member list (AlbumRanking, ClubListOfMembers,

@@ -4,13 +4,12 @@ namespace BRARIMEX
 {
 	/// <summary>
 	/// The device id sent in the login form (SocialPlatform.getLoginForm "device_id").
-	/// Declared from its caller; not written yet.
 	/// </summary>
 	public static class DeviceInfo
 	{
 		public static string deviceId
 		{
-			get { throw new NotImplementedException(); }
+			get { return UnityEngine.SystemInfo.deviceUniqueIdentifier; }
 		}
 	}
 }
