@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,11 +26,17 @@ namespace Host
             StringBuilder text = new StringBuilder();
             List<string> stack = new List<string>();
             WindowComponent top = Top;
-            foreach (WindowComponent window in UnityEngine.Object.FindObjectsOfType<WindowComponent>())
+            if (_.WindowsManager != null)
             {
-                stack.Add(window.GetType().Name);
+                // The manager's stack, top first; the engine shows what the manager keeps active.
+                IEnumerable<WindowComponent> windows = (IEnumerable<WindowComponent>) typeof(WindowsManager)
+                    .GetField("Stack", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_.WindowsManager);
+                foreach (WindowComponent window in windows)
+                {
+                    stack.Add(window.GetType().Name);
+                }
             }
-            text.AppendLine("windows: " + (stack.Count == 0 ? "(none)" : string.Join(", ", stack)));
+            text.AppendLine("windows (top first): " + (stack.Count == 0 ? "(none)" : string.Join(", ", stack)));
             if (top == null)
             {
                 return text.ToString();

@@ -1,17 +1,29 @@
-using System;
+using System.Collections.Generic;
 
 /// <summary>
-/// Holds the special offers that the server sends along with any reply.
+/// Holds the special offers that the server sends along with any reply, most important first.
 /// </summary>
 public class OffersSystem : AGameSystem
 {
-    public void ReceiveOffers(JS.Data offers)
+    private readonly List<OfferDTO> offers = new List<OfferDTO>();
+
+    public void ReceiveOffers(JS.Data received)
     {
-        throw new NotImplementedException();
+        offers.Clear();
+        OfferDTO[] parsed = JS.Serialization.Deserialize<OfferDTO[]>(received);
+        if (parsed != null)
+        {
+            offers.AddRange(parsed);
+        }
     }
 
     public PromopackDTO GetMostImportant()
     {
-        throw new NotImplementedException();
+        return offers.Count == 0 ? null : offers[0];
+    }
+
+    public override void Restart()
+    {
+        offers.Clear();
     }
 }

@@ -18,9 +18,14 @@ namespace Game.Tests
         public readonly GameServer.Server Server;
         public readonly string DataDir;
 
-        public TestGame(Action<string> editServerData = null)
+        /// <summary>
+        /// A game on a new device, or, given the folder of an earlier game's device, a second start
+        /// on that device.
+        /// </summary>
+        public TestGame(Action<string> editServerData = null, string deviceOf = null)
         {
             DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            if (deviceOf != null) Copy(Path.Combine(deviceOf, "device"), Path.Combine(DataDir, "device"));
             string serverData = Path.Combine(DataDir, "server");
             Copy(Path.Combine(AppContext.BaseDirectory, "ServerData"), serverData);
             if (editServerData != null) editServerData(serverData);
@@ -66,7 +71,14 @@ namespace Game.Tests
         {
             EngineLoop.Reset();
             Server.Dispose();
-            try { Directory.Delete(DataDir, true); } catch (IOException) { }
+        }
+
+        /// <summary>
+        /// Types into the inputs and clicks, as a player would.
+        /// </summary>
+        public void Do(params string[] commands)
+        {
+            foreach (string command in commands) Host.Screen.Execute(command, Run);
         }
 
         /// <summary>
@@ -86,6 +98,9 @@ namespace Game.Tests
                     }
                 }
             }
+            LoginSystem.GuestPlatform.reset();
+            LoginSystem.StandalonePlatform.reset();
+            LoginSystem.FacebookPlatform.reset();
             _.IsInitialized = false;
             _.SessionId = null;
             _.InitialData = null;
