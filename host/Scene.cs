@@ -83,6 +83,27 @@ namespace Host
             new GameObject("FisheryMask").AddComponent<Image>().transform.SetParent(container.transform);
             fishery.FisheryContainer = container.AddComponent<FisheryContainer>();
             fishery.changeFisheryTime = 1f;
+
+            // The fishing view starts hidden; its rod is a chain of five parts, each holding the
+            // next part first and its picture last.
+            FishingSystem fishing = systems.AddComponent<FishingSystem>();
+            GameObject fishingView = new GameObject("FishingView");
+            fishingView.SetActive(false);
+            fishing.rodBehavior = fishingView.AddComponent<RodBehaviour>();
+            GameObject part = fishing.rodBehavior.rod = new GameObject("rod");
+            part.transform.SetParent(fishingView.transform);
+            List<GameObject> parts = new List<GameObject>();
+            for (int i = 0; i < 5; i++)
+            {
+                GameObject next = new GameObject("rodPart" + i);
+                next.AddComponent<RectTransform>();
+                next.transform.SetParent(part.transform);
+                parts.Add(part = next);
+            }
+            foreach (GameObject rodPart in parts)
+            {
+                new GameObject("rodPicture").AddComponent<Image>().transform.SetParent(rodPart.transform);
+            }
         }
 
         /// <summary>
