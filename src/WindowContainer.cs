@@ -77,7 +77,7 @@ public class WindowContainer : WindowBase
 
     internal void Close(bool immediate = false)
     {
-        var child = GetComponentInChildren<WindowComponent>();
+        var child = GetComponentInChildren<WindowComponent>(true);
 
         if (immediate)
         {

@@ -1,18 +1,34 @@
 using System;
+using UnityEngine;
 
 /// <summary>
-/// The news shown in the main screen's slider.
+/// The news shown in the main screen's slider: the list and how many of them the player has not
+/// read yet.
 /// </summary>
 public class NewsData
 {
-    public NewsDTO[] News
+    private readonly NewsDTO[] news;
+    private readonly int unread;
+
+    public NewsData() : this(null, 0)
     {
-        get { throw new NotImplementedException(); }
     }
 
+    public NewsData(NewsDTO[] news, int unread)
+    {
+        this.news = news ?? new NewsDTO[0];
+        this.unread = Math.Min(unread, this.news.Length);
+    }
+
+    public NewsDTO[] News
+    {
+        get { return news; }
+    }
+
+    /// <summary>The number of unread news.</summary>
     public int AnyNewMessages()
     {
-        throw new NotImplementedException();
+        return unread;
     }
 }
 
@@ -25,17 +41,28 @@ public class GoldpackPromotionModel
 }
 
 /// <summary>
-/// A running shop promotion.
+/// A running shop promotion: active from when the server announces it (the initial data's
+/// currentPromotion, or a reply's promotion field) until its seconds to the end run out.
 /// </summary>
 public class ShopPromotionModel
 {
-    public bool Active
+    private bool announced;
+    private float endTime;
+
+    public void Set(CurrentPromotionDTO promotion)
     {
-        get { throw new NotImplementedException(); }
+        announced = promotion != null && promotion.active;
+        endTime = Time.realtimeSinceStartup + (promotion == null ? 0 : promotion.toEnd);
     }
 
+    public bool Active
+    {
+        get { return RemainingTime > 0; }
+    }
+
+    /// <summary>Whole seconds left, rounded up; 0 when there is no promotion.</summary>
     public int RemainingTime
     {
-        get { throw new NotImplementedException(); }
+        get { return announced ? Math.Max(0, (int)Math.Ceiling(endTime - Time.realtimeSinceStartup)) : 0; }
     }
 }

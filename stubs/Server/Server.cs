@@ -344,6 +344,8 @@ namespace GameServer
                     return new JsonObject { ["repository"] = player.DeepClone(), ["player"] = player.DeepClone() };
                 case "getGoldpacks":
                     return Repo(new JsonObject { ["goldpacks"] = new JsonArray(), ["subscriptions"] = new JsonArray() });
+                case "newsRead":
+                    return Repo(initialData["news"].DeepClone());
                 case "reportApps":
                     return Repo(new JsonObject { ["success"] = true });
                 case "refreshMessages":

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MainScreenTests
+    {
+        [Fact]
+        public void GuestReachesTheMainScreenWithHisCurrenciesAndFishery()
+        {
+            using (TestGame game = new TestGame())
+            {
+                List<string> errors = new List<string>();
+                bool refreshed = false;
+                Application.logMessageReceived += (message, stack, type) =>
+                {
+                    if (type == LogType.Error || type == LogType.Exception) errors.Add(message);
+                    refreshed |= message.StartsWith("REFRESH:");
+                };
+                JsonNode player = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server", "player.json")));
+                game.RunUntil(() => game.Top<LoginMainWindow>() != null);
+                Host.Screen.Execute("click btnLogin", game.Run);
+                game.RunUntil(() => game.Top<MainScreenWindow>() != null);
+                game.Run(1f);
+                Assert.True(_.GetSystem<BuffsSystem>().enabled);
+
+                MainScreenWindow window = game.Top<MainScreenWindow>();
+                Assert.Equal(((int)player["silver"]).Shorten(), window.GetText("textSilver").text);
+                Assert.Equal(((int)player["gold"]).Shorten(), window.GetText("textGold").text);
+                Assert.Equal(((int)player["gems"]).Shorten(), window.GetText("textGems").text);
+                Assert.Equal(((int)player["level"]).ToString(), window.GetText("textLevelValue").text);
+                Assert.Equal((int)player["lastFisheryId"], _.GetSystem<FisherySystem>().CurrentFisheryId);
+
+                // The refresher asks for the server's messages about every 21 seconds.
+                game.RunUntil(() => refreshed, 25f);
+                Assert.Empty(errors);
+            }
+        }
+
+        [Theory]
+        [InlineData(0, "0")]
+        [InlineData(9999, "9999")]
+        [InlineData(10000, "10K")]
+        [InlineData(12399, "12.3K")]
+        [InlineData(250000, "250K")]
+        [InlineData(1500000, "1.5M")]
+        [InlineData(-25000, "-25K")]
+        [InlineData(int.MaxValue, "2.1B")]
+        public void ShortenKeepsSmallAmountsAndCutsLargeOnesToOneDecimal(int amount, string shown)
+        {
+            Assert.Equal(shown, amount.Shorten());
+        }
+    }
+}
