@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -107,10 +108,14 @@ public class RemoteTextureManager
         return _.BuildParams.AssetUrl() + (url.StartsWith("/") ? "" : "/") + url;
     }
 
+    /// <summary>Forgets the loaded pictures; downloads on their way still reach their images.</summary>
     public void CleanUp()
     {
         cache.Clear();
-        wanted.Clear();
+        foreach (Image gone in wanted.Keys.Where(image => image == null).ToList())
+        {
+            wanted.Remove(gone);
+        }
     }
 
     public void CleanManager()

@@ -87,6 +87,11 @@ namespace GameServer
             string path = req.Url.AbsolutePath;
             string body;
             using (var r = new StreamReader(req.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
+            if (path.StartsWith("/assets/"))
+            {
+                Asset(ctx, path.Substring(8));
+                return;
+            }
             int status = 200;
             string reply, type = "application/json";
             try
@@ -103,6 +108,25 @@ namespace GameServer
                 byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "");
                 ctx.Response.StatusCode = status;
                 ctx.Response.ContentType = type + "; charset=utf-8";
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception) { }
+        }
+
+        // Pictures: files under the data folder's assets/, by the path after /assets/.
+        private void Asset(HttpListenerContext ctx, string relative)
+        {
+            string root = Path.GetFullPath(Path.Combine(dataDir, "assets"));
+            string file = Path.GetFullPath(Path.Combine(root, relative));
+            bool found = file.StartsWith(root + Path.DirectorySeparatorChar) && File.Exists(file);
+            if (log) Console.Error.WriteLine("GET /assets/" + relative + " -> " + (found ? 200 : 404));
+            try
+            {
+                byte[] bytes = found ? File.ReadAllBytes(file) : new byte[0];
+                ctx.Response.StatusCode = found ? 200 : 404;
+                ctx.Response.ContentType = "image/png";
                 ctx.Response.ContentLength64 = bytes.Length;
                 ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 ctx.Response.Close();

@@ -34,10 +34,42 @@ namespace Game.Tests
                 Assert.Equal(((int)player["gems"]).Shorten(), window.GetText("textGems").text);
                 Assert.Equal(((int)player["level"]).ToString(), window.GetText("textLevelValue").text);
                 Assert.Equal((int)player["lastFisheryId"], _.GetSystem<FisherySystem>().CurrentFisheryId);
+                // The fishery's picture (2 x 2 in the server data) is the background.
+                Image background = _.GetSystem<FisherySystem>().Fishery.GetComponent<Image>();
+                game.RunUntil(() => background.sprite != null);
+                Assert.Equal(2, background.sprite.texture.width);
 
                 // The refresher asks for the server's messages about every 21 seconds.
                 game.RunUntil(() => refreshed, 25f);
                 Assert.Empty(errors);
+            }
+        }
+
+        [Fact]
+        public void PicturesLoadOncePerAddressAndAFailedOneKeepsTheImage()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.RunUntil(() => game.Top<LoginMainWindow>() != null);
+                List<string> warnings = new List<string>();
+                Application.logMessageReceived += (message, stack, type) =>
+                {
+                    if (type == LogType.Warning) warnings.Add(message);
+                };
+                Image first = new GameObject("first").AddComponent<Image>();
+                Image second = new GameObject("second").AddComponent<Image>();
+                Sprite blank = first.sprite = new Sprite();
+
+                _.TextureManager.SetTexture(first.gameObject, "/fisheries/none.png");
+                game.RunUntil(() => warnings.Exists(w => w.Contains("/assets/fisheries/none.png")));
+                Assert.Same(blank, first.sprite);
+
+                // A ":hash" after the file name is not part of the address.
+                _.TextureManager.SetTexture(first, "/fisheries/lake.png:1a2b");
+                game.RunUntil(() => first.sprite != blank);
+                Assert.Equal(2, first.sprite.texture.width);
+                _.TextureManager.SetTexture(second, "/fisheries/lake.png:1a2b");
+                Assert.Same(first.sprite.texture, second.sprite.texture);
             }
         }
 
