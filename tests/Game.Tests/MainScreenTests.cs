@@ -25,8 +25,9 @@ namespace Game.Tests
                 game.RunUntil(() => game.Top<LoginMainWindow>() != null);
                 Host.Screen.Execute("click btnLogin", game.Run);
                 game.RunUntil(() => game.Top<MainScreenWindow>() != null);
-                game.Run(1f);
-                Assert.True(_.GetSystem<BuffsSystem>().enabled);
+                // The buffs of the fishery come last; the window fills its texts on its first frame.
+                game.RunUntil(() => _.GetSystem<BuffsSystem>().enabled);
+                game.Run(0.5f);
 
                 MainScreenWindow window = game.Top<MainScreenWindow>();
                 Assert.Equal(((int)player["silver"]).Shorten(), window.GetText("textSilver").text);
