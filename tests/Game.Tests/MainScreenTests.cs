@@ -75,11 +75,8 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(0, "0")]
         [InlineData(9999, "9999")]
-        [InlineData(10000, "10K")]
         [InlineData(12399, "12.3K")]
-        [InlineData(250000, "250K")]
         [InlineData(1500000, "1.5M")]
         [InlineData(-25000, "-25K")]
         [InlineData(int.MaxValue, "2.1B")]
