@@ -69,6 +69,7 @@ namespace Game.Tests
                 Assert.Null(_.InitialData);
                 game.Do("click btnStart");
                 game.RunUntil(() => game.Top<MainScreenWindow>() != null);
+                Assert.Null(_.WindowsManager.GetWindow<LoginPortal>());
             }
         }
 
