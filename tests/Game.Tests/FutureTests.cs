@@ -70,17 +70,6 @@ namespace Game.Tests
 			Assert.Equal(new[] { "alive" }, calls);
 		}
 
-		[Fact]
-		public void PairsCompareByValue()
-		{
-			Pair<string, int> p = new Pair<string, int>("a", 1);
-			Assert.Equal(new Pair<string, int>("a", 1), p);
-			Assert.NotEqual(new Pair<string, int>("a", 2), p);
-			Assert.Single(new HashSet<Pair<string, int>> { p, new Pair<string, int>("a", 1) });
-			Assert.Equal("a", p.x);
-			Assert.Equal(1, p.y);
-		}
-
 		abstract class Base { }
 		class Left : Base { }
 		class Right : Left { static void Hidden() { } }

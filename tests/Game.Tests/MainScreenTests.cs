@@ -74,6 +74,23 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void DispatchedProfileReachesItsSubscribedHandlerAndTheTopPanel()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.RunUntil(() => game.Top<LoginMainWindow>() != null);
+                Host.Screen.Execute("click btnLogin", game.Run);
+                game.RunUntil(() => game.Top<MainScreenWindow>() != null);
+                JsonObject player = (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "server", "player.json")));
+                player["silver"] = 12399;
+                ProfileDTO profile = JS.Serialization.Deserialize<ProfileDTO>(JS.JSON.parse(player.ToJsonString()));
+                _.MessageDispatcher.DispatchMessage(BRARIMEX.MessageType.GET_PLAYER_INFO, profile);
+                Assert.Same(profile, _.Model.Profile);
+                Assert.Equal("12.3K", game.Top<MainScreenWindow>().GetText("textSilver").text);
+            }
+        }
+
         [Theory]
         [InlineData(9999, "9999")]
         [InlineData(12399, "12.3K")]
