@@ -15,7 +15,7 @@ namespace Game.Tests
     /// </summary>
     public sealed class TestGame : IDisposable
     {
-        public readonly GameServer.Server Server;
+        public GameServer.Server Server;
         public readonly string DataDir;
 
         /// <summary>
@@ -71,6 +71,18 @@ namespace Game.Tests
         {
             EngineLoop.Reset();
             Server.Dispose();
+        }
+
+        /// <summary>
+        /// The server goes down and comes back on the same address with its data reloaded, so the
+        /// sessions it gave out are gone.
+        /// </summary>
+        public void RestartServer()
+        {
+            int port = new Uri(Server.Url).Port;
+            Server.Dispose();
+            Server = new GameServer.Server(port, Path.Combine(DataDir, "server"));
+            Server.Start();
         }
 
         /// <summary>

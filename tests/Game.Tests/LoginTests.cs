@@ -74,16 +74,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FaultReplyRestartsToTheLoginWindowAndReportsTheMessage()
+        public void LostSessionRestartsToTheLoginWindowAndReportsTheFault()
         {
             using (TestGame game = new TestGame())
             {
                 game.RunUntil(() => game.Top<LoginMainWindow>() != null);
                 game.Do("click btnLogin");
                 game.RunUntil(() => game.Top<MainScreenWindow>() != null);
-                _.Endpoints.Send(BRARIMEX.MessageType.GET_CLUB_RANKING);
+                game.RestartServer();
                 game.RunUntil(() => game.Top<ReportWindow>() != null);
-                Assert.Equal("unknown method\n#2", Host.Screen.Find<Text>("text").text);
+                Assert.Equal(_.GetSystem<LockitSystem>().GetLockit("fls.feedback.error.subject") + "\n#1", Host.Screen.Find<Text>("text").text);
                 Assert.Null(_.SessionId);
                 Assert.NotNull(_.WindowsManager.GetWindow<LoginMainWindow>());
                 Assert.Null(_.WindowsManager.GetWindow<MainScreenWindow>());
