@@ -47,12 +47,12 @@ public class ProfileDTO
 		{
 			get { return !rewardReady && duration <= 0; }
 		}
-		private float _durationEnd;
+		private UnscaledTimer _duration;
 		/// <summary>Seconds left: sent as seconds from now, then counts down (below 0 once over).</summary>
 		public int duration
 		{
-			get { return (int)System.Math.Ceiling(_durationEnd - UnityEngine.Time.unscaledTime); }
-			set { _durationEnd = UnityEngine.Time.unscaledTime + value; }
+			get { return _duration.time; }
+			set { _duration = new UnscaledTimer(value); }
 		}
 	}
 

@@ -4,11 +4,11 @@
 public class TreasureBoxDTO
 {
 	public bool available;
-	private float _available_inEnd;
+	private UnscaledTimer _available_in;
 	/// <summary>Seconds left: sent as seconds from now, then counts down (below 0 once over).</summary>
 	public int available_in
 	{
-		get { return (int)System.Math.Ceiling(_available_inEnd - UnityEngine.Time.unscaledTime); }
-		set { _available_inEnd = UnityEngine.Time.unscaledTime + value; }
+		get { return _available_in.time; }
+		set { _available_in = new UnscaledTimer(value); }
 	}
 }

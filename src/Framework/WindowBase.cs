@@ -41,7 +41,7 @@ public abstract class WindowBase : MonoBehaviour
 
     public UnityEngine.UI.Text GetText(string name, bool warnIfMissing = true)
     {
-        return GetElementByName<UnityEngine.UI.Text>(name, warnIfMissing);
+        return gameObject.GetText(name, warnIfMissing);
     }
 
     /// <summary>

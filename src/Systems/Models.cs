@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// The news shown in the main screen's slider: the list and how many of them the player has not
@@ -47,12 +46,12 @@ public class GoldpackPromotionModel
 public class ShopPromotionModel
 {
     private bool announced;
-    private float endTime;
+    private UnscaledTimer toEnd;
 
     public void Set(CurrentPromotionDTO promotion)
     {
         announced = promotion != null && promotion.active;
-        endTime = Time.realtimeSinceStartup + (promotion == null ? 0 : promotion.toEnd);
+        toEnd = new UnscaledTimer(promotion == null ? 0 : promotion.toEnd);
     }
 
     public bool Active
@@ -63,6 +62,6 @@ public class ShopPromotionModel
     /// <summary>Whole seconds left, rounded up; 0 when there is no promotion.</summary>
     public int RemainingTime
     {
-        get { return announced ? Math.Max(0, (int)Math.Ceiling(endTime - Time.realtimeSinceStartup)) : 0; }
+        get { return announced ? Math.Max(0, toEnd.time) : 0; }
     }
 }
