@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -67,14 +68,15 @@ namespace Host
         }
 
         /// <summary>
-        /// Finds an active part by name, in the top window first and then anywhere on the canvas.
+        /// Finds an active part by name (the nth of that name), in the top window first and then
+        /// anywhere on the canvas.
         /// </summary>
-        public static T Find<T>(string name) where T : Component
+        public static T Find<T>(string name, int nth = 1) where T : Component
         {
             WindowComponent top = Top;
             IEnumerable<T> candidates = top == null ? new T[0] : top.GetComponentsInChildren<T>(false);
-            T found = candidates.FirstOrDefault(c => c.name == name);
-            return found != null ? found : UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+            T found = candidates.Where(c => c.name == name).Skip(nth - 1).FirstOrDefault();
+            return found != null ? found : UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.name == name).Skip(nth - 1).FirstOrDefault();
         }
 
         /// <summary>
@@ -108,7 +110,23 @@ namespace Host
                     wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f);
                     return Describe();
                 case "click":
-                    return Click(words.Length > 1 ? words[1] : "") ?? Describe();
+                    return Click(words.Length > 1 ? words[1] : "", words.Length > 2 ? int.Parse(words[2]) : 1) ?? Describe();
+                case "hold":
+                case "release":
+                    Transform pressed = words.Length > 1 ? Find<Transform>(words[1]) : null;
+                    if (pressed == null) return "nothing to press named " + (words.Length > 1 ? words[1] : "");
+                    PointerEventData pointer = new PointerEventData(null);
+                    foreach (Component handler in pressed.GetComponents<Component>())
+                    {
+                        if (words[0] == "hold" && handler is IPointerDownHandler) ((IPointerDownHandler) handler).OnPointerDown(pointer);
+                        if (words[0] == "release" && handler is IPointerUpHandler) ((IPointerUpHandler) handler).OnPointerUp(pointer);
+                    }
+                    return Describe();
+                case "pick":
+                    Dropdown dropdown = words.Length > 1 ? Find<Dropdown>(words[1]) : null;
+                    if (dropdown == null) return "no dropdown named " + (words.Length > 1 ? words[1] : "");
+                    dropdown.value = dropdown.options.FindIndex(o => o.text == (words.Length > 2 ? words[2] : ""));
+                    return Describe();
                 case "type":
                     InputField input = words.Length > 1 ? Find<InputField>(words[1]) : null;
                     if (input == null) return "no input named " + (words.Length > 1 ? words[1] : "");
@@ -120,20 +138,20 @@ namespace Host
                     wait(0.1f);
                     return Describe();
                 default:
-                    return "commands: show | click NAME | type NAME TEXT | back | wait SECONDS | quit";
+                    return "commands: show | click NAME [N] | type NAME TEXT | hold NAME | release NAME | pick NAME OPTION | back | wait SECONDS | quit";
             }
         }
 
-        private static string Click(string name)
+        private static string Click(string name, int nth)
         {
-            Button button = Find<Button>(name);
+            Button button = Find<Button>(name, nth);
             if (button != null)
             {
                 if (!button.interactable) return name + " is disabled";
                 button.onClick.Invoke();
                 return null;
             }
-            Toggle toggle = Find<Toggle>(name);
+            Toggle toggle = Find<Toggle>(name, nth);
             if (toggle != null)
             {
                 toggle.isOn = !toggle.isOn;

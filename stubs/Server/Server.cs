@@ -5,13 +5,14 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
 
 namespace GameServer
 {
-    public sealed class Server : IDisposable
+    public sealed partial class Server : IDisposable
     {
         private readonly string dataDir;
         private readonly int port;
@@ -315,83 +316,91 @@ namespace GameServer
                     return Profiles(ids, me);
                 case "selectAccount":
                     return new JsonObject();
-                case "confirmPurchase":
-                    return new JsonObject { ["status"] = false, ["statuses"] = new JsonArray() };
-                case "registerPlayerVote":
-                    return new JsonObject { ["status"] = false };
             }
-            return new JsonObject { ["faultCode"] = 2, ["faultString"] = "unknown method" };
+            return Handle("portal:" + method, args) ?? new JsonObject { ["faultCode"] = 2, ["faultString"] = "unknown method" };
         }
 
-        // 6. Game messages.
+        // 6. Game messages: each area's partial file answers its methods ([Handles]); the side
+        // fields of every reply ([SideFields]) come after.
         private JsonNode Game(string method, string sid, JsonArray args)
         {
             if (sid == null || !sessions.ContainsKey(sid))
                 return new JsonObject { ["faultCode"] = 1, ["faultString"] = "fls.feedback.error.subject" };
-            switch (method)
-            {
-                case "getInitialData":
-                {
-                    var repo = (JsonObject)initialData.DeepClone();
-                    repo["profile"] = player.DeepClone();
-                    return new JsonObject { ["repository"] = repo, ["magazines"] = new JsonObject { ["amount"] = 0 } };
-                }
-                case "getPlayerInfo":
-                    return Repo(player.DeepClone());
-                case "getFisheryGeneralInfo":
-                case "refreshFishery":
-                {
-                    JsonObject fishery = Fishery(IntArg(args, 0));
-                    if (fishery == null) return new JsonObject { ["faultCode"] = 3, ["faultString"] = "dto.exception.fishery.notFound" };
-                    if (method == "refreshFishery") return Repo(fishery.DeepClone());
-                    var fish = new JsonArray();
-                    foreach (JsonNode f in (JsonArray)fishery["fishes"]) fish.Add(new JsonObject { ["id"] = (int)f["id"], ["training"] = null });
-                    return Repo(new JsonObject
-                    {
-                        ["fishery"] = fishery.DeepClone(),
-                        ["fish"] = fish,
-                        ["recomended"] = new JsonArray(),
-                        ["points"] = new JsonObject { ["current"] = 0, ["total"] = 100 },
-                        ["pointsEarned"] = 0,
-                        ["pointsLimit"] = 100
-                    });
-                }
-                case "getBuffs":
-                {
-                    var buffs = new JsonObject { ["now"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
-                    foreach (string b in new[] { "net", "food", "xp", "strength", "clubStrength", "quickcatch", "licence", "sonar" })
-                        buffs[b] = null;
-                    return Repo(buffs);
-                }
-                case "buy":
-                    Buy(IntArg(args, 0), args.Count > 1 && args[1] != null ? args[1].ToString() : "silver", Math.Max(1, IntArg(args, 2)));
-                    return new JsonObject { ["repository"] = player.DeepClone(), ["player"] = player.DeepClone() };
-                case "getGoldpacks":
-                    return Repo(new JsonObject { ["goldpacks"] = new JsonArray(), ["subscriptions"] = new JsonArray() });
-                case "newsRead":
-                    return Repo(initialData["news"].DeepClone());
-                case "reportApps":
-                    return Repo(new JsonObject { ["success"] = true });
-                case "refreshMessages":
-                case "report":
-                    return new JsonObject();
-            }
-            return new JsonObject { ["faultCode"] = 2, ["faultString"] = "unknown method" };
+            Func<string, JsonArray, JsonNode> handler;
+            if (!Handlers().TryGetValue(method, out handler))
+                return new JsonObject { ["faultCode"] = 2, ["faultString"] = "unknown method" };
+            JsonNode reply = handler(method, args);
+            JsonObject obj = reply as JsonObject;
+            if (obj != null && !obj.ContainsKey("faultCode"))
+                foreach (Action<string, JsonObject> side in sideFields) side(method, obj);
+            return reply;
         }
 
-        // Takes the price of one pack in the chosen currency; an equipped copy of the item gets the amount.
-        private void Buy(int itemId, string currency, int amount)
+        // The handlers by request path ("portal:" and "sa:" before the portal's and the standalone API's).
+        private Dictionary<string, Func<string, JsonArray, JsonNode>> handlers;
+        private readonly List<Action<string, JsonObject>> sideFields = new List<Action<string, JsonObject>>();
+
+        private Dictionary<string, Func<string, JsonArray, JsonNode>> Handlers()
         {
-            JsonObject item = ((JsonArray)((JsonObject)initialData["shop"])["all"]).OfType<JsonObject>().FirstOrDefault(i => (int)i["id"] == itemId);
-            if (item == null || item[currency] == null || player[currency] == null) return;
-            int price = (int)item[currency], have = (int)player[currency];
-            if (price > have) return;
-            player[currency] = have - price;
-            foreach (string slot in new[] { "lastRod", "lastLine", "lastHook", "lastReel", "lastBait", "lastLure" })
+            if (handlers != null) return handlers;
+            handlers = new Dictionary<string, Func<string, JsonArray, JsonNode>>();
+            foreach (MethodInfo m in GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
             {
-                var eq = player[slot] as JsonObject;
-                if (eq != null && (int)eq["id"] == itemId) eq["amount"] = (int)eq["amount"] + amount;
+                HandlesAttribute handles = m.GetCustomAttribute<HandlesAttribute>();
+                if (handles != null)
+                {
+                    Func<string, JsonArray, JsonNode> handler;
+                    if (m.GetParameters().Length == 2)
+                        handler = m.CreateDelegate<Func<string, JsonArray, JsonNode>>(this);
+                    else
+                    {
+                        Func<JsonArray, JsonNode> plain = m.CreateDelegate<Func<JsonArray, JsonNode>>(this);
+                        handler = (path, args) => plain(args);
+                    }
+                    foreach (string path in handles.Paths) handlers.Add(path, handler);
+                }
+                if (m.GetCustomAttribute<SideFieldsAttribute>() != null)
+                    sideFields.Add(m.CreateDelegate<Action<string, JsonObject>>(this));
             }
+            return handlers;
+        }
+
+        private JsonNode Handle(string path, JsonArray args)
+        {
+            Func<string, JsonArray, JsonNode> handler;
+            return Handlers().TryGetValue(path, out handler) ? handler(path, args) : null;
+        }
+
+        // One-on-one messages wait here until the next refreshMessages reply carries them.
+        private readonly List<JsonNode> pendingMessages = new List<JsonNode>();
+
+        private void QueueMessage(JsonObject message)
+        {
+            pendingMessages.Add(message);
+        }
+
+        private JsonObject WithPlayer(JsonObject reply)
+        {
+            reply["player"] = player.DeepClone();
+            return reply;
+        }
+
+        private int Amount(string currency)
+        {
+            return player[currency] == null ? 0 : (int)player[currency];
+        }
+
+        // Takes the price if the player has it; false (nothing taken) otherwise.
+        private bool Pay(string currency, int price)
+        {
+            if (price > Amount(currency)) return false;
+            player[currency] = Amount(currency) - price;
+            return true;
+        }
+
+        private void Credit(string currency, int amount)
+        {
+            player[currency] = Amount(currency) + amount;
         }
 
         private static JsonObject Repo(JsonNode value)
@@ -404,11 +413,6 @@ namespace GameServer
             if (args.Count <= i || args[i] == null) return 0;
             int v;
             return int.TryParse(args[i].ToString(), out v) ? v : 0;
-        }
-
-        private JsonObject Fishery(int id)
-        {
-            return ((JsonArray)initialData["fisheries"]).OfType<JsonObject>().FirstOrDefault(f => (int)f["id"] == id);
         }
     }
 }
