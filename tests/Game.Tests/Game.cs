@@ -62,6 +62,19 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// Logs in as a guest, as a player would, and waits until the main screen is up with its
+        /// fishery's boosts loaded.
+        /// </summary>
+        public MainScreenWindow LogInAsGuest()
+        {
+            RunUntil(() => Top<LoginMainWindow>() != null);
+            Do("click btnLogin");
+            RunUntil(() => Top<MainScreenWindow>() != null && _.GetSystem<BuffsSystem>().enabled);
+            Run(0.5f);
+            return Top<MainScreenWindow>();
+        }
+
         public T Top<T>() where T : WindowComponent
         {
             return Host.Screen.Top as T;
