@@ -21,6 +21,12 @@ namespace Host
         /// </summary>
         public const long ProtocolVersion = 1;
 
+        /// <summary>
+        /// The setting for a development build (Initializer.ReleaseMode false, the dev overlay
+        /// shown): GAME_DEV_BUILD=1. Without it the build is a release build.
+        /// </summary>
+        public const string DevBuildSetting = "GAME_DEV_BUILD";
+
         public static Initializer Build()
         {
             GameObject canvas = new GameObject("Canvas");
@@ -35,7 +41,7 @@ namespace Host
             manager.Blende = Resources.Load<GameObject>("Blende");
             FillPrefabPaths(manager);
 
-            GameObject devOverlay = new GameObject("DevOverlay");
+            GameObject devOverlay = BuildDevOverlay();
 
             GameObject systems = new GameObject("Systems");
             systems.SetActive(false);
@@ -54,11 +60,27 @@ namespace Host
             initializer.playerSettings_bundleVersionCode = 1;
             initializer.bundleIdentifier = "com.example.fishing";
             initializer.assetBundleVersion = 1;
+            initializer.ReleaseMode = Environment.GetEnvironmentVariable(DevBuildSetting) != "1";
 
             managerObject.SetActive(true);
             systems.SetActive(true);
             initializerObject.SetActive(true);
             return initializer;
+        }
+
+        /// <summary>
+        /// The overlay of a development build: the debug button first, the water animation panel
+        /// (hidden) second.
+        /// </summary>
+        private static GameObject BuildDevOverlay()
+        {
+            GameObject devOverlay = new GameObject("DevOverlay");
+            GameObject debugButton = new GameObject("btnDebug");
+            debugButton.transform.SetParent(devOverlay.transform);
+            debugButton.AddComponent<Image>();
+            debugButton.AddComponent<Button>().onClick.AddListener(debugButton.AddComponent<ButtonWatch>().onClick);
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("WaterAnimationDebug"), devOverlay.transform);
+            return devOverlay;
         }
 
         /// <summary>
@@ -80,7 +102,11 @@ namespace Host
             fishery.Fishery.AddComponent<Image>();
             new GameObject("FisheryImage").AddComponent<Image>().transform.SetParent(fishery.Fishery.transform);
             GameObject container = new GameObject("FisheryContainer");
-            new GameObject("FisheryMask").AddComponent<Image>().transform.SetParent(container.transform);
+            // The mask carries the water animation's material, whose speed, size and height the
+            // container sets.
+            Image mask = new GameObject("FisheryMask").AddComponent<Image>();
+            mask.material = new Material { name = "WaterAnimation" };
+            mask.transform.SetParent(container.transform);
             fishery.FisheryContainer = container.AddComponent<FisheryContainer>();
             fishery.changeFisheryTime = 1f;
 

@@ -38,12 +38,24 @@ namespace Host
                 }
             }
             text.AppendLine("windows (top first): " + (stack.Count == 0 ? "(none)" : string.Join(", ", stack)));
-            if (top == null)
+            if (top != null)
             {
-                return text.ToString();
+                text.AppendLine("top: " + top.GetType().Name);
+                Parts(text, top.gameObject);
             }
-            text.AppendLine("top: " + top.GetType().Name);
-            foreach (Component part in top.GetComponentsInChildren<Component>(false))
+            // A development build's overlay lies over the windows.
+            GameObject devOverlay = _.Initializer == null ? null : _.Initializer.DevOverlay;
+            if (devOverlay != null && devOverlay.activeInHierarchy)
+            {
+                text.AppendLine("dev overlay:");
+                Parts(text, devOverlay);
+            }
+            return text.ToString();
+        }
+
+        private static void Parts(StringBuilder text, GameObject root)
+        {
+            foreach (Component part in root.GetComponentsInChildren<Component>(false))
             {
                 string line = Line(part);
                 if (line != null)
@@ -51,7 +63,6 @@ namespace Host
                     text.AppendLine("  " + line);
                 }
             }
-            return text.ToString();
         }
 
         private static string Line(Component part)
@@ -64,6 +75,8 @@ namespace Host
                 return "toggle " + part.name + ": " + (((Toggle) part).isOn ? "on" : "off");
             if (part is InputField)
                 return "input " + part.name + ": " + ((InputField) part).text;
+            if (part is Dropdown)
+                return "dropdown " + part.name + ": " + string.Join(" | ", ((Dropdown) part).options.Select(o => o.text));
             return null;
         }
 

@@ -36,8 +36,7 @@ public class PanelParameterAnimation : WindowComponent
 
 	private void ChangeValue(float value)
 	{
-		// The "#.#" format shows one decimal and no leading zero, so 0.5 shows as ".5" and 0 shows
-		// as an empty string.
-		GetElementByName<Text>("TextValue").text = value.ToString("#.#");
+		// One decimal at most, so 0.5 shows as "0.5" and 0 as "0".
+		GetElementByName<Text>("TextValue").text = value.ToString("0.#");
 	}
 }

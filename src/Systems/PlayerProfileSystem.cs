@@ -18,7 +18,8 @@ public class PlayerProfileSystem : AGameSystem
 
     /// <summary>
     /// A profile that comes with any reply (its "player" field, or the answer to
-    /// GET_PLAYER_INFO) replaces the one from the initial data.
+    /// GET_PLAYER_INFO) replaces the one from the initial data; a higher level than the replaced
+    /// one is a level-up.
     /// </summary>
     [SubscribeTo(typeof(ProfileDTO))]
     public void onPlayerProfile(MessageType mt, ProfileDTO msg, JS.Data json, object data)
@@ -27,10 +28,15 @@ public class PlayerProfileSystem : AGameSystem
         {
             return;
         }
+        bool levelUp = _.InitialData.profile != null && msg.level > _.InitialData.profile.level;
         _.InitialData.profile = msg;
         if (OnProfileChanged != null)
         {
             OnProfileChanged();
+        }
+        if (levelUp && onLevelUpEvent != null)
+        {
+            onLevelUpEvent(new LevelInfoDTO());
         }
     }
 
@@ -39,9 +45,15 @@ public class PlayerProfileSystem : AGameSystem
         throw new NotImplementedException();
     }
 
+    /// <summary>
+    /// Tells the screens that the profile changed (its currencies, level or gear).
+    /// </summary>
     public void refreshProfileData()
     {
-        throw new NotImplementedException();
+        if (OnProfileChanged != null)
+        {
+            OnProfileChanged();
+        }
     }
 
     /// <summary>Stores the magic fish chosen in ChooseMagicFishSlot (by shop item id).</summary>
