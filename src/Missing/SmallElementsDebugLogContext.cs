@@ -1,8 +1,6 @@
-using System;
-
 /// <summary>
 /// MessageSmallElements context for one debug log entry (DebugItem.onClick); the window shows
-/// msg.message and msg.trace. Declared from its callers; not written yet.
+/// msg.message and msg.trace.
 /// </summary>
 public class SmallElementsDebugLogContext : SmallElementsContext
 {
@@ -10,6 +8,6 @@ public class SmallElementsDebugLogContext : SmallElementsContext
 
 	public SmallElementsDebugLogContext(DebugMessage msg)
 	{
-		throw new NotImplementedException();
+		this.msg = msg;
 	}
 }
