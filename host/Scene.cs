@@ -41,6 +41,12 @@ namespace Host
             manager.Blende = Resources.Load<GameObject>("Blende");
             FillPrefabPaths(manager);
 
+            // The main camera carries the frame-rate graph, hidden until the debug console shows it.
+            GameObject camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            camera.AddComponent<DentedPixelPerformance.FPSGraphC>().enabled = false;
+
             GameObject devOverlay = BuildDevOverlay();
 
             GameObject systems = new GameObject("Systems");
