@@ -1,29 +1,51 @@
-using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A pool of instances of one prefab component: get takes a free or new instance, release gives one
-/// back, releaseAll gives back all (Prizes, PrizesItem). Declared from its callers; not written yet.
+/// A pool of instances of one prefab component: get takes a released or a new instance (the
+/// caller places it), release hides one and keeps it for the next get, releaseAll gives back all
+/// (Prizes, PrizesItem). Instances destroyed meanwhile are skipped.
 /// </summary>
 public class PrefabPool<T> where T : Component
 {
+	private readonly T prefab;
+	private readonly List<T> instances = new List<T>();
+	private readonly Stack<T> free = new Stack<T>();
+
 	public PrefabPool(T prefab)
 	{
-		throw new NotImplementedException();
+		this.prefab = prefab;
 	}
 
 	public T get()
 	{
-		throw new NotImplementedException();
+		while (free.Count > 0)
+		{
+			T instance = free.Pop();
+			if (instance != null)
+			{
+				instance.gameObject.SetActive(true);
+				return instance;
+			}
+		}
+		T created = Object.Instantiate(prefab);
+		instances.Add(created);
+		return created;
 	}
 
 	public void release(T instance)
 	{
-		throw new NotImplementedException();
+		instance.gameObject.SetActive(false);
+		free.Push(instance);
 	}
 
 	public void releaseAll()
 	{
-		throw new NotImplementedException();
+		free.Clear();
+		instances.RemoveAll(instance => instance == null);
+		foreach (T instance in instances)
+		{
+			release(instance);
+		}
 	}
 }

@@ -42,6 +42,10 @@ public static class StringExtensions
 	/// <summary>The text with its first letter in upper case (ShopItemInfo's use-button label).</summary>
 	public static string ToUpperFirst(this string s)
 	{
-		throw new NotImplementedException();
+		if (string.IsNullOrEmpty(s))
+		{
+			return s;
+		}
+		return char.ToUpper(s[0]) + s.Substring(1);
 	}
 }

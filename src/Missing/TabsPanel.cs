@@ -2,32 +2,35 @@ using System;
 
 /// <summary>
 /// Page index of a paged window. Callers subscribe to OnCurrentPageChanged before setting
-/// currentPage and expect the assignment to raise it (TabWindow, Quests, QuestDescription, ...).
-/// Declared from its callers; not written yet.
+/// currentPage and expect each assignment to raise it (TabWindow, Quests, QuestDescription, ...).
+/// The arrows of Quests and QuestsCategory step past the ends without a bounds check, so the page
+/// wraps: one past the last is the first, one before the first is the last.
 /// </summary>
 public class TabsPanel
 {
 	public event Action OnCurrentPageChanged;
 
+	private int page;
+
 	public TabsPanel()
 	{
-		throw new NotImplementedException();
 	}
 
 	public TabsPanel(int numberOfTabs)
 	{
-		throw new NotImplementedException();
+		this.numberOfTabs = numberOfTabs;
 	}
 
-	public int numberOfTabs
-	{
-		get { throw new NotImplementedException(); }
-		set { throw new NotImplementedException(); }
-	}
+	public int numberOfTabs { get; set; }
 
 	public int currentPage
 	{
-		get { throw new NotImplementedException(); }
-		set { throw new NotImplementedException(); }
+		get { return page; }
+		set
+		{
+			page = numberOfTabs > 0 ? (value % numberOfTabs + numberOfTabs) % numberOfTabs : value;
+			if (OnCurrentPageChanged != null)
+				OnCurrentPageChanged();
+		}
 	}
 }
