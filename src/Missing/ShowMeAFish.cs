@@ -1,23 +1,39 @@
-using System;
-
 /// <summary>
-/// A fish picture view, filled from a shop item or a short fish record (rankings, event quests,
-/// blackjack results, magazine events). Declared from its callers; not written yet.
+/// A fish picture (fishImage) with an optional weight (textWeight), filled from a shop item or a
+/// short fish record (rankings, event quests, blackjack results, magazine events), or left blank
+/// for an empty fish. With showInfo a tap (onClick) opens the fish's info.
 /// </summary>
 public class ShowMeAFish : WindowElement
 {
+	private ShopItemDTO fish;
+	private bool showInfo;
+
+	/// <summary>An empty fish: no picture, no weight, no info.</summary>
 	public void Init()
 	{
-		throw new NotImplementedException();
+		fish = null;
+		_.TextureManager.UnsetTexture(GetElementByName("fishImage"));
+		GetElementByName("textWeight").SetActive(false);
 	}
 
-	public void Init(ShopItemDTO fish, bool flag)
+	public void Init(ShopItemDTO fish, bool showInfo)
 	{
-		throw new NotImplementedException();
+		this.fish = fish;
+		this.showInfo = showInfo;
+		_.TextureManager.SetTexture(GetElementByName("fishImage"), fish.big_img_url);
+		GetElementByName("textWeight").SetActive(false);
 	}
 
-	public void Init(LaconicFishDTO fish, bool flag)
+	public void Init(LaconicFishDTO fish, bool showInfo)
 	{
-		throw new NotImplementedException();
+		Init(_.Model.FisheryModel.GetFish(fish.id), showInfo);
+		GetText("textWeight").text = WeightUtil.GetWeightString(fish.weight);
+		GetElementByName("textWeight").SetActive(true);
+	}
+
+	public void onClick()
+	{
+		if (fish != null && showInfo)
+			_.GetSystem<FishInfoSystem>().ShowFishInfo(fish.id);
 	}
 }
