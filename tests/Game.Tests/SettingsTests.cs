@@ -253,6 +253,11 @@ namespace Game.Tests
                 game.Run(0.2f);
                 Assert.Contains("A warning for the console", shown());
                 Assert.DoesNotContain("A log line for the console", shown());
+                Button[] items = Host.Screen.Top.GetComponentsInChildren<Button>(false).Where(button => button.name == "DebugItem(Clone)").ToArray();
+                int warning = Array.FindIndex(items, item => item.GetComponentInChildren<Text>().text == "A warning for the console");
+                game.Do("click DebugItem(Clone) " + (warning + 1));
+                Assert.Equal("A warning for the console", game.Top<MessageSmallElements>().GetText("textLogMsg").text);
+                game.Do("click btnClose");
                 game.Do("click btnClose");
                 game.Run(0.5f);
                 Assert.True(_.Initializer.DevOverlay.activeSelf);
