@@ -167,12 +167,12 @@ public class Shop : WindowComponent {
     }
 
     /// <summary>
-    /// The slot type must match the type passed to PopulateScroll: PackageSlot for BLACKJACK,
-    /// ShopSlot otherwise.
+    /// The slot is of the type that FillWithData gave PopulateScroll: a PackageSlot for a
+    /// subcategory of packages, a ShopSlot otherwise.
     /// </summary>
     void FillSlot(int index, WindowElement _slot)
     {
-        if (shopType != ShopSystem.LowerFieldsType.BLACKJACK)
+        if (_slot is ShopSlot)
         {
             (_slot as ShopSlot).Init(items[index]);
         }

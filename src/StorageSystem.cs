@@ -104,8 +104,8 @@ public class BackpackSystem : StorageSystem {
 
 	public void openItemList(string subCat, bool closeAfterBackClick){
 		ShopSubCategoryDTO subcatDTO = _.Model.BackpackModel.GetShopSubCatById(subCat);
-        // Keeps only items matching a fish type of the current fishery. This overwrites the shared
-        // subcategory's item array in place, so later reads see the filtered list.
+        // Keeps only items matching a fish type of the current fishery, in a copy: the backpack's
+        // own subcategory keeps all its items.
         string[] fishTypes = _.Model.FisheryModel.GetFishery(_.GetSystem<FisherySystem>().CurrentFisheryId).fishType;
         List<int> a = new List<int>();
         foreach (var item_id in subcatDTO.items)
@@ -115,7 +115,7 @@ public class BackpackSystem : StorageSystem {
                 a.Add(item_id);
             }
         }
-        subcatDTO.items = a.ToArray();
+        subcatDTO = new ShopSubCategoryDTO { img_url = subcatDTO.img_url, mobileImg = subcatDTO.mobileImg, name = subcatDTO.name, description = subcatDTO.description, id = subcatDTO.id, items = a.ToArray(), packages = subcatDTO.packages };
         if (closeAfterBackClick)
         {
             openStorageItemListClosedAfterBackClick(subcatDTO);

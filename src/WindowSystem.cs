@@ -37,7 +37,7 @@ public class WindowSystem : AGameSystem
 
 	public void openBackpack()
 	{
-		_.WindowsManager.OpenWindow<StorageMainCategories>(false);
+		GetSystem<BackpackSystem>().openBackpackMainCategories();
 	}
 
 	///--------[Avatar]--------//

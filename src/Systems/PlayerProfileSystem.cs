@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using BRARIMEX;
 
 /// <summary>
@@ -16,6 +17,16 @@ public class PlayerProfileSystem : AGameSystem
 
     public AvatarNew myAvatar;
 
+    private void Awake()
+    {
+        PreloaderSystem.OnGotInitialData += updateFishingMode;
+    }
+
+    private void OnDestroy()
+    {
+        PreloaderSystem.OnGotInitialData -= updateFishingMode;
+    }
+
     /// <summary>
     /// A profile that comes with any reply (its "player" field, or the answer to
     /// GET_PLAYER_INFO) replaces the one from the initial data.
@@ -28,15 +39,47 @@ public class PlayerProfileSystem : AGameSystem
             return;
         }
         _.InitialData.profile = msg;
+        updateFishingMode();
         if (OnProfileChanged != null)
         {
             OnProfileChanged();
         }
     }
 
+    /// <summary>
+    /// Equipment goes into its slot: an item that the fishing mode does not allow switches to the
+    /// first mode that allows it, and the equipment that mode does not allow is taken off. Boosts
+    /// and nets are used on the fishery. Used from the backpack, the backpack's windows close.
+    /// </summary>
     public void UseItem(ShopItemDTO item, bool fromStorage)
     {
-        throw new NotImplementedException();
+        if (_.Model.ProfileModel.setLastEq(item))
+        {
+            FishingMode mode = ProfileModel.currentFishingMode;
+            if (mode == null || !_.Model.ShopModel.CanUseInFishingMode(item, mode))
+            {
+                ProfileModel.currentFishingMode = FishingMode.MODES_BY_PRIORITY.FirstOrDefault(m => _.Model.ShopModel.CanUseInFishingMode(item, m)) ?? mode;
+                _.Model.ProfileModel.adaptEqs();
+                if (onFishingModeChanged != null)
+                {
+                    onFishingModeChanged();
+                }
+            }
+            if (OnProfileChanged != null)
+            {
+                OnProfileChanged();
+            }
+        }
+        else
+        {
+            GetSystem<BuffsSystem>().useBuff(item);
+        }
+        if (fromStorage)
+        {
+            _.WindowsManager.CloseWindow<Backpack>();
+            _.WindowsManager.CloseWindow<StorageSubCategories>();
+            _.WindowsManager.CloseWindow<StorageMainCategories>();
+        }
     }
 
     public void refreshProfileData()
@@ -50,9 +93,16 @@ public class PlayerProfileSystem : AGameSystem
         throw new NotImplementedException();
     }
 
-    /// <summary>Updates the fishing mode after a magic fish was chosen (ChooseMagicFishWindow).</summary>
+    /// <summary>
+    /// The fishing mode follows the equipment (the initial data's, each new profile's, or after a
+    /// magic fish was chosen in ChooseMagicFishWindow); nothing equipped keeps the mode.
+    /// </summary>
     public void updateFishingMode()
     {
-        throw new NotImplementedException();
+        ProfileModel.currentFishingMode = _.Model.ProfileModel.getFishinModeByEquipment() ?? ProfileModel.currentFishingMode;
+        if (onFishingModeChanged != null)
+        {
+            onFishingModeChanged();
+        }
     }
 }
