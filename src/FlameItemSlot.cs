@@ -5,18 +5,18 @@ using UnityEngine;
 /// fillWithData and the click handlers read item data through this ItemComponent.
 /// </summary>
 [RequireComponent(typeof(ItemComponent))]
-public class FlameItemSlot : WindowComponent,
+public class FlameItemSlot : WindowElement,
 	IScroll<ShopItemDTO> {
 
 	bool notEnoughLevel;
 	ItemComponent itemCmp;
 
-	public void fillWithData(ShopItemDTO item, object[] args = null, System.Action callback = null) {
+	public void Init(ShopItemDTO item, object[] args = null, System.Action callback = null) {
 		itemCmp = GetComponent<ItemComponent>();
-		itemCmp.itemDTO = item;
+		itemCmp.ItemDTO = item;
 
-		getElementByName("panelShopPromoDiscount").SetActive(item.hasDiscount);
-		getElementByName("oldPricePanel").SetActive(item.hasDiscount);
+		GetElementByName("panelShopPromoDiscount").SetActive(item.hasDiscount);
+		GetElementByName("oldPricePanel").SetActive(item.hasDiscount);
 
 		// When the player's level is too low, the padlock stays visible with the required level,
 		// and buy and info show a message instead.
@@ -24,22 +24,22 @@ public class FlameItemSlot : WindowComponent,
 			GetElementByName<UnityEngine.UI.Text>("textLevel").text = item.reqLevel.ToString();
 			notEnoughLevel = true;
 		} else {
-			getElementByName("panelPadlock").SetActive(false);
+			GetElementByName("panelPadlock").SetActive(false);
 		}
 
 		Currency currency = item.GetDiscountedCurrency();
 		GetElementByName<UnityEngine.UI.Text>("textGems").text =
-			currency.value(item).shorten();
+			item.Worth(currency, true).Shorten();
 		GetElementByName<UnityEngine.UI.Text>("textOldPrice").text =
-			currency.oldValue(item).shorten();
+			item.Worth(currency, false).Shorten();
 
-		GetElementByName<UnityEngine.UI.Image>("panelGoldIcon").sprite = currency.sprite;
+		GetElementByName<UnityEngine.UI.Image>("panelGoldIcon").sprite = currency.GetSprite();
 		
-		@_.textureManager.SetTexture(GetElementByName<UnityEngine.UI.Image>("icon"), item.img_url);
+		_.TextureManager.SetTexture(GetElementByName<UnityEngine.UI.Image>("icon"), item.img_url);
 
 		// The second argument lets the label be absent. The null check covers both a missing label
 		// and missing promotion data.
-		UnityEngine.UI.Text discount = getText("_textDiscount", true);
+		UnityEngine.UI.Text discount = GetText("_textDiscount", true);
 		if(discount != null && item.promotionData != null) {
 		  discount.text = "-"+item.promotionData.discount+"%";
 		}
@@ -48,7 +48,7 @@ public class FlameItemSlot : WindowComponent,
 	public void onBuyClick(BuyButtonComponent buyCmp) {
 		// The currency is set before the level check, so it is updated even when the purchase is
 		// refused.
-		buyCmp.editorCurrency = itemCmp.itemDTO.GetDiscountedCurrency().getEditorCurrency();
+		buyCmp.editorCurrency = itemCmp.ItemDTO.GetDiscountedCurrency().GetEditorCurrency();
 		
 		if (notEnoughLevel) {
 			showNotEnoughLevel();
@@ -62,18 +62,18 @@ public class FlameItemSlot : WindowComponent,
 			showNotEnoughLevel();
 		} else {
 			var contextInfo = new ItemContextInfo();
-			GetSystem<ShopSystem>().openItemInfo(itemCmp.itemDTO, contextInfo);
+			GetSystem<ShopSystem>().OpenItemInfo(itemCmp.ItemDTO, contextInfo);
 		}
 	}
 
 	void showNotEnoughLevel() {
-		MessageSmallWindow mw = @_._WindowsManager.OpenWindow<MessageSmallWindow>();
+		MessageSmallWindow mw = _.WindowsManager.OpenWindow<MessageSmallWindow>();
 		LockitSystem l = GetSystem<LockitSystem>();
-		string mess = l.getLockit("facepalmContentnotEnoughLevel");
-		string txt = l.getLockit("reqLevelText");
+		string mess = l.GetLockit("facepalmContentnotEnoughLevel");
+		string txt = l.GetLockit("reqLevelText");
 		// The message joins two lockit texts with the required level, for example "...\nRequired
 		// level 12".
-		mw.init(mess + "\n" + txt + " " + itemCmp.itemDTO.reqLevel);
+		mw.Init(mess + "\n" + txt + " " + itemCmp.ItemDTO.reqLevel);
 	}
 
 }

@@ -4,13 +4,13 @@ using UnityEngine;
 public class FlamePopupWindow : WindowComponent {
 	Text timer;
 
-	public void init(FlamePromotionDTO promoData) {
+	public void Init(FlamePromotionDTO promoData) {
 		LockitSystem ls = GetSystem<LockitSystem>();
-		GetElementByName<Text>("textPromotion").text = ls.getLockit("shopBtnPromoLabel").ToUpper();
+		GetElementByName<Text>("textPromotion").text = ls.GetLockit("shopBtnPromoLabel").ToUpper();
 		timer = GetElementByName<Text>("textTimer");
 
-		GetComponent<ScrollBehaviour>().populateScroll<FlameItemSlot, ShopItemDTO>(promoData.items);
-		// The handler is removed in onClose, so a closed popup gets no further timer updates.
+		GetComponent<ScrollBehaviour>().PopulateScroll<FlameItemSlot, ShopItemDTO>(promoData.items);
+		// The handler is removed in OnDestroy, so a closed popup gets no further timer updates.
 		PromotionsSystem.onShopPromoUpdate += updateTimer;
 		// The first call fills the timer right away. If the promotion is already inactive, it
 		// closes the window.
@@ -19,14 +19,14 @@ public class FlamePopupWindow : WindowComponent {
 
 	void updateTimer(ShopPromotionModel sm) {
 		// The popup closes itself as soon as the promotion is no longer active.
-		if (!sm.active) {
-			@_._WindowsManager.CloseWindow<FlamePopupWindow>();
+		if (!sm.Active) {
+			_.WindowsManager.CloseWindow<FlamePopupWindow>();
 			return;
 		}
-		timer.text = Util.timestampToString((int)sm.remainingTime);
+		timer.text = Util.timestampToString((int)sm.RemainingTime);
 	}
 
-	override public void onClose() {
+	void OnDestroy() {
 		PromotionsSystem.onShopPromoUpdate -= updateTimer;
 	}
 }
