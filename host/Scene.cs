@@ -75,6 +75,12 @@ namespace Host
             sound.sources = sources.ToArray();
             sound.fastSource = new GameObject("FastSource").AddComponent<AudioSource>();
 
+            // The hint bubble and arrow that the tutorial and the suggestions place over the windows.
+            TutorialBubbleSystem bubbles = systems.AddComponent<TutorialBubbleSystem>();
+            Set(bubbles, "prefabBubble", Resources.Load<GameObject>("Tutorial/Bubble"));
+            Set(bubbles, "prefabBlueBubble", Resources.Load<GameObject>("Tutorial/BlueBubble"));
+            Set(bubbles, "prefabArrow", Resources.Load<GameObject>("Tutorial/Arrow"));
+
             FisherySystem fishery = systems.AddComponent<FisherySystem>();
             fishery.Fishery = new GameObject("Fishery");
             fishery.Fishery.AddComponent<Image>();

@@ -51,6 +51,14 @@ namespace Host
                     text.AppendLine("  " + line);
                 }
             }
+            // What the game lays over the windows on the canvas, such as a hint bubble.
+            foreach (Text over in GameObject.Find("Canvas").GetComponentsInChildren<Text>(false))
+            {
+                if (over.GetComponentInParent<WindowContainer>() == null && over.text.Length > 0)
+                {
+                    text.AppendLine("over the windows: " + Line(over));
+                }
+            }
             return text.ToString();
         }
 

@@ -6,9 +6,12 @@ public class ChestSystem : AGameSystem
 
 	public void SetChest( JS.Data data )
 	{
-        // Null data leaves the previous chest in place; only Restart clears it.
+        // A null treasureBox clears the chest.
         if (data == null || data is JS.Null)
+        {
+            chest = null;
             return;
+        }
 
 		chest = JS.Serialization.Deserialize<TreasureBoxDTO>(data);
 	}

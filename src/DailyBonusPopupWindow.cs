@@ -7,6 +7,7 @@ public class DailyBonusPopupWindow : WindowComponent
     private int active;
     public Sprite[] sprites;
     public GameObject otherSide;
+    private GameObject otherSideInstance;
 
     /// <summary>
     /// Day from the model is capped at 5, so every day past five shows as the last slot.
@@ -29,8 +30,8 @@ public class DailyBonusPopupWindow : WindowComponent
             {
                 state = RewardIcon.Status.Active;
                 // The reverse side card is made under the active slot but stays hidden until
-                // something activates it.
-                var otherSideInstance = Instantiate(otherSide);
+                // the claim's reward arrives.
+                otherSideInstance = Instantiate(otherSide);
                 otherSideInstance.transform.position = slot.transform.position;
                 otherSideInstance.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
                 otherSideInstance.transform.SetParent(slot.transform);
@@ -59,8 +60,22 @@ public class DailyBonusPopupWindow : WindowComponent
     }
 
     /// <summary>
-    /// Shows only the first reward item; a claim with no items or no image leaves the popup
-    /// unchanged.
+    /// The ok button: the first click claims the day's bonus, the next one closes the popup.
+    /// </summary>
+    public void onOkClick()
+    {
+        if (claimed)
+        {
+            onCloseClick();
+            return;
+        }
+        claimed = true;
+        GetSystem<DailyBonusSystem>().claim();
+    }
+
+    /// <summary>
+    /// Shows only the first reward item, on the active day's reverse side; a claim with no items or
+    /// no image leaves the popup unchanged.
     /// </summary>
     public void ReceiveClaim(DailyBonusRewardDTO msg)
     {
@@ -79,5 +94,6 @@ public class DailyBonusPopupWindow : WindowComponent
         // Day label gets a "+" on day 5, since later days are capped there, e.g. day 7 reads as
         // "5+".
         GetText("osText").text = GetLockit("dailyBonusPopupDayLabel") + ' ' + active + (active == 5 ? "+" : string.Empty);
+        otherSideInstance.SetActive(true);
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The game's clock: raises the once-a-second events, drives the systems' SlowUpdate and keeps
-/// the time of the player's last action.
+/// the time of the player's last action, after which an idle player gets a hint.
 /// </summary>
 public class TimerUpdater : MonoBehaviour
 {
@@ -28,9 +28,13 @@ public class TimerUpdater : MonoBehaviour
         lastActionTime = lastTick;
     }
 
+    /// <summary>
+    /// The player did something: the idle time starts again and a shown hint goes away.
+    /// </summary>
     public void RegisterSomeAction()
     {
         lastActionTime = Time.realtimeSinceStartup;
+        _.GetSystem<SuggestionSystem>().HideSuggestion();
     }
 
     private void Update()
@@ -51,6 +55,12 @@ public class TimerUpdater : MonoBehaviour
         if (onEachSecond != null) onEachSecond();
         if (OnEachSecondAlways != null) OnEachSecondAlways();
         if (onEachSecondWithTime != null) onEachSecondWithTime(passed);
+        // A player idle for the initial data's suggestion time gets a hint bubble.
+        SuggestionSystem suggestions = _.GetSystem<SuggestionSystem>();
+        if (suggestions.CheckIfCanShowSuggestion() && !suggestions.showingSuggestion && now - lastActionTime >= _.Model.InitSettings.playerSuggestionTime)
+        {
+            suggestions.ShowSuggestion();
+        }
         foreach (AGameSystem system in FindObjectsOfType<AGameSystem>())
         {
             system.SlowUpdate();

@@ -17,7 +17,7 @@ public class OffersSystem : AGameSystem
         }
     }
 
-    public PromopackDTO GetMostImportant()
+    public OfferDTO GetMostImportant()
     {
         return offers.Count == 0 ? null : offers[0];
     }

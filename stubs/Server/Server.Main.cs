@@ -1,4 +1,6 @@
-// Stand-in for the game's server: the main screen's messages (initial data, profile, refresh, news).
+// Stand-in for the game's server: the main screen's messages (initial data, profile, refresh, news,
+// daily bonus, offers).
+using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -36,6 +38,42 @@ namespace GameServer
         private JsonNode NewsRead(JsonArray args)
         {
             return Repo(initialData["news"].DeepClone());
+        }
+
+        // The day's bonus (mainscreen.json, the last one for later days), once: the initial data's
+        // dailyBonus is no longer active after it; a second claim gets nothing.
+        [Handles("applyDailyBonus")]
+        private JsonNode ApplyDailyBonus(JsonArray args)
+        {
+            JsonObject state = (JsonObject)initialData["dailyBonus"];
+            if (!(bool)state["active"]) return Repo(new JsonObject { ["currencies"] = new JsonObject(), ["items"] = new JsonArray() });
+            JsonArray days = (JsonArray)MainScreenData["dailyBonus"];
+            JsonObject reward = (JsonObject)days[Math.Min((int)state["day"], days.Count) - 1];
+            Grant(reward);
+            state["active"] = false;
+            return WithPlayer(Repo(reward.DeepClone()));
+        }
+
+        // The running offers, each with its seconds left from the first time they were sent.
+        private JsonArray offers;
+
+        [SideFields]
+        private void Offers(string method, JsonObject reply)
+        {
+            if (offers == null)
+            {
+                offers = (JsonArray)MainScreenData["offers"].DeepClone();
+                foreach (JsonNode offer in offers) offer["ends"] = Now() + (int)offer["duration"];
+            }
+            var running = new JsonArray();
+            foreach (JsonNode offer in offers.Where(o => (long)o["ends"] > Now()))
+            {
+                JsonObject sent = (JsonObject)offer.DeepClone();
+                sent["duration"] = (long)sent["ends"] - Now();
+                sent.Remove("ends");
+                running.Add(sent);
+            }
+            reply["offers"] = running;
         }
 
         [Handles("reportApps")]

@@ -79,12 +79,21 @@ namespace UnityEngine
         public override string ToString() { return text ?? "00000000000000000000000000000000"; }
     }
 
-    /// <summary>An empty bundle: the stand-in downloads none, so this only carries names a test put in.</summary>
+    /// <summary>A downloaded bundle: the stand-in reads no bundle format, so it holds one blank asset named after its
+    /// file, made of the type asked for (or only the names a test put in).</summary>
     public class AssetBundle : Object
     {
         public readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+        public AssetBundle() { }
+        public AssetBundle(string assetName) { assets[assetName] = null; }
         public string[] GetAllAssetNames() { return new List<string>(assets.Keys).ToArray(); }
-        public T LoadAsset<T>(string name) where T : Object { Object o; return assets.TryGetValue(name, out o) ? o as T : null; }
+        public T LoadAsset<T>(string name) where T : Object
+        {
+            Object o;
+            if (!assets.TryGetValue(name, out o)) return null;
+            if (o == null) assets[name] = o = (Object)Activator.CreateInstance(typeof(T));
+            return o as T;
+        }
         public Object LoadAsset(string name) { Object o; assets.TryGetValue(name, out o); return o; }
         public void Unload(bool unloadAllLoadedObjects) { }
     }

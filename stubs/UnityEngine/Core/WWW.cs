@@ -69,9 +69,13 @@ namespace UnityEngine
 
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 
-        // No cache here: always downloads. Nothing served here is a Unity asset bundle, so assetBundle is null.
+        // No cache here: always downloads. A downloaded file is taken as a bundle of one blank asset named after it.
         public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return new WWW(url); }
-        public AssetBundle assetBundle { get { return null; } }
+        AssetBundle m_bundle;
+        public AssetBundle assetBundle
+        {
+            get { return m_done && m_error == null ? m_bundle ?? (m_bundle = new AssetBundle(System.IO.Path.GetFileNameWithoutExtension(new Uri(m_url).AbsolutePath))) : null; }
+        }
 
         void Start(HttpMethod method, HttpContent content, Dictionary<string, string> headers)
         {
