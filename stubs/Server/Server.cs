@@ -371,12 +371,13 @@ namespace GameServer
             return Handlers().TryGetValue(path, out handler) ? handler(path, args) : null;
         }
 
-        // One-on-one messages wait here until the next refreshMessages reply carries them.
+        // One-on-one messages wait here until the next refreshMessages reply carries them (a test
+        // may queue its own).
         private readonly List<JsonNode> pendingMessages = new List<JsonNode>();
 
-        private void QueueMessage(JsonObject message)
+        public void QueueMessage(JsonObject message)
         {
-            pendingMessages.Add(message);
+            lock (gate) pendingMessages.Add(message);
         }
 
         private JsonObject WithPlayer(JsonObject reply)

@@ -91,7 +91,7 @@ namespace UnityEngine
         {
             Object o;
             if (!assets.TryGetValue(name, out o)) return null;
-            if (o == null) assets[name] = o = (Object)Activator.CreateInstance(typeof(T));
+            if (o == null) { assets[name] = o = (Object)Activator.CreateInstance(typeof(T)); o.name = name; }
             return o as T;
         }
         public Object LoadAsset(string name) { Object o; assets.TryGetValue(name, out o); return o; }
