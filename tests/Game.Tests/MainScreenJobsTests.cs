@@ -148,5 +148,173 @@ namespace Game.Tests
                 game.RunUntil(() => _.WindowsManager.GetWindow<TutorialWindow>() != null);
             }
         }
+
+        [Fact]
+        public void MainScreenButtonsOpenTheirWindowsAndLogAFirstTimeEvent()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                System.Collections.Generic.List<string> hits = _.Initializer.GetComponent<GoogleAnalyticsV4>().hits;
+                game.Do("click btnDaily");
+                Assert.NotNull(game.Top<DailyBonusPopupWindow>());
+                Assert.Contains("event FirstTime/DailyButton", hits);
+                game.Do("back", "click btnChest");
+                game.RunUntil(() => game.Top<TreasureBoxRewardPopUp>() != null);
+                game.Do("back", "click btnNews");
+                Assert.Contains("event FirstTime/NewsButton", hits);
+            }
+        }
+
+        private static string Text(string name)
+        {
+            return Host.Screen.Find<Text>(name).text;
+        }
+
+        [Fact]
+        public void ClaimingTheChestCreditsItsRewardAndStartsTheNextCountdown()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenChest(game);
+                Assert.Equal("Claim", Text("textChestTimer"));
+                Assert.True(Shown("glow"));
+                // The first chest has no extra rewards.
+                Assert.False(Shown("extraPanel"));
+                Assert.Equal("50", Text("textQuantity"));
+
+                game.Do("click btnClaim");
+                game.RunUntil(() => Shown("txtClaimed"));
+                Assert.Equal("Claimed", Text("txtClaimed"));
+                Assert.False(Shown("btnClaim"));
+                game.Do("click btnClose");
+                Assert.Equal("550", Text("textSilver"));
+                Assert.StartsWith("00:00:", Text("textChestTimer"));
+                Assert.False(Shown("glow"));
+                // A chest still counting down does not open.
+                game.Do("click btnChest");
+                Assert.NotNull(game.Top<MainScreenWindow>());
+            }
+        }
+
+        private static void OpenChest(TestGame game)
+        {
+            game.LogInAsGuest();
+            game.Do("click btnChest");
+            game.RunUntil(() => game.Top<TreasureBoxRewardPopUp>() != null);
+        }
+
+        /// <summary>The chests of the server's data, keeping only the one at the index.</summary>
+        private static Action<string> OnlyChest(int index)
+        {
+            return Edit("mainscreen.json", data =>
+            {
+                JsonArray chests = (JsonArray)data["treasureBox"]["chests"];
+                data["treasureBox"]["chests"] = new JsonArray(chests[index].DeepClone());
+            });
+        }
+
+        [Fact]
+        public void ClaimWithExtraPaysTheFeeUnlocksTheExtraAndTheLastChestLeaves()
+        {
+            using (TestGame game = new TestGame(OnlyChest(1)))
+            {
+                OpenChest(game);
+                Assert.Equal("10", Text("txtBtnClaimWithExtra"));
+                game.Do("click btnClaimWithExtra");
+                game.RunUntil(() => Shown("txtClaimed"));
+                Assert.Equal("Extra rewards unlocked", Text("txtExtraRewardInfo"));
+                Assert.False(Shown("padlock"));
+                game.Do("click btnClose");
+                Assert.Equal("15", Text("textGold"));
+                Assert.Equal("6", Text("textGems"));
+                // No chest is left: the server's null clears the chest and its button.
+                Assert.Null(_.GetSystem<ChestSystem>().chest);
+                Assert.False(Shown("btnChest"));
+            }
+        }
+
+        [Fact]
+        public void ClaimWithExtraShortOfCurrencyOffersToBuyMoreAndSendsNothing()
+        {
+            using (TestGame game = new TestGame(OnlyChest(2)))
+            {
+                OpenChest(game);
+                game.Do("click btnClaimWithExtra");
+                Assert.NotNull(game.Top<BuyMoreCurrencyWindow>());
+                game.Run(1f);
+                game.Do("back");
+                Assert.True(Shown("btnClaimWithExtra"));
+                Assert.True(_.GetSystem<ChestSystem>().chest.available);
+                Assert.Equal(5L, _.Model.Profile.GetAmount(Currency.Gems));
+            }
+        }
+
+        [Fact]
+        public void DailyBonusShowsTheDaysRewardAfterTheClaim()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                game.Do("click btnDaily");
+                Assert.False(Shown("osText"));
+                game.Do("click okButton");
+                game.RunUntil(() => Shown("osText"));
+                Assert.Equal("Day 1", Text("osText"));
+                game.Do("click okButton");
+                Assert.NotNull(game.Top<MainScreenWindow>());
+                Assert.Equal("600", Text("textSilver"));
+            }
+        }
+
+        [Fact]
+        public void LaterDaysShowAsTheFifthAndASecondClaimGetsNothing()
+        {
+            using (TestGame game = new TestGame(Edit("initialData.json", data => data["dailyBonus"]["day"] = 7)))
+            {
+                game.LogInAsGuest();
+                game.Do("click btnDaily", "click okButton");
+                game.RunUntil(() => Shown("osText"));
+                Assert.Equal("Day 5+", Text("osText"));
+                Assert.True(game.Top<DailyBonusPopupWindow>().GetElementByName("smallReward (4)").GetElementByName("visited").activeSelf);
+                game.Do("click okButton", "click btnDaily", "click okButton");
+                game.Run(1f);
+                Assert.False(Shown("osText"));
+                Assert.Equal(7L, _.Model.Profile.GetAmount(Currency.Gems));
+            }
+        }
+
+        [Fact]
+        public void PromoHubCountsDownTheOfferAndTheDayPartItsChange()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                Assert.Equal("Offers", Text("textPromoHubInfo"));
+                // The first offer of the server's data lasts a day.
+                Assert.Matches("^(24:00:00|23:59:..)$", Text("textPromoHubTimer"));
+                Assert.Equal("Day", Text("textPartOfDay"));
+                string next = Text("textTimeToChange");
+                Assert.StartsWith("Next in 00:59:", next);
+                game.Run(2f);
+                Assert.NotEqual(next, Text("textTimeToChange"));
+            }
+        }
+
+        [Fact]
+        public void RandomItemMessageShowsTheItemOnARibbonPopup()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                game.Server.QueueMessage(new JsonObject { ["type"] = "random_item", ["topic"] = "Lucky find", ["item_id"] = 1005, ["amount"] = 3 });
+                game.RunUntil(() => game.Top<RibbonBasicPopupWindow>() != null, 25f);
+                Assert.Equal("Lucky find", Text("textRibbon"));
+                game.RunUntil(() => Shown("textQuantity"));
+                Assert.Equal("3", Text("textQuantity"));
+                game.Do("click BaseButton");
+                Assert.NotNull(game.Top<MainScreenWindow>());
+            }
+        }
     }
 }
