@@ -43,6 +43,14 @@ namespace Host
                 text.AppendLine("top: " + top.GetType().Name);
                 Parts(text, top.gameObject);
             }
+            // What the game lays over the windows on the canvas, such as a hint bubble.
+            foreach (Text over in GameObject.Find("Canvas").GetComponentsInChildren<Text>(false))
+            {
+                if (over.GetComponentInParent<WindowContainer>() == null && over.text.Length > 0)
+                {
+                    text.AppendLine("over the windows: " + Line(over));
+                }
+            }
             // A development build's overlay lies over the windows.
             GameObject devOverlay = _.Initializer == null ? null : _.Initializer.DevOverlay;
             if (devOverlay != null && devOverlay.activeInHierarchy)
