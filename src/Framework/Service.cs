@@ -101,6 +101,7 @@ public class Service
 
     private async void Send(HttpRequestMessage request, Action<string> onOk, Action<string> onError)
     {
+        EngineLoop.RequestSent();
         string text = null;
         string error = null;
         try
@@ -130,5 +131,6 @@ public class Service
         {
             replies.Enqueue(() => onOk(text));
         }
+        EngineLoop.RequestAnswered();
     }
 }

@@ -40,15 +40,13 @@ namespace Game.Tests
 
         /// <summary>
         /// Runs frames of 0.1 s until the condition holds; fails after the given simulated time.
-        /// Replies arrive on other threads, so each frame also gives them a moment.
         /// </summary>
         public void RunUntil(Func<bool> condition, float seconds = 30f)
         {
             for (float t = 0; t < seconds; t += 0.1f)
             {
                 if (condition()) return;
-                EngineLoop.Frame(0.1f);
-                System.Threading.Thread.Sleep(5);
+                Frame();
             }
             Assert.Fail("Timed out; screen:\n" + Host.Screen.Describe());
         }
@@ -57,9 +55,18 @@ namespace Game.Tests
         {
             for (float t = 0; t < seconds; t += 0.1f)
             {
-                EngineLoop.Frame(0.1f);
-                System.Threading.Thread.Sleep(5);
+                Frame();
             }
+        }
+
+        /// <summary>
+        /// One frame of 0.1 s, after the replies to the requests already sent have arrived: game
+        /// time does not run on while the server answers.
+        /// </summary>
+        private static void Frame()
+        {
+            System.Threading.SpinWait.SpinUntil(() => EngineLoop.RequestsInFlight <= 0, 10000);
+            EngineLoop.Frame(0.1f);
         }
 
         /// <summary>

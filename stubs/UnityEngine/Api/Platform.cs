@@ -14,6 +14,8 @@ namespace UnityEngine
         static KeyCode pressed;
         static int pressedBeforeFrame = -1;
         public static void PressKey(KeyCode key) { pressed = key; pressedBeforeFrame = Time.frameCount; }
+        // A new game starts again at frame 0: a key pressed in the last one is forgotten.
+        internal static void ReleaseKeys() { pressedBeforeFrame = -1; }
         public static bool GetKeyDown(KeyCode key) { return key == pressed && Time.frameCount == pressedBeforeFrame + 1; }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }

@@ -51,6 +51,13 @@ namespace UnityEngine
         /// <summary>Thread-safe: runs the action on the loop thread during the next Frame.</summary>
         public static void Post(Action a) { if (a != null) posted.Enqueue(a); }
 
+        static int requestsInFlight;
+        /// <summary>Web requests sent whose answer is not yet queued for the loop; a test lets real time, not game
+        /// time, pass while any is out, so that game time does not depend on the machine's speed.</summary>
+        public static int RequestsInFlight { get { return System.Threading.Volatile.Read(ref requestsInFlight); } }
+        public static void RequestSent() { System.Threading.Interlocked.Increment(ref requestsInFlight); }
+        public static void RequestAnswered() { System.Threading.Interlocked.Decrement(ref requestsInFlight); }
+
         /// <summary>Destroys every scene object now (OnDisable/OnDestroy run), clears coroutines, invokes, queues and the
         /// Resources cache, forgets the loaded PlayerPrefs (re-read from file), sets time and frameCount to 0.</summary>
         public static void Reset()
@@ -61,6 +68,7 @@ namespace UnityEngine
             scene.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); nextFrame.Clear();
             while (posted.TryDequeue(out _)) { }
             Time.ResetTime();
+            Input.ReleaseKeys();
             Resources.ClearCache();
             PlayerPrefs.Unload();
             Application.LastOpenedUrl = null;

@@ -89,6 +89,7 @@ namespace UnityEngine
                     { content.Headers.Remove("Content-Type"); content.Headers.TryAddWithoutValidation(h.Key, h.Value); }
                     else req.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 }
+            EngineLoop.RequestSent();
             Task.Run(async () =>
             {
                 byte[] body = new byte[0]; string err = null;
@@ -107,6 +108,7 @@ namespace UnityEngine
                 catch (Exception e) { err = e.InnerException != null ? e.InnerException.Message : e.Message; }
                 finally { req.Dispose(); }
                 EngineLoop.Post(() => { m_bytes = body; m_error = err; m_headers = hs; m_done = true; });
+                EngineLoop.RequestAnswered();
             });
         }
     }
