@@ -13,7 +13,7 @@ namespace GameServer
             if (fishery == null) return new JsonObject { ["faultCode"] = 3, ["faultString"] = "dto.exception.fishery.notFound" };
             if (method == "refreshFishery") return Repo(fishery.DeepClone());
             var fish = new JsonArray();
-            foreach (JsonNode f in (JsonArray)fishery["fishes"]) fish.Add(new JsonObject { ["id"] = (int)f["id"], ["training"] = null });
+            foreach (JsonNode f in (JsonArray)fishery["fishes"]) fish.Add(new JsonObject { ["id"] = (int)f["id"], ["training"] = Training((int)f["id"]) });
             return Repo(new JsonObject
             {
                 ["fishery"] = fishery.DeepClone(),

@@ -115,14 +115,14 @@ namespace GameServer
         }
 
         // [fisheryId, itemId, currency, amount, ""]: pays and puts the boost in the backpack; answers
-        // the fishery's boosts (BuffsDTO), or null when refused. Starting it is the boosts' part.
+        // the fishery's boosts (BuffsDTO) with it started, or null when refused.
         [Handles("buyAndAddBuff")]
         private JsonNode BuyAndAddBuff(JsonArray args)
         {
             JsonObject item = ShopItem(IntArg(args, 1));
             if (!PayFor(item, StringArg(args, 2))) return Repo(null);
             AddToBackpack((int)item["id"], Math.Max(1, IntArg(args, 3)));
-            return GetBuffs(new JsonArray(IntArg(args, 0)));
+            return AddBuff(new JsonArray(IntArg(args, 0), (int)item["id"]));
         }
 
         // [shopId, itemId, 1, currency]: pays a package's price and adds its amount.
