@@ -63,6 +63,7 @@ public class BuffsModel {
 	}
 
 	public void removeBuff(BuffType type) {
+		buffsDTO.get()[type] = null;
 	}
 
 	public bool gotThatBuff(BuffType type) {

@@ -31,7 +31,7 @@ public class EndFishTrainingMessageWindow : WindowComponent
 
 	public void closeContainer ()
 	{
-		Container.Close ();
+		Close ();
 	}
 
 }

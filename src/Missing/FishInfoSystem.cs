@@ -1,19 +1,17 @@
-using System;
-
 /// <summary>
-/// Opens the info window of a fish by id (DuelResult, EventAlbumMainConnector, AlbumFishSlot).
-/// Declared from its callers; not written yet.
+/// Opens the info window of a fish by id (FishInfoSlot, ShowMeAFish, DuelResult,
+/// EventAlbumMainConnector, AlbumFishSlot).
 /// </summary>
 public class FishInfoSystem : AGameSystem
 {
 	public void ShowFishInfo(int fishId)
 	{
-		throw new NotImplementedException();
+		_.WindowsManager.OpenWindow<FishInfoWindow>(false).init(fishId);
 	}
 
 	/// <summary>The lower-case spelling AlbumFishSlot uses.</summary>
 	public void showFishInfo(int fishId)
 	{
-		throw new NotImplementedException();
+		ShowFishInfo(fishId);
 	}
 }
