@@ -52,7 +52,7 @@ namespace UnityEngine
         public static void Post(Action a) { if (a != null) posted.Enqueue(a); }
 
         /// <summary>Destroys every scene object now (OnDisable/OnDestroy run), clears coroutines, invokes, queues and the
-        /// Resources cache, forgets the loaded PlayerPrefs (re-read from file), sets time and frameCount to 0.</summary>
+        /// Resources cache and the pressed key, forgets the loaded PlayerPrefs (re-read from file), sets time and frameCount to 0.</summary>
         public static void Reset()
         {
             Building = false;
@@ -61,6 +61,7 @@ namespace UnityEngine
             scene.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); nextFrame.Clear();
             while (posted.TryDequeue(out _)) { }
             Time.ResetTime();
+            Input.PressKey(KeyCode.None);
             Resources.ClearCache();
             PlayerPrefs.Unload();
             Application.LastOpenedUrl = null;
