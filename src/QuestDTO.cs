@@ -86,6 +86,8 @@ public class QuestDTO
 		rewardExp = quest.rewardExp;
 		rewardTalentPts = quest.rewardTalentPts;
 		clubBuffPoints = quest.clubBuffPoints;
+		seasonalEventPoints = quest.seasonalEventPoints;
+		ingame_points = quest.ingame_points;
 		time = quest.time;
 		trem = quest.trem;
 		startedOn = quest.startedOn;

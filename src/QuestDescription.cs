@@ -157,7 +157,9 @@ public class QuestDescription : WindowElement
 		updateTime(0);
 		quest.onQuestTimeUpdate += updateTime;
 		quest.onQuestFailed += onQuestFailed;
-		quest.startQuest();
+		if( !quest.markedForTimer ){
+			quest.startQuest();
+		}
 	}
 
 	public void onBtnRightClicked() {
@@ -216,15 +218,15 @@ public class QuestDescription : WindowElement
 	public void onExchangeButtonClick()
 	{		
 		var window = _.WindowsManager.OpenWindow<YesNoCurrencyWindow>();
-		// getCurrency returns null when all prices are zero, and reading currency.x then throws.
-		var currency = quest.questData.skip.getCurrency();
+		// getCurrency returns null when all prices are zero: the exchange is then free.
+		var currency = quest.questData.skip.getCurrency() ?? new Pair<Currency, int>(Currency.Silver, 0);
 		window.init(GetLockit("str.fls.quests.question_skip"), GetLockit("str.fls.quests.button_skip"), currency.x, currency.y, () => { _.GetSystem<QuestsSystem>().exchangeQuest(quest); }, true);
 	}
 	
 	public void onSkipButtonClick()
 	{   
 		var window = _.WindowsManager.OpenWindow<YesNoCurrencyWindow>();
-		var currency = quest.questData.bribe.getCurrency();
+		var currency = quest.questData.bribe.getCurrency() ?? new Pair<Currency, int>(Currency.Silver, 0);
 		window.init(GetLockit("str.fls.quests.question_bribe"), GetLockit("skip"), currency.x, currency.y, () => { _.GetSystem<QuestsSystem>().skipQuest(quest); }, true);
 	}
 }

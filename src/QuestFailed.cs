@@ -30,11 +30,16 @@ public class QuestFailed : WindowComponent
 	}
 	
 	
-	/// <summary>
-	/// The window is closed before the acknowledge request is sent.
-	/// </summary>
 	public void closeAndAcknowledge() {
 		this.onBackClick();
+	}
+
+	/// <summary>
+	/// Closing this window in any way also acknowledges the quest; the window is closed before the
+	/// acknowledge request is sent.
+	/// </summary>
+	public override void onBackClick() {
+		base.onBackClick();
 		_.GetSystem<QuestsSystem>().acknowledgeQuest(this.questId);
 	}
 }

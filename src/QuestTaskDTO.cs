@@ -87,11 +87,10 @@ public class QuestTaskDTO
 	public int required;
 	public QuestStatus Status = QuestStatus.Active;
 	/// <summary>
-	/// Defaults to Item when the server sends no displayType; _Unit stays null when no unit is
-	/// sent.
+	/// Defaults to Item when the server sends no displayType, and to Count when it sends no unit.
 	/// </summary>
 	public Type _Type = Type.Item;
-	public Unit _Unit;
+	public Unit _Unit = Unit.Count;
 	
 	public QuestTaskDTO(){
 		tags = new List<string>();

@@ -45,13 +45,14 @@ public class QuestTaskSlot : WindowElement
                 break;
             case "fish":
                 GetElementByName("panelFish").SetActive(true);
-                // Each call adds another sub window, so refilling a "fish" or "item" task through
-                // updateCurrent stacks a new slot on the panel.
+                // A refill through updateCurrent replaces the slot of the previous fill.
+                GetElementByName("panelFish").RemoveChildren();
                 GetElementByName("panelFish").AddSubWindow<FishInfoSlot>().InitForQuest(task.id, true);
                 break;
             case "item":
                 GetElementByName("panelImageBackground").SetActive(true);
                 GetElementByName("panelItem").SetActive(true);
+                GetElementByName("panelItem").RemoveChildren();
                 GetElementByName("panelItem").AddSubWindow<RewardInfoSlot>().FillWithData(task.id, new ItemContextBuy());
                 break;
             case "fishery":
@@ -59,7 +60,7 @@ public class QuestTaskSlot : WindowElement
                 // Cached so the fishery button can ask for the same fishery later; it stays unset
                 // for other task types.
                 fisheryData = Model.FisheryModel.GetFishery(task.id);
-                TextureManager.SetTexture(GetElementByName("panelFishery"), fisheryData.currentContent.thumb);
+                _.TextureManager.SetTexture(GetElementByName("panelFishery"), fisheryData.currentContent.thumb);
                 break;
             case "fishing_type":
                 GetElementByName("panelFishingType").SetActive(true);

@@ -62,14 +62,14 @@ public class QuestsCategory : WindowElement
 	public void onRightSwipe()
 	{
 		QuestDescription qd = pages[tabsPanel.currentPage];
-		if (!qd.onLeftClicked())
+		if (!qd.onRightClicked())
 			onRightClicked();
 	}
 	
 	public void onLeftSwipe()
 	{
 		QuestDescription qd = pages[tabsPanel.currentPage];
-		if (!qd.onRightClicked())
+		if (!qd.onLeftClicked())
 			onLeftClicked();
 	}
 

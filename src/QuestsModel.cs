@@ -182,11 +182,11 @@ public class QuestsModel {
 					questItems.Add(questItem);
 				}
 				questItem.updateQuestItem(quest);
-				// Unacknowledged successes are reported on every update until aknowledgeQuest
-				// marks them.
+				// Unacknowledged successes and failures are reported on every update until
+				// aknowledgeQuest marks them.
 				if (questItem.questData._Status == QuestStatus.Success && !questItem.questData.acknowledged) {
 					completedQuestsId.Add(questItem.questData.id);
-				} else if (questItem.questData._Status == QuestStatus.Failure) {
+				} else if (questItem.questData._Status == QuestStatus.Failure && !questItem.questData.acknowledged) {
 					expiredQuestsId.Add(questItem.questData.id);
 				} else if (questItem.progressed) {
 					isAnyProgressedQuest = true;

@@ -242,9 +242,4 @@ public class QuestsSystem : AGameSystem
 			this.tooltipActive = false;
 		}
 	}
-	
-	protected virtual void OnDisable() {
-		// Drops every static listener, including ones added by other objects.
-		onTooltipHide = null;
-	}
 }
