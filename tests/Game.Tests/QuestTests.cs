@@ -189,13 +189,13 @@ namespace Game.Tests
 			using (TestGame game = Player(editQuests: quests => ServerQuest(quests, 31)["skip"] = new JsonObject()))
 			{
 				OpenLog(game);
-				foreach (string quest in new[] { "Net haul", "Worm supply" })
+				foreach (int id in new[] { 31, 32 })
 				{
-					ShowQuest(game, "Club quests", quest);
+					ShowQuest(game, "Club quests", ModelQuest(id).name);
 					game.Do("click btnExchange");
-					Assert.Equal(quest == "Net haul" ? "0" : "3", Text("currencyAmount"));
+					Assert.Equal(id == 31 ? "0" : "3", Text("currencyAmount"));
 					game.Do("click btnYes");
-					game.RunUntil(() => game.Top<Quests>() != null && _.Model.QuestsModel.getQuestsInCategory("club").Count == 2);
+					game.RunUntil(() => game.Top<Quests>() != null && ModelQuest(id) == null);
 				}
 				Assert.Equal(new[] { 33, 34 }, _.Model.QuestsModel.getQuestsInCategory("club").Select(q => q.questData.id));
 				Assert.Equal(17, _.Model.Profile.gold);
