@@ -84,6 +84,16 @@ namespace Host
             fishery.FisheryContainer = container.AddComponent<FisheryContainer>();
             fishery.changeFisheryTime = 1f;
 
+            // The continents' low-resolution maps (blank, 2 : 1) and the chosen button's material.
+            MapSystem map = systems.AddComponent<MapSystem>();
+            List<MapSystem.NamedSprite> maps = new List<MapSystem.NamedSprite>();
+            foreach (string continent in new[] { "europe", "north-america" })
+            {
+                maps.Add(new MapSystem.NamedSprite { name = "map_" + continent, sprite = Sprite.Create(new Texture2D(2048, 1024), new Rect(0, 0, 2048, 1024), new Vector2(0.5f, 0.5f)) });
+            }
+            map.maps = maps.ToArray();
+            map.selectedButtonMaterial = new Material { name = "selectedButton" };
+
             // The fishing view starts hidden; its rod is a chain of five parts, each holding the
             // next part first and its picture last.
             FishingSystem fishing = systems.AddComponent<FishingSystem>();

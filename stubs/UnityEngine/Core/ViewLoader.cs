@@ -26,7 +26,7 @@
 //   UnityEvent fields (Button.onClick, Toggle.onValueChanged, ...) take persistent listeners:
 //             [ { "target": "@path:Type", "method": "onGuestClick", "arg": value (optional) }, ... ]
 //     target "@path" without ":Type" means the GameObject; the method may be non-public; with "arg" it must take one
-//     parameter, without it either none or the event's own arguments.
+//     parameter, without it either none or the event's own arguments. An "arg" "@path:Type" is an object in the view.
 //   Animator: field "triggerEvents": { "Close": ["FinishedClosing"] } - after SetTrigger("Close"), the next frame sends
 //     FinishedClosing to the Animator's GameObject (see Animator).
 using System;
@@ -150,7 +150,8 @@ namespace UnityEngine
                 {
                     Object target = Resolve(l.GetProperty("target").GetString(), typeof(Object), root, view);
                     bool hasArg = l.TryGetProperty("arg", out JsonElement arg);
-                    ev.AddPersistentListener(target, l.GetProperty("method").GetString(), hasArg ? Plain(arg) : null, hasArg);
+                    object argument = !hasArg ? null : arg.ValueKind == JsonValueKind.String && arg.GetString().StartsWith("@") ? Resolve(arg.GetString(), typeof(Object), root, view) : Plain(arg);
+                    ev.AddPersistentListener(target, l.GetProperty("method").GetString(), argument, hasArg);
                 }
                 return ev;
             }
