@@ -15,6 +15,7 @@ namespace UnityEngine
         static int pressedBeforeFrame = -1;
         public static void PressKey(KeyCode key) { pressed = key; pressedBeforeFrame = Time.frameCount; }
         public static bool GetKeyDown(KeyCode key) { return key == pressed && Time.frameCount == pressedBeforeFrame + 1; }
+        internal static void Reset() { pressed = KeyCode.None; pressedBeforeFrame = -1; }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
     }

@@ -61,6 +61,7 @@ namespace UnityEngine
             scene.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); nextFrame.Clear();
             while (posted.TryDequeue(out _)) { }
             Time.ResetTime();
+            Input.Reset();
             Resources.ClearCache();
             PlayerPrefs.Unload();
             Application.LastOpenedUrl = null;
