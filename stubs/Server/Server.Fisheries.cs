@@ -7,7 +7,7 @@ namespace GameServer
 {
     public sealed partial class Server
     {
-        // Fisheries opened to the player by a pass, a licence or a vehicle.
+        // Fisheries opened to the player by a pass.
         private readonly HashSet<int> openedFisheries = new HashSet<int>();
         // Whether each fishery was open to the player when he was last told, so a change is sent once.
         private readonly Dictionary<int, bool> toldOpen = new Dictionary<int, bool>();
@@ -117,8 +117,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A copy of the fishery as the player sees it: open when opened for him, or when he has its
-        /// level and it asks for no licence or vehicle; its current content and the next one
+        /// A copy of the fishery as the player sees it: open when opened for him by a pass, or when he
+        /// has its level and holds one of its licences and its vehicle, if it asks for them (items
+        /// bought go to the backpack); its current content and the next one
         /// ("arrival": seconds until it comes) from its "contents".
         /// </summary>
         private JsonObject Fishery(int id)
@@ -127,7 +128,8 @@ namespace GameServer
             if (data == null) return null;
             var fishery = (JsonObject)data.DeepClone();
             bool needLevel = (int)data["level"] > (int)player["level"] && !openedFisheries.Contains(id);
-            bool needItem = ((JsonArray)data["licences"]).Count > 0 || (int)data["vehicle"] != 0;
+            JsonArray licences = (JsonArray)data["licences"];
+            bool needItem = licences.Count > 0 && !licences.Any(licence => Held((int)licence) > 0) || (int)data["vehicle"] != 0 && Held((int)data["vehicle"]) == 0;
             fishery["playerNeedLevel"] = needLevel;
             fishery["activeForPlayer"] = openedFisheries.Contains(id) || !needLevel && !needItem;
             JsonArray contents = fishery["contents"] as JsonArray;

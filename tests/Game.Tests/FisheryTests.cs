@@ -98,6 +98,165 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FisheryInfoShowsItsFishWithThePointsCaughtAndEnterOrRequirements()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                OpenMap(game);
+                game.Do("click FisheryPoint(Clone) 1");
+                game.RunUntil(() => game.Top<FisheryInfoWindow>() != null);
+                FisheryInfoWindow window = game.Top<FisheryInfoWindow>();
+                Assert.Equal("Quiet Lake", window.GetText("textFisheryName").text);
+                // The perch caught counts 40 of the three fish's 300 points.
+                Assert.Equal("Points: 40/300", window.GetText("textStat").text);
+                Assert.Equal(3, window.GetComponentsInChildren<FishInfoSlot>().Length);
+                Assert.True(window.GetElementByName("textEnter").activeSelf);
+                Assert.False(window.GetElementByName("textCheckRequirements").activeSelf);
+
+                game.Do("back");
+                game.Do("click FisheryPoint(Clone) 2");
+                game.RunUntil(() => game.Top<FisheryInfoWindow>() != null);
+                window = game.Top<FisheryInfoWindow>();
+                Assert.Equal("Swift River", window.GetText("textFisheryName").text);
+                Assert.False(window.GetElementByName("textEnter").activeSelf);
+                Assert.True(window.GetElementByName("textCheckRequirements").activeSelf);
+            }
+        }
+
+        [Fact]
+        public void TravelMovesThePlayerAndHisBackgroundAndTheMapMarksIt()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                List<int> changes = RecordChanges();
+                ClickFisheryButton(game, "north-america", 1);
+                game.RunUntil(() => changes.Count > 0 && game.Top<MainScreenWindow>() != null);
+                Assert.Equal(new[] { 3 }, changes);
+                Assert.Equal(3, _.GetSystem<FisherySystem>().CurrentFisheryId);
+                Assert.Equal(3, _.Model.Profile.lastFisheryId);
+                game.RunUntil(() => Shows(Background, "/fisheries/bay_day.png"));
+
+                // The map now opens on Misty Bay's continent, Misty Bay marked.
+                Map map = OpenMap(game);
+                Assert.Same(_.GetSystem<MapSystem>().selectedButtonMaterial, map.GetElementByName<Image>("btn_north-america").material);
+                Assert.True(Marker(3).GetElementByName("panelActive").activeSelf);
+            }
+        }
+
+        [Fact]
+        public void LevelLockedFisheryShowsTheNoticeAndABuyInTooDearLeavesThePlayerWhereHeIs()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                ClickFisheryButton(game, "europe", 2);
+                game.RunUntil(() => game.Top<FisheryRequirementsWindow>() != null);
+                FisheryRequirementsWindow window = game.Top<FisheryRequirementsWindow>();
+                Assert.True(window.GetElementByName("level").activeSelf);
+                Assert.Equal("5 Required level", window.GetText("descriptionText").text);
+                Assert.Empty(window.GetComponentsInChildren<RequirementsSlot>());
+                Assert.Equal("50", window.GetText("textAmountToBuyIn").text);
+
+                ProfileDTO before = _.Model.Profile;
+                game.Do("click btnBuyEntrance");
+                game.RunUntil(() => _.Model.Profile != before);
+                game.Run(0.5f);
+                Assert.Same(window, game.Top<FisheryRequirementsWindow>());
+                Assert.Equal(1, _.GetSystem<FisherySystem>().CurrentFisheryId);
+                Assert.Equal(1, _.Model.Profile.lastFisheryId);
+                Assert.Equal(20, _.Model.Profile.gold);
+                Assert.False(_.Model.FisheryModel.GetFishery(2).activeForPlayer);
+            }
+        }
+
+        [Fact]
+        public void BuyInPaysTheGoldOpensTheFisheryAndMovesThePlayerThere()
+        {
+            using (TestGame game = new TestGame(data =>
+            {
+                string file = Path.Combine(data, "player.json");
+                JsonNode player = JsonNode.Parse(File.ReadAllText(file));
+                player["gold"] = 70;
+                File.WriteAllText(file, player.ToJsonString());
+            }))
+            {
+                game.LogInAsGuest();
+                List<int> changes = RecordChanges();
+                ClickFisheryButton(game, "europe", 2);
+                game.RunUntil(() => game.Top<FisheryRequirementsWindow>() != null);
+                game.Do("click btnBuyEntrance");
+                game.RunUntil(() => changes.Count > 0 && game.Top<MainScreenWindow>() != null);
+                Assert.Equal(new[] { 2 }, changes);
+                Assert.Equal(2, _.Model.Profile.lastFisheryId);
+                Assert.Equal(20, _.Model.Profile.gold);
+                Assert.True(_.Model.FisheryModel.GetFishery(2).activeForPlayer);
+
+                OpenMap(game);
+                Assert.False(Marker(2).GetElementByName("btnLocked").activeSelf);
+                Assert.True(Marker(2).GetElementByName("panelActive").activeSelf);
+            }
+        }
+
+        [Fact]
+        public void BoughtLicenceOrVehicleOpensItsFisheryAndMovesThePlayerThere()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                List<int> changes = RecordChanges();
+                ClickFisheryButton(game, "north-america", 2);
+                game.RunUntil(() => game.Top<FisheryRequirementsWindow>() != null);
+                FisheryRequirementsWindow window = game.Top<FisheryRequirementsWindow>();
+                Assert.False(window.GetElementByName("level").activeSelf);
+                Assert.False(window.GetElementByName("btnBuyEntrance").activeSelf);
+                RequirementsSlot licence = window.GetComponentsInChildren<RequirementsSlot>().Single();
+                Assert.Equal("Pine Lake Licence", licence.GetText("textName").text);
+                Assert.Equal("5", licence.GetText("textPrice").text);
+                game.Do("click btnBuy");
+                game.RunUntil(() => changes.Count == 1 && game.Top<MainScreenWindow>() != null);
+                Assert.Equal(4, _.GetSystem<FisherySystem>().CurrentFisheryId);
+                Assert.True(_.Model.FisheryModel.GetFishery(4).activeForPlayer);
+                Assert.Equal(15, _.Model.Profile.gold);
+
+                // The boat (300 silver) opens Cold Fjord.
+                ClickFisheryButton(game, "north-america", 3);
+                game.RunUntil(() => game.Top<FisheryRequirementsWindow>() != null);
+                game.Do("click btnBuy");
+                game.RunUntil(() => changes.Count == 2 && game.Top<MainScreenWindow>() != null);
+                Assert.Equal(new[] { 4, 5 }, changes);
+                Assert.Equal(5, _.Model.Profile.lastFisheryId);
+                Assert.True(_.Model.FisheryModel.GetFishery(5).activeForPlayer);
+                Assert.Equal(200, _.Model.Profile.silver);
+            }
+        }
+
+        [Fact]
+        public void NightComesWhenItIsDueAndTheBackgroundAndIconsFollow()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                List<int> changes = RecordChanges();
+                ClickFisheryButton(game, "north-america", 1);
+                game.RunUntil(() => changes.Count > 0);
+                Image icon = GameObject.Find("dayOrNightIcon").GetComponent<Image>();
+                Image reversed = GameObject.Find("reversedIcon").GetComponent<Image>();
+                game.RunUntil(() => Shows(icon, "/fisheries/day.png") && Shows(reversed, "/fisheries/night.png"));
+
+                // Asked once, when the 60 s of day are over: not before, and not twice.
+                game.Run(55f);
+                Assert.Equal("day", _.Model.FisheryModel.GetFishery(3).currentContent.name);
+                game.RunUntil(() => _.Model.FisheryModel.GetFishery(3).currentContent.name == "night", 10f);
+                game.RunUntil(() => Shows(Background, "/fisheries/bay_night.png") && Shows(icon, "/fisheries/night.png") && Shows(reversed, "/fisheries/day.png"), 5f);
+                game.Run(50f);
+                Assert.Equal("night", _.Model.FisheryModel.GetFishery(3).currentContent.name);
+                game.RunUntil(() => _.Model.FisheryModel.GetFishery(3).currentContent.name == "day", 15f);
+            }
+        }
+
+        [Fact]
         public void AChangeWhileAnotherIsPendingEndsAtTheLastChoiceOnceAndTheSameChoiceGoesAgainAfter()
         {
             using (TestGame game = new TestGame())
