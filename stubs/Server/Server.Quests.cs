@@ -27,7 +27,7 @@ namespace GameServer
             return ((JsonArray)Quests["categories"]).SelectMany(c => ((JsonArray)c["quests"]).OfType<JsonObject>());
         }
 
-        private double Now()
+        private double ClockSeconds()
         {
             return Clock().ToUnixTimeMilliseconds() / 1000.0;
         }
@@ -38,7 +38,7 @@ namespace GameServer
         {
             foreach (JsonObject quest in AllQuests().Where(q => (string)q["status"] == "active" && (int)q["time"] > 0))
             {
-                int left = (int)Math.Ceiling((int)quest["time"] - (Now() - (double)quest["startedOn"]));
+                int left = (int)Math.Ceiling((int)quest["time"] - (ClockSeconds() - (double)quest["startedOn"]));
                 quest["trem"] = Math.Max(0, left);
                 if (left <= 0) quest["status"] = "failure";
             }
@@ -87,7 +87,7 @@ namespace GameServer
             if (started)
             {
                 quest["status"] = "active";
-                quest["startedOn"] = Now();
+                quest["startedOn"] = ClockSeconds();
                 quest["trem"] = (int)quest["time"];
             }
             return WithQuests(Repo(started));
