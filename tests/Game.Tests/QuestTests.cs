@@ -202,6 +202,19 @@ namespace Game.Tests
 			}
 		}
 	
+		[Fact]
+		public void AFisheryTasksButtonOpensThatFisherysInfo()
+		{
+			using (TestGame game = Player())
+			{
+				OpenLog(game);
+				ShowQuest(game, "Quests", "River trip");
+				game.Do("click buttonFishery");
+				game.RunUntil(() => game.Top<FisheryInfoWindow>() != null);
+				Assert.Equal("Swift River", Text("textFisheryName"));
+			}
+		}
+
 		/// <summary>
 		/// A quest past its time fails on the next request and is reported with the main screen's
 		/// tooltip for five seconds; closing the notice, even with back, acknowledges it, and the
