@@ -140,7 +140,7 @@ public class OneOnOneMessageSystem : AGameSystem
 
     static void ProcessGiveaway(JS.Data obj)
     {
-        @_.WindowsManager.OpenWindow<GiveawayWindow>().Init(obj.ReadProperty("message").ToString(), JS.Serialization.Deserialize<RewardDTO>(obj.ReadProperty("reward")));
+        @_.WindowsManager.OpenWindow<GiveawayWindow>().Init(obj["message"].AsString(), JS.Serialization.Deserialize<RewardDTO>(obj.ReadProperty("reward")));
     }
 
     static void ProcessGeneralRewards(JS.Data obj)

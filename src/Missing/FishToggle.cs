@@ -1,9 +1,10 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// A page dot of the magazine window: raises onClick when tapped, Turn switches it on or off
-/// (OpenMagazinesWindow). Declared from its caller; not written yet.
+/// A page dot of the magazine window (OpenMagazinesWindow): Turn lights it or puts it out, shown by
+/// its Toggle without raising the toggle's event; a tap (its Button calls Click) raises onClick.
 /// </summary>
 public class FishToggle : MonoBehaviour
 {
@@ -11,6 +12,14 @@ public class FishToggle : MonoBehaviour
 
 	public void Turn(bool on)
 	{
-		throw new NotImplementedException();
+		GetComponent<Toggle>().SetIsOnWithoutNotify(on);
+	}
+
+	public void Click()
+	{
+		if (onClick != null)
+		{
+			onClick();
+		}
 	}
 }

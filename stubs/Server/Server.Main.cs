@@ -11,7 +11,7 @@ namespace GameServer
         {
             var repo = (JsonObject)initialData.DeepClone();
             repo["profile"] = player.DeepClone();
-            return new JsonObject { ["repository"] = repo, ["magazines"] = new JsonObject { ["amount"] = 0 } };
+            return new JsonObject { ["repository"] = repo };
         }
 
         [Handles("getPlayerInfo")]
