@@ -1,5 +1,6 @@
-// Stand-in for the game's server: the personal messages waiting for the player and the magazines
-// the player owns (open, close).
+// Stand-in for the game's server: the personal messages waiting for the player, and his magazines
+// (shop items that he holds in his backpack; opening one shows its pages, closing it uses it up).
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -7,8 +8,8 @@ namespace GameServer
 {
     public sealed partial class Server
     {
-        // From messages.json: "pending", the messages that wait for the player, and "magazines", the
-        // magazines owned, each the MagazineDTO that opening it shows.
+        // From messages.json: "pending", the messages that wait for the player; "owned", the
+        // magazines that he starts with (item id -> amount); "magazines", what each one shows.
         private JsonArray magazines;
 
         private JsonArray Magazines
@@ -19,35 +20,41 @@ namespace GameServer
                 {
                     JsonObject data = (JsonObject)Load("messages.json");
                     foreach (JsonNode message in (JsonArray)data["pending"]) QueueMessage((JsonObject)message.DeepClone());
+                    foreach (KeyValuePair<string, JsonNode> owned in (JsonObject)data["owned"]) AddToBackpack(int.Parse(owned.Key), (int)owned.Value);
                     magazines = (JsonArray)data["magazines"];
                 }
                 return magazines;
             }
         }
 
-        // The count of magazines owned rides on the initial data and on each refresh.
+        private IEnumerable<JsonNode> HeldMagazines
+        {
+            get { return Magazines.Where(m => Held((int)m["id"]) > 0); }
+        }
+
+        // The count of magazines held rides on the initial data and on each refresh.
         [SideFields]
         private void MagazinesField(string method, JsonObject reply)
         {
-            JsonArray owned = Magazines;
+            int amount = HeldMagazines.Sum(m => Held((int)m["id"]));
             if (method == "getInitialData" || method == "refreshMessages")
-                reply["magazines"] = new JsonObject { ["amount"] = owned.Count };
+                reply["magazines"] = new JsonObject { ["amount"] = amount };
         }
 
         [Handles("openMagazine")]
         private JsonNode OpenMagazine(JsonArray args)
         {
-            if (Magazines.Count == 0) return new JsonObject { ["faultCode"] = 4, ["faultString"] = "fls.feedback.error.subject" };
-            return Repo(Magazines[0].DeepClone());
+            JsonNode magazine = HeldMagazines.FirstOrDefault();
+            if (magazine == null) return new JsonObject { ["faultCode"] = 4, ["faultString"] = "fls.feedback.error.subject" };
+            return Repo(magazine.DeepClone());
         }
 
-        // Takes the read magazine out of those owned.
+        // [id]: the magazine has been read; one of that id is used up.
         [Handles("closeMagazine")]
         private JsonNode CloseMagazine(JsonArray args)
         {
             int id = IntArg(args, 0);
-            JsonNode read = Magazines.FirstOrDefault(m => (int)m["id"] == id);
-            if (read != null) Magazines.Remove(read);
+            TakeFromBackpack(id, 1);
             return Repo(new JsonObject { ["id"] = id });
         }
     }

@@ -14,17 +14,16 @@ namespace Game.Tests
     {
         /// <summary>
         /// A player on the main screen (a guest unless other login commands are given), whose server
-        /// holds these messages for him (a JSON array) and only the first magazines of its data.
+        /// holds these messages for him (a JSON array), and the magazines of its data or none.
         /// </summary>
-        private static TestGame LoggedInWith(string pending, int magazines = 2, params string[] logIn)
+        private static TestGame LoggedInWith(string pending, bool withMagazines = true, params string[] logIn)
         {
             TestGame game = new TestGame(data =>
             {
                 string file = Path.Combine(data, "messages.json");
                 JsonObject messages = JsonNode.Parse(File.ReadAllText(file)).AsObject();
                 messages["pending"] = JsonNode.Parse(pending);
-                JsonArray owned = messages["magazines"].AsArray();
-                while (owned.Count > magazines) owned.RemoveAt(owned.Count - 1);
+                if (!withMagazines) messages["owned"] = new JsonObject();
                 File.WriteAllText(file, messages.ToJsonString());
             });
             if (logIn.Length == 0)
@@ -80,7 +79,7 @@ namespace Game.Tests
         public void ClubGiftNamesItsSenderFromHisProfile()
         {
             using (TestGame game = LoggedInWith(@"[{""type"":""club_gift_received"",""sender"":""alone_2"",""topic"":""Club gift"",""message"":""{sender} sent you bait""}]",
-                2, "click btnLoginSA", "type inputLogin angler", "type inputPassword fish123", "click btnLogin"))
+                true, "click btnLoginSA", "type inputLogin angler", "type inputPassword fish123", "click btnLogin"))
             {
                 game.RunUntil(() => game.Top<MessageWindow>() != null);
                 Assert.Equal("Newbie sent you bait", Shown("textMessage"));
@@ -270,6 +269,31 @@ namespace Game.Tests
                 game.Do("click MagazineIcon(Clone)");
                 game.RunUntil(() => game.Top<OpenMagazinesWindow>() != null);
                 Assert.Equal("Pike Weekly", Shown("magazineTitle"));
+            }
+        }
+
+        [Fact]
+        public void WithNoMagazineLeftTheIconOpensTheMagazinesOfTheShopAndSendsNothing()
+        {
+            using (TestGame game = LoggedInWith("[]", false))
+            {
+                GameObject row = MagazineIcon(game);
+                Assert.False(row.GetElementByName("badge").activeSelf);
+                List<string> opened = new List<string>();
+                _.WindowsManager.OnWindowOpen += window => opened.Add(window.GetType().Name);
+
+                game.Do("click MagazineIcon(Clone)");
+                game.Run(1f);
+                Assert.Equal(new[] { "Shop" }, opened);
+                Assert.Equal("Magazines", Shown("textCategoryName"));
+                Assert.Equal(2, game.Top<Shop>().GetComponentsInChildren<ShopSlot>().Length);
+
+                // A bought magazine counts at once, and the server counts it too.
+                game.Do("click btnBuy", "click btnBuyGold");
+                game.RunUntil(() => row.GetElementByName("badge").activeSelf);
+                Assert.Equal("1", row.GetText("ammountField").text);
+                game.Run(22f);
+                Assert.Equal("1", row.GetText("ammountField").text);
             }
         }
     }
