@@ -88,7 +88,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CompetitionAndSeasonalRewardsShowOneAtATime()
+        public void CompetitionAndSeasonalRewardsWaitUntilTheOpenOneIsClosed()
         {
             using (TestGame game = LoggedInWith(@"[{""type"":""competition"",""topic"":""Lake Cup"",""result"":true,""fishery_id"":1},
                 {""type"":""seasonalEventRewards"",""topic"":""Spring Festival"",""message"":""You did well!<br>See you"",
