@@ -136,6 +136,32 @@ namespace Host
             {
                 new GameObject("rodPicture").AddComponent<Image>().transform.SetParent(rodPart.transform);
             }
+
+            // The rod's Animator: the cast animation, played on each start and after "CastRod",
+            // ends with onCastEnd. The float hangs on its slack under the sea; the lines run from
+            // the rod's tip; splashes go into the waves.
+            Animator animator = fishingView.AddComponent<Animator>();
+            animator.enableEvents.Add("onCastEnd");
+            animator.triggerEvents["CastRod"] = new List<string> { "onCastEnd" };
+            RodBehaviour rod = fishing.rodBehavior;
+            rod.line = ViewPart(fishingView, "line").gameObject;
+            rod.straightLine = ViewPart(fishingView, "straightLine").gameObject.AddComponent<UILineRenderer>();
+            rod.straightLine.Points = new Vector2[2];
+            rod.target = ViewPart(fishingView, "target");
+            rod.tip = ViewPart(fishingView, "tip");
+            rod.lineTip = ViewPart(rod.tip.gameObject, "lineTip");
+            RectTransform floatSlack = ViewPart(ViewPart(fishingView, "sea").gameObject, "floatSlack");
+            rod.FloatObject = ViewPart(floatSlack.gameObject, "FloatObject").gameObject;
+            rod.FloatObject.AddComponent<Animator>();
+            rod.Waves = ViewPart(fishingView, "Waves");
+            rod.wavePrefab = Resources.Load<GameObject>("Wave");
+        }
+
+        private static RectTransform ViewPart(GameObject parent, string name)
+        {
+            GameObject part = new GameObject(name);
+            part.transform.SetParent(parent.transform);
+            return part.AddComponent<RectTransform>();
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Animator: keeps parameters; a view's "triggerEvents" names the animation events a trigger leads to.
+// Stand-in for UnityEngine.Animator: keeps parameters; a view's "triggerEvents" names the animation events a trigger leads to,
+// "enableEvents" those at the end of the default state's animation, which plays each time the Animator is switched on.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,6 +12,9 @@ namespace UnityEngine
     {
         /// <summary>Stand-in: trigger name -> methods sent (SendMessage) to this GameObject on the frame after SetTrigger.</summary>
         public Dictionary<string, List<string>> triggerEvents = new Dictionary<string, List<string>>();
+        /// <summary>Stand-in: methods sent to this GameObject on the frame after the Animator is switched on.</summary>
+        public List<string> enableEvents = new List<string>();
+        bool switchedOn;
         public RuntimeAnimatorController runtimeAnimatorController;
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         Dictionary<int, float> layerWeights = new Dictionary<int, float>();
@@ -21,15 +25,24 @@ namespace UnityEngine
         {
             parameters[name] = true;
             if (triggerEvents != null && triggerEvents.TryGetValue(name, out List<string> methods) && methods != null)
+                SendNextFrame(methods, () => parameters[name] = false);
+        }
+        /// <summary>Called by the engine loop when the object's activity or the enabled flag changes.</summary>
+        internal void Switched()
+        {
+            bool on = isActiveAndEnabled;
+            if (on && !switchedOn && enableEvents != null) SendNextFrame(enableEvents, () => { });
+            switchedOn = on;
+        }
+        void SendNextFrame(List<string> methods, System.Action before)
+        {
+            string[] ms = methods.ToArray();
+            EngineLoop.RunNextFrame(() =>
             {
-                string[] ms = methods.ToArray();
-                EngineLoop.RunNextFrame(() =>
-                {
-                    if (!Alive(this) || !isActiveAndEnabled) return;
-                    parameters[name] = false;
-                    foreach (string m in ms) gameObject.SendMessage(m, null, SendMessageOptions.RequireReceiver);
-                });
-            }
+                if (!Alive(this) || !isActiveAndEnabled) return;
+                before();
+                foreach (string m in ms) gameObject.SendMessage(m, null, SendMessageOptions.RequireReceiver);
+            });
         }
         public void ResetTrigger(string name) { parameters[name] = false; }
         public void SetBool(string name, bool value) { parameters[name] = value; }

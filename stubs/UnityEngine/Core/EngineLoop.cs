@@ -117,6 +117,7 @@ namespace UnityEngine
         }
         internal static void Refresh(Component c)
         {
+            if (c is Animator && !Building && !c.m_gameObject.isAsset) ((Animator)c).Switched();
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null || Building || !Object.Alive(mb) || mb.m_gameObject.isAsset) return;
             bool active = mb.m_gameObject.activeInHierarchy;
