@@ -1,13 +1,11 @@
-using System;
-
 /// <summary>
-/// Shows the "too poor" facepalm when the player lacks a currency (FishingSystem). Declared from its
-/// caller; not written yet.
+/// The "too poor" facepalm when the player lacks a currency (FishingSystem): the window to get more
+/// of it, as AddTrophiesSlotsMsg opens it.
 /// </summary>
 public class FacepalmSystem : AGameSystem
 {
 	public void onFacepalm(TooPoorFacepalmDTO facepalm)
 	{
-		throw new NotImplementedException();
+		_.WindowsManager.OpenWindow<BuyMoreCurrencyWindow>().fillWithData(facepalm.Currency);
 	}
 }

@@ -1,13 +1,22 @@
-using System;
-
 /// <summary>
-/// The fish-got-away window offering a paid retry (FishingSystem.onFinishFishing: lastFishing and
-/// the retry price in banknotes). Declared from its caller; not written yet.
+/// The fish got away (FishingSystem.onFinishFishing): the fish that was on the hook and the price
+/// of another try in banknotes. btnRetry tries again (FishingSystem.repeatFishing) and closes the
+/// window when the try starts; btnClose closes it.
 /// </summary>
 public class OutcomeFailedWindow : WindowComponent
 {
 	public void Fill(CaughtFishDTO lastFishing, int tryAgainBanknotes)
 	{
-		throw new NotImplementedException();
+		_.TextureManager.SetTexture(GetElementByName("panelFish"), lastFishing.big_img_url);
+		GetText("textFishName").text = lastFishing.name;
+		GetText("textPrice").text = tryAgainBanknotes.ToString();
+	}
+
+	public void onRetryClick()
+	{
+		if (_.GetSystem<FishingSystem>().repeatFishing(false))
+		{
+			Close();
+		}
 	}
 }

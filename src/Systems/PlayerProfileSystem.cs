@@ -99,19 +99,23 @@ public class PlayerProfileSystem : AGameSystem
         }
     }
 
-    /// <summary>Stores the magic fish chosen in ChooseMagicFishSlot (by shop item id).</summary>
+    /// <summary>
+    /// Stores the magic fish chosen in ChooseMagicFishSlot (by its id); START_FISHING sends it.
+    /// </summary>
     public void setMagicParameter(int id)
     {
-        throw new NotImplementedException();
+        _.Model.Profile.lastParametersForMagicItems = id;
     }
 
     /// <summary>
     /// The fishing mode follows the equipment (the initial data's, each new profile's, or after a
-    /// magic fish was chosen in ChooseMagicFishWindow); nothing equipped keeps the mode.
+    /// magic fish was chosen in ChooseMagicFishWindow); nothing equipped keeps the mode. The
+    /// equipment that the mode does not allow is taken off.
     /// </summary>
     public void updateFishingMode()
     {
         ProfileModel.currentFishingMode = _.Model.ProfileModel.getFishinModeByEquipment() ?? ProfileModel.currentFishingMode;
+        _.Model.ProfileModel.adaptEqs();
         if (onFishingModeChanged != null)
         {
             onFishingModeChanged();
