@@ -28,7 +28,8 @@
 //     target "@path" without ":Type" means the GameObject; the method may be non-public; with "arg" it must take one
 //     parameter, without it either none or the event's own arguments. An "arg" "@path[:Type]" is an object in this view.
 //   Animator: field "triggerEvents": { "Close": ["FinishedClosing"] } - after SetTrigger("Close"), the next frame sends
-//     FinishedClosing to the Animator's GameObject (see Animator).
+//     FinishedClosing to the Animator's GameObject (see Animator); "enableEvents": ["onCastEnd"] - sent the frame after
+//     the Animator is switched on (its default state's animation ends).
 using System;
 using System.Collections;
 using System.Collections.Generic;
