@@ -138,6 +138,8 @@ namespace Game.Tests
         {
             using (TestGame game = new TestGame())
             {
+                DateTimeOffset start = DateTimeOffset.UtcNow;
+                game.Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
                 game.LogInAsGuest();
                 UseFromBackpack(game, Nets, 2);
                 game.RunUntil(() => TimeLeft("btnBuffNet") != null);
@@ -155,6 +157,9 @@ namespace Game.Tests
                 game.RunUntil(() => game.Top<NetFishingContentWindow>() != null, 3f);
                 Assert.Equal(2, game.Top<NetFishingContentWindow>().GetComponentsInChildren<NetContentFishInfoSlotWindow>().Length);
                 Assert.False(_.Model.BuffsModel.netPullingAllowed);
+                // A net that is ready comes out free.
+                game.RunUntil(() => Profile.silver == 540);
+                Assert.Equal(20, Profile.gold);
             }
         }
 
