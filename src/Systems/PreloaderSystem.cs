@@ -19,7 +19,8 @@ public class PreloaderSystem : AGameSystem
     public readonly Steps DoneSteps = new Steps();
 
     /// <summary>
-    /// The login steps done so far. The first step opens the loading screen.
+    /// The login steps done so far. The first step opens the loading screen, unless the player is
+    /// already in the game: a late login (LoginSystem.LateLogIn) shows it once it has succeeded.
     /// </summary>
     public class Steps
     {
@@ -33,7 +34,7 @@ public class PreloaderSystem : AGameSystem
         public void AddStep(Step step)
         {
             done.Add(step);
-            if (_.WindowsManager.GetWindow<PreloaderWindow>() == null)
+            if (_.SessionId == null && _.WindowsManager.GetWindow<PreloaderWindow>() == null)
             {
                 _.WindowsManager.OpenWindow<PreloaderWindow>(true);
             }

@@ -28,6 +28,7 @@ namespace GameServer
         private readonly Dictionary<string, JsonObject> sessions = new Dictionary<string, JsonObject>(); // sid -> account
         private readonly HashSet<string> devices = new HashSet<string>();
         private JsonObject lastSaAccount;
+        private JsonObject caller;        // the account whose game message is being answered
         private int counter;
 
         public Server(int port = 0, string dataDir = null)
@@ -268,7 +269,16 @@ namespace GameServer
                 return Profiles(ids.Select(i => (string)i), me).ToJsonString();
             }
             if (name == "invite")
-                return new JsonObject { ["action"] = "error", ["message"] = "fls.feedback.error.subject" }.ToJsonString();
+            {
+                // A player found by name gets the invite (kept on his account); no one, or oneself, is an error.
+                string who = Get(form, "who") ?? "";
+                JsonObject invited = accounts.OfType<JsonObject>().FirstOrDefault(a => string.Equals((string)a["name"], who.Trim(), StringComparison.OrdinalIgnoreCase));
+                if (invited == null || invited == me)
+                    return new JsonObject { ["action"] = "error", ["message"] = invited == null ? "There is no player named " + who : "You cannot invite yourself" }.ToJsonString();
+                JsonArray invitedBy = (JsonArray)(invited["invitedBy"] ??= new JsonArray());
+                if (me != null && !invitedBy.Any(i => (string)i == (string)me["id"])) invitedBy.Add((string)me["id"]);
+                return new JsonObject { ["action"] = "domestic", ["message"] = "Invitation sent to " + (string)invited["name"] }.ToJsonString();
+            }
             return Err("unknown method").ToJsonString();
         }
 
@@ -324,7 +334,7 @@ namespace GameServer
         // fields of every reply ([SideFields]) come after.
         private JsonNode Game(string method, string sid, JsonArray args)
         {
-            if (sid == null || !sessions.ContainsKey(sid))
+            if (sid == null || !sessions.TryGetValue(sid, out caller))
                 return new JsonObject { ["faultCode"] = 1, ["faultString"] = "fls.feedback.error.subject" };
             Func<string, JsonArray, JsonNode> handler;
             if (!Handlers().TryGetValue(method, out handler))
