@@ -62,17 +62,18 @@ public class PreloaderSystem : AGameSystem
 
     /// <summary>
     /// The initial data is set before anything hears of it, because the main screen and the
-    /// systems read it through the model as they start.
+    /// systems read it through the model as they start; the main screen opens first, as it hears
+    /// of the initial data too (the championship's ribbon).
     /// </summary>
     private void onInitialData(InitialDataDTO initialData)
     {
         _.InitialData = initialData;
         _.Model.FisheryModel.SetFisheries(initialData.fisheries);
+        _.WindowsManager.OpenWindow<MainScreenWindow>(true);
         if (OnGotInitialData != null)
         {
             OnGotInitialData();
         }
-        _.WindowsManager.OpenWindow<MainScreenWindow>(true);
         _.WindowsManager.CloseWindow<PreloaderWindow>();
         _.WindowsManager.CloseWindow<LoginMainWindow>();
     }
