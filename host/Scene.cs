@@ -103,6 +103,12 @@ namespace Host
             sound.sources = sources.ToArray();
             sound.fastSource = new GameObject("FastSource").AddComponent<AudioSource>();
 
+            // The hint bubble and arrow that the tutorial and the suggestions place over the windows.
+            TutorialBubbleSystem bubbles = systems.AddComponent<TutorialBubbleSystem>();
+            Set(bubbles, "prefabBubble", Resources.Load<GameObject>("Tutorial/Bubble"));
+            Set(bubbles, "prefabBlueBubble", Resources.Load<GameObject>("Tutorial/BlueBubble"));
+            Set(bubbles, "prefabArrow", Resources.Load<GameObject>("Tutorial/Arrow"));
+
             FisherySystem fishery = systems.AddComponent<FisherySystem>();
             fishery.Fishery = new GameObject("Fishery");
             fishery.Fishery.AddComponent<Image>();
@@ -115,6 +121,16 @@ namespace Host
             mask.transform.SetParent(container.transform);
             fishery.FisheryContainer = container.AddComponent<FisheryContainer>();
             fishery.changeFisheryTime = 1f;
+
+            // The continents' low-resolution maps (blank, 2 : 1) and the chosen button's material.
+            MapSystem map = systems.AddComponent<MapSystem>();
+            List<MapSystem.NamedSprite> maps = new List<MapSystem.NamedSprite>();
+            foreach (string continent in new[] { "europe", "north-america" })
+            {
+                maps.Add(new MapSystem.NamedSprite { name = "map_" + continent, sprite = Sprite.Create(new Texture2D(2048, 1024), new Rect(0, 0, 2048, 1024), new Vector2(0.5f, 0.5f)) });
+            }
+            map.maps = maps.ToArray();
+            map.selectedButtonMaterial = new Material { name = "selectedButton" };
 
             // The fishing view starts hidden; its rod is a chain of five parts, each holding the
             // next part first and its picture last.

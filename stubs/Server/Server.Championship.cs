@@ -10,9 +10,10 @@ namespace GameServer
     public sealed partial class Server
     {
         // championship.json: the messages and the tournaments, their start and end in seconds from
-        // the first look at them (the first login), their fishes, rewards by place and entrants.
+        // the first look at them (the first login) by the server's clock, their fishes, rewards by
+        // place and entrants.
         private JsonObject championship;
-        private DateTime championshipOrigin;
+        private DateTimeOffset championshipOrigin;
         // "tournament name/portal id" of the rewards already credited.
         private readonly HashSet<string> championshipPaid = new HashSet<string>();
 
@@ -20,7 +21,7 @@ namespace GameServer
         {
             if (championship != null) return;
             championship = (JsonObject)Load("championship.json");
-            championshipOrigin = DateTime.UtcNow;
+            championshipOrigin = Clock();
         }
 
         private IEnumerable<JsonObject> Tournaments
@@ -30,7 +31,7 @@ namespace GameServer
 
         private int ChampionshipNow
         {
-            get { LoadChampionship(); return (int)(DateTime.UtcNow - championshipOrigin).TotalSeconds; }
+            get { LoadChampionship(); return (int)(Clock() - championshipOrigin).TotalSeconds; }
         }
 
         private JsonObject Running(int now)

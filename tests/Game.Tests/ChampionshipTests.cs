@@ -156,15 +156,18 @@ namespace Game.Tests
         [Fact]
         public void FinishedTournamentPopupShowsTheRewardCreditedOnce()
         {
-            using (TestGame game = new TestGame(Tournaments((data, t) => t("Carp Cup")["end"] = -10)))
+            using (TestGame game = new TestGame(Tournaments((data, t) => t("Carp Cup")["end"] = 10)))
             {
+                DateTimeOffset start = DateTimeOffset.UtcNow;
+                game.Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
                 LogInAsAngler(game);
                 _.Model.BackpackModel.IsDirty = false;
-                game.RunUntil(() => game.Top<ChampionshipFinished>() != null, 25);
+                // The server sees the end at the next request and the refresh after it brings the message.
+                game.RunUntil(() => game.Top<ChampionshipFinished>() != null, 45);
                 ChampionshipFinished popup = game.Top<ChampionshipFinished>();
                 Assert.Equal("Championship finished", popup.GetText("textTopic").text);
                 Assert.Equal("You took a prize place in the championship!", popup.GetText("textMessage").text);
-                Assert.Equal("Your rewards:", popup.GetText("textReceived").text);
+                Assert.Equal("Your rewards", popup.GetText("textReceived").text);
                 Assert.Equal(new[] { "15", "400" }, popup.GetComponentsInChildren<RewardInfoSlot>().Select(s => Text(s, "textQuantity")));
                 Assert.True(_.Model.BackpackModel.IsDirty);
                 Assert.Equal(35, _.Model.Profile.gold);

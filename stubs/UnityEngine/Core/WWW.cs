@@ -69,9 +69,13 @@ namespace UnityEngine
 
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 
-        // No cache here: always downloads. Nothing served here is a Unity asset bundle, so assetBundle is null.
+        // No cache here: always downloads. A downloaded file is taken as a bundle of one blank asset named after it.
         public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return new WWW(url); }
-        public AssetBundle assetBundle { get { return null; } }
+        AssetBundle m_bundle;
+        public AssetBundle assetBundle
+        {
+            get { return m_done && m_error == null ? m_bundle ?? (m_bundle = new AssetBundle(System.IO.Path.GetFileNameWithoutExtension(new Uri(m_url).AbsolutePath))) : null; }
+        }
 
         void Start(HttpMethod method, HttpContent content, Dictionary<string, string> headers)
         {
@@ -85,6 +89,7 @@ namespace UnityEngine
                     { content.Headers.Remove("Content-Type"); content.Headers.TryAddWithoutValidation(h.Key, h.Value); }
                     else req.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 }
+            EngineLoop.RequestSent();
             Task.Run(async () =>
             {
                 byte[] body = new byte[0]; string err = null;
@@ -103,6 +108,7 @@ namespace UnityEngine
                 catch (Exception e) { err = e.InnerException != null ? e.InnerException.Message : e.Message; }
                 finally { req.Dispose(); }
                 EngineLoop.Post(() => { m_bytes = body; m_error = err; m_headers = hs; m_done = true; });
+                EngineLoop.RequestAnswered();
             });
         }
     }
