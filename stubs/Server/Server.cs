@@ -28,7 +28,7 @@ namespace GameServer
         private readonly Dictionary<string, JsonObject> sessions = new Dictionary<string, JsonObject>(); // sid -> account
         private readonly HashSet<string> devices = new HashSet<string>();
         private JsonObject lastSaAccount;
-        private JsonObject caller;        // the account whose game message is being answered
+        private JsonObject caller;        // the account of the game message being answered
         private int counter;
 
         public Server(int port = 0, string dataDir = null)
@@ -334,9 +334,10 @@ namespace GameServer
         // fields of every reply ([SideFields]) come after.
         private JsonNode Game(string method, string sid, JsonArray args)
         {
-            if (sid == null || !sessions.TryGetValue(sid, out caller))
+            if (sid == null || !sessions.ContainsKey(sid))
                 return new JsonObject { ["faultCode"] = 1, ["faultString"] = "fls.feedback.error.subject" };
             Func<string, JsonArray, JsonNode> handler;
+            caller = sessions[sid];
             if (!Handlers().TryGetValue(method, out handler))
                 return new JsonObject { ["faultCode"] = 2, ["faultString"] = "unknown method" };
             JsonNode reply = handler(method, args);

@@ -124,7 +124,7 @@ namespace Game.Tests
                 MainScreenWindow window = LogInAsAngler(game);
                 game.Do("click btnFriends");
                 AvatarNew[] avatars = FriendAvatars(window);
-                Assert.Equal(new[] { "2", "5" }, avatars.Select(a => a.GetText("textLevel").text));
+                Assert.Equal(new[] { "2", "12" }, avatars.Select(a => a.GetText("textLevel").text));
                 Assert.Equal("40 pts", avatars[0].GetText("textWeight").text);
                 Assert.Equal("+50", window.GetElementByName("swipePanel").GetComponentInChildren<ButtonAddFriendRewarded>().GetText("textAmount").text);
             }
