@@ -269,7 +269,16 @@ namespace GameServer
                 return Profiles(ids.Select(i => (string)i), me).ToJsonString();
             }
             if (name == "invite")
-                return new JsonObject { ["action"] = "error", ["message"] = "fls.feedback.error.subject" }.ToJsonString();
+            {
+                // A player found by name gets the invite (kept on his account); no one, or oneself, is an error.
+                string who = Get(form, "who") ?? "";
+                JsonObject invited = accounts.OfType<JsonObject>().FirstOrDefault(a => string.Equals((string)a["name"], who.Trim(), StringComparison.OrdinalIgnoreCase));
+                if (invited == null || invited == me)
+                    return new JsonObject { ["action"] = "error", ["message"] = invited == null ? "There is no player named " + who : "You cannot invite yourself" }.ToJsonString();
+                JsonArray invitedBy = (JsonArray)(invited["invitedBy"] ??= new JsonArray());
+                if (me != null && !invitedBy.Any(i => (string)i == (string)me["id"])) invitedBy.Add((string)me["id"]);
+                return new JsonObject { ["action"] = "domestic", ["message"] = "Invitation sent to " + (string)invited["name"] }.ToJsonString();
+            }
             return Err("unknown method").ToJsonString();
         }
 
