@@ -109,6 +109,15 @@ namespace Host
             Set(bubbles, "prefabBlueBubble", Resources.Load<GameObject>("Tutorial/BlueBubble"));
             Set(bubbles, "prefabArrow", Resources.Load<GameObject>("Tutorial/Arrow"));
 
+            // The marks of the event progress bar, one picture for each kind of reward.
+            GraphicsSystem graphics = systems.AddComponent<GraphicsSystem>();
+            List<GraphicsSystem.RewardTypeSprite> rewardTypes = new List<GraphicsSystem.RewardTypeSprite>();
+            foreach (GraphicsSystem.RewardType type in Enum.GetValues(typeof(GraphicsSystem.RewardType)))
+            {
+                rewardTypes.Add(new GraphicsSystem.RewardTypeSprite { Enum = type, Sprite = Resources.Load<Sprite>("RewardTypes/" + type) });
+            }
+            graphics.RewardTypes = rewardTypes.ToArray();
+
             FisherySystem fishery = systems.AddComponent<FisherySystem>();
             fishery.Fishery = new GameObject("Fishery");
             fishery.Fishery.AddComponent<Image>();

@@ -78,7 +78,7 @@ namespace Host
             if (part is Text && ((Text) part).text.Length > 0)
                 return "text " + part.name + ": " + ((Text) part).text.Replace("\n", " / ");
             if (part is Button)
-                return "button " + part.name + (((Button) part).interactable ? "" : " (disabled)");
+                return "button " + part.name + (((Button) part).interactable && ((Button) part).enabled ? "" : " (disabled)");
             if (part is Toggle)
                 return "toggle " + part.name + ": " + (((Toggle) part).isOn ? "on" : "off");
             if (part is InputField)
@@ -168,7 +168,7 @@ namespace Host
             Button button = Find<Button>(name, nth);
             if (button != null)
             {
-                if (!button.interactable) return name + " is disabled";
+                if (!button.interactable || !button.enabled) return name + " is disabled";
                 button.onClick.Invoke();
                 return null;
             }

@@ -70,7 +70,8 @@ public class DaysPanel : WindowElement
 		}
 		if (selectFirstActive)
 		{
-			this.ChangeSelected(num);
+			// num is 0-based, the day ids 1-based.
+			this.ChangeSelected(num + 1);
 		}
 	}
 

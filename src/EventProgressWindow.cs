@@ -258,14 +258,17 @@ public class EventProgressWindow : WindowComponent
 	{
 		foreach (EventPrizePoint point in BarPoints)
 		{
-			point.CloudVisible(false);
+			if (point != null)
+			{
+				point.CloudVisible(false);
+			}
 		}
 		ShowArrows(false);
 	}
 
 	void SetCurrentCloudsAndArrows() {
-		// Shows the goal of the next reward in the cloud. BarPoints only holds rewards that have a
-		// type, so its indices line up with Rewards only when every reward has one.
+		// Shows the goal of the next reward in the cloud. BarPoints lines up with Rewards, with no
+		// point for a reward that has no type.
 		if (CurrentCard < BarPoints.Count - 1) {
 			ShowBarCloud(CurrentCard + 1);
 		}
@@ -274,7 +277,10 @@ public class EventProgressWindow : WindowComponent
 
 	void ShowBarCloud(int ix)
 	{
-		BarPoints[ix].CloudText(Rewards[ix].goal.ToString() + GetLockit("pkt"));
+		if (BarPoints[ix] != null)
+		{
+			BarPoints[ix].CloudText(Rewards[ix].goal.ToString() + GetLockit("pkt"));
+		}
 	}
 
 	void AddFrontCard()
@@ -301,7 +307,11 @@ public class EventProgressWindow : WindowComponent
 		for (int i = 0; i < points.Length; i++)
 		{
 			// Rewards with no type get no marker on the bar.
-			if (points[i].type != null)
+			if (points[i].type == null)
+			{
+				BarPoints.Add(null);
+			}
+			else
 			{
 				EventPrizePoint point = Bar.gameObject.AddSubWindow<EventPrizePoint>();
 				point.Init(points[i]);

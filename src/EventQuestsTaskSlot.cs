@@ -57,9 +57,9 @@ public class EventQuestsTaskSlot : WindowElement
         case "fishing_type":
             GetElementByName("plainImage", false).SetActive(true);
             GetElementByName("panelNetImage", false).SetActive(true);
-            // Only the first tag is read, and an empty tag array throws here. An unknown tag keeps
-            // the plain image visible with whatever sprite it already had.
-            switch (questTask.tags[0])
+            // Only the first tag is read; with no tag, or an unknown one, the plain image keeps
+            // whatever sprite it already had.
+            switch (questTask.tags.Count > 0 ? questTask.tags[0] : null)
             {
             case "normal":
                 GetElementByName<Image>("plainImage", false).sprite = @_.GetSystem<GraphicsSystem>().GetFishingSprite(GraphicsSystem.FishingType.Float);

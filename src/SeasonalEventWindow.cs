@@ -22,7 +22,7 @@ public class SeasonalEventWindow : WindowComponent
     public void onGoClick()
     {
         onBackClick();
-        GetSystem<EventsSystem>().openMainEventsWnd();
+        GetSystem<EventsSystem>().OpenMainEventsWnd();
     }
 
     public void onToggle()

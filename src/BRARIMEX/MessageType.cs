@@ -155,10 +155,9 @@ namespace BRARIMEX
         public static readonly MessageType GET_SEASONAL_FISH_EVENT_DAY = new MessageType(typeof(EventSeasonalMainDayDTO), "getSeasonalFishEventDay");
         public static readonly MessageType GET_SEASONAL_FISH_EVENT_RANK = new MessageType(typeof(SeasonalFishEventRankDTO), "getSeasonalFishEventRank");
         /// <summary>
-        /// GET_ALBUM_EVENT_RANK, GET_SEASONAL_FISH_EVENT_RANK and this kind all read into
-        /// SeasonalFishEventRankDTO, but each calls a different endpoint.
+        /// Read into GetEventRankingDTO, the ranking that EventsSystem.getEventRanking hands on.
         /// </summary>
-        public static readonly MessageType GET_EVENT_RANKING = new MessageType(typeof(SeasonalFishEventRankDTO), "getEventRanking");
+        public static readonly MessageType GET_EVENT_RANKING = new MessageType(typeof(GetEventRankingDTO), "getEventRanking");
         public static readonly MessageType GET_FISH_EVENT_RANK_REWARDS = new MessageType(typeof(EventRewardDTO[]), "getFishEventRankRewards");
         public static readonly MessageType GET_BLACKJACK_SHOP = new MessageType(typeof(EventShopDTO), "getBlackjackEventShop");
         public static readonly MessageType GET_BLACKJACK_EVENT = new MessageType(typeof(EventBlackjackDTO), "getBlackJackEvent");

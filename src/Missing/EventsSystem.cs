@@ -1,25 +1,23 @@
-using System;
+using BRARIMEX;
 
 /// <summary>
-/// The fish events: opens the main events window and fetches the event ranking
-/// (MainScreenButtonsReciver, SeasonalEventSplashWindow, SeasonalEventWindow, EventRankingWindow).
-/// Declared from its callers; not written yet.
+/// The fish events: opens the events hub with every event's card (MainScreenButtonsReciver,
+/// SeasonalEventSplashWindow, SeasonalEventWindow) and fetches the event ranking (EventRankingWindow).
 /// </summary>
 public class EventsSystem : AGameSystem
 {
 	public void OpenMainEventsWnd()
 	{
-		throw new NotImplementedException();
-	}
-
-	/// <summary>The lower-case spelling SeasonalEventWindow uses.</summary>
-	public void openMainEventsWnd()
-	{
-		throw new NotImplementedException();
+		_.Endpoints.SendAndRespond<EventHubDTO>(MessageType.GET_FISH_EVENT_HUB, null, true, hub =>
+		{
+			_.WindowsManager.OpenWindow<HubSplash>(false).Init(hub);
+		});
 	}
 
 	public Future<GetEventRankingDTO> getEventRanking()
 	{
-		throw new NotImplementedException();
+		Future<GetEventRankingDTO> ranking = new Future<GetEventRankingDTO>();
+		_.Endpoints.SendAndRespond<GetEventRankingDTO>(MessageType.GET_EVENT_RANKING, null, false, ranking.finish);
+		return ranking;
 	}
 }
