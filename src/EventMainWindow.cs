@@ -1,5 +1,5 @@
 using System;
-using _;
+using static _;
 using UnityEngine;
 
 
@@ -19,7 +19,7 @@ public class EventMainWindow : WindowComponent
     {
         tabsPanel = new TabsPanel();
          tabsPanel.numberOfTabs= titles.Length;
-        getText("textTitle").text = getLockit(Model.seasonalEvents.general.name);
+        GetText("textTitle").text = GetLockit(Model.seasonalEvents.general.name);
         tabsPanel.OnCurrentPageChanged += onPageChange;
         onPageChange();
     }
@@ -36,10 +36,10 @@ public class EventMainWindow : WindowComponent
 
     private void onPageChange()
     {
-        removeElementsChildren("pageContent");
-        getText("textPages").text = getLockit( titles[tabsPanel.currentPage]);
+        GetElementByName("pageContent").RemoveChildren();
+        GetText("textPages").text = GetLockit( titles[tabsPanel.currentPage]);
         Type page = pages[tabsPanel.currentPage];
-        WindowComponent _context = _WindowsManager.addSubWindow(getElementByName("pageContent"), page);
+        WindowComponent _context = (WindowComponent)GetElementByName("pageContent").AddSubWindow(page);
         if (QUEST_WND == page)
         {
             var _component = _context.GetComponent<EventQuestsWindow>();
@@ -48,7 +48,7 @@ public class EventMainWindow : WindowComponent
         else if (PROGRESS_WND == page)
         {
             var _component = _context.GetComponent<EventProgressWindow>();
-            _component.init(Model.seasonalEvents.rewards.points);
+            _component.Init(Model.seasonalEvents.rewards.points, Model.seasonalEvents.me.points, GetLockit(Model.seasonalEvents.general.name));
         }
         else if ( PROMOTION_WND == page)
         {

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using _;
+using static _;
 using UnityEngine.UI;
 
 public class EventPromotionWindow : WindowComponent
@@ -29,11 +29,11 @@ public class EventPromotionWindow : WindowComponent
             return;
         }
 
-        timer = getText("textTimer");
+        timer = GetText("textTimer");
 
         if (toPromoEnd > 0)
         {
-            _.timer.onEachSecondWithTime += onTick;
+            _.Timer.onEachSecondWithTime += onTick;
         }
         else
         {
@@ -41,44 +41,49 @@ public class EventPromotionWindow : WindowComponent
             return;
         }
 
-        getText("textPromotion").text = getLockit("dialogShopPromoMsgLabel");
+        GetText("textPromotion").text = GetLockit("dialogShopPromoMsgLabel");
         items = new List<ShopItemDTO>();
 
         foreach (ItemIdDTO item in model.items)
         {
-            ShopItemDTO realItem = Model.ShopModel.getItemById(item.id);
+            ShopItemDTO realItem = Model.ShopModel.GetItemById(item.id);
             items.Add(realItem);
         }
 
         SlotsWheel wh = GetComponent<SlotsWheel>();
-        wh.populateScroll(fillSlot, items.Count);
+        wh.PopulateScroll<ShopSlot>(fillSlot, items.Count);
     }
 
-    private void fillSlot(int index, WindowComponent _slot)
+    private void fillSlot(int index, WindowElement _slot)
     {
         ShopSlot slot = _slot as ShopSlot;
 
-        slot.fillWithData(items[index], new ShopSlotEventPromoContext());
+        slot.Init(items[index], new object[] { new ShopSlotEventPromoContext() });
     }
 
-    public override void onClose()
+    private void Awake()
     {
-        _.timer.onEachSecondWithTime -= onTick;
+        onClose = OnClosing;
+    }
+
+    private void OnClosing()
+    {
+        _.Timer.onEachSecondWithTime -= onTick;
     }
 
     private void hidePromo()
     {
-        _.timer.onEachSecondWithTime -= onTick;
-        getText("textPromotion").text = getLockit("questMgrTimeOutMsg");
-        getElementByName("textTimer").SetActive(false);
-        getElementByName("swipe").SetActive(false);
+        _.Timer.onEachSecondWithTime -= onTick;
+        GetText("textPromotion").text = GetLockit("questMgrTimeOutMsg");
+        GetElementByName("textTimer").SetActive(false);
+        GetElementByName("swipe").SetActive(false);
     }
 
     private void onTick(double time)
     {
         if (toPromoEnd < 0)
         {
-            _.timer.onEachSecondWithTime -= onTick;
+            _.Timer.onEachSecondWithTime -= onTick;
             hidePromo();
         }
 

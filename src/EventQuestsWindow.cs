@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using _;
+using static _;
 using UnityEngine;
 
 public class EventQuestsWindow : WindowComponent
@@ -26,7 +26,7 @@ public class EventQuestsWindow : WindowComponent
         for (int i = 0; i < fullQuests.Length; i++)
         {
             EventMainQuestDTO quest = fullQuests[i];
-            EventQuestsDay daySlot = _WindowsManager.addSubWindow<EventQuestsDay>(getElementByName("swipe"));
+            EventQuestsDay daySlot = GetElementByName("swipe").AddSubWindow<EventQuestsDay>();
             daySlot.fill(quest, i);
             daySlot.onSelect += onDayBtnClick;
             daysBtns.Add(daySlot);
@@ -56,24 +56,29 @@ public class EventQuestsWindow : WindowComponent
 
     public void onInfoClick()
     {
-        _WindowsManager.OpenWindow<MessageWallOfTextLeft>().init(
-            getLockit("fls.seasonalEvent.InfoHeader"),
-            getLockit("fls.seasonalEvent.InfoMessage")
+        WindowsManager.OpenWindow<MessageWallOfTextLeft>().init(
+            GetLockit("fls.seasonalEvent.InfoHeader"),
+            GetLockit("fls.seasonalEvent.InfoMessage")
                 .Replace("{startDate}", eventDTO.general.startDate)
                 .Replace("{endDate}", eventDTO.general.endDate)
                 .Replace("{maxPoints}", eventDTO.general.maxPoints.ToString())
                 .Replace("<br>","\n"));
     }
 
-    public override void onClose()
+    private void Awake()
+    {
+        onClose = OnClosing;
+    }
+
+    private void OnClosing()
     {
         tabsPanel.OnCurrentPageChanged -= setCurrentQuest;
     }
 
     private void setCurrentQuest()
     {
-        removeElementsChildren("panelTasks");
-        var q = _WindowsManager.addSubWindow<EventQuestsTasks>(getElementByName("panelTasks"));
+        GetElementByName("panelTasks").RemoveChildren();
+        var q = GetElementByName("panelTasks").AddSubWindow<EventQuestsTasks>();
         q.fill(eventDTO.mainQuests[tabsPanel.currentPage]);
     }
 

@@ -1,5 +1,5 @@
 using System.Linq;
-using _;
+using static _;
 
 public class EventRankingWindow : WindowComponent
 {
@@ -13,17 +13,17 @@ public class EventRankingWindow : WindowComponent
     {
         myProfileFuture = GetSystem<LoginSystem>().getMyProfile().then((myProfile) =>
         {
-            _WindowsManager.addSubWindow<RankingBestFishSlot>(getElementByName("panelMe")).fillWithData(Model.seasonalEvents.me, myProfile);
+            GetElementByName("panelMe").AddSubWindow<RankingBestFishSlot>().FillWithData(myProfile.getPhotoURL(), myProfile.level, myProfile.countryCode, myProfile.portalId, myProfile.getName(), Model.seasonalEvents.me.points.ToString(), false, Model.seasonalEvents.me.place);
         });
 
         rankFuture = GetSystem<EventsSystem>().getEventRanking().then((eventRanking) =>
         {
             rankingModel = eventRanking;
             var ids = eventRanking.people.Select((p) => p.portalId).ToList();
-            profilesFuture = GetSystem<LoginSystem>().getProfiles(ids).then((tmp) =>
+            profilesFuture = GetSystem<LoginSystem>().GetProfiles(ids).then((tmp) =>
             {
                 profiles = tmp.ToDictionary((profile) => profile.id);
-                GetComponent<SlotsWheel>().populateScroll((index, _slot) =>
+                GetComponent<SlotsWheel>().PopulateScroll<RankingBestFishSlot>((index, _slot) =>
                 {
                     EventPersonDTO person = rankingModel.people[index];
 
@@ -32,13 +32,18 @@ public class EventRankingWindow : WindowComponent
                         person.social = profiles[person.portalId];
                     }
 
-                    (_slot as RankingBestFishSlot).fillWithData(person);
-                }, profiles.Count);
+                    (_slot as RankingBestFishSlot).FillWithData(person.social.getPhotoURL(), person.social.level, person.countryCode, person.portalId, person.social.getName(), person.points.ToString(), false, person.place.ToString());
+                }, rankingModel.people.Length);
             });
         });
     }
 
-    public override void onClose()
+    private void Awake()
+    {
+        onClose = OnClosing;
+    }
+
+    private void OnClosing()
     {
         if (rankFuture != null)
         {
@@ -58,13 +63,13 @@ public class EventRankingWindow : WindowComponent
 
     public void onRewardsClick()
     {
-        Prizes window = _WindowsManager.OpenWindow<Prizes>();
-        window.fillWithData(rankingModel.rewards, RewardDTO.Context.EventRanking);
+        Prizes window = WindowsManager.OpenWindow<Prizes>();
+        window.Init(rankingModel.rewards);
     }
 
     public void onInfoClick()
     {
-        string content = getLockit("fls.ranking.reward.info").Replace("{value}", rankingModel.info.max.ToString());
-        _WindowsManager.OpenWindow<MessageWallOfTextLeft>().init(string.Empty, content);
+        string content = GetLockit("fls.ranking.reward.info").Replace("{value}", rankingModel.info.max.ToString());
+        WindowsManager.OpenWindow<MessageWallOfTextLeft>().init(string.Empty, content);
     }
 }

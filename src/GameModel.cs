@@ -18,6 +18,7 @@ public class GameModel {
 	public QuestsModel QuestsModel;
 	public ChampionshipModel ChampionshipModel;
 	public SoundModel SoundModel;
+    public SeasonalEventDTO seasonalEvents;
     public bool IsPaymentsRedesignOn { get; private set; }
 
     public GameModel() {
