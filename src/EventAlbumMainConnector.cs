@@ -29,8 +29,8 @@ public class EventAlbumMainConnector : WindowComponent
         }
         GetElementByName<InjectPrefab>("bg", false).GetComponentFromInstance<FullscreenWindow>().Init(eventInHub.name, this, false);
         GetText("DescriptionText").text = @_.GetSystem<LockitSystem>().GetLockit("fls.album.day.info");
-        // IndexOf of the first element plus one is always 1, so the tips button asks for the first
-        // day. This throws when days is empty.
+        // The first day until a day is shown; the tips button asks for the day shown. This throws
+        // when days is empty.
         LastSelectedDayId = System.Array.IndexOf<DayDTO>(eventInHub.days, eventInHub.days[0]) + 1;
         new TopTextAndButtonView(TopTextAndButton.GetComponentFromInstance<TopTextAndButtonConnector>(), eventInHub.background, new System.Func<string>[]
         {
@@ -126,6 +126,7 @@ public class EventAlbumMainConnector : WindowComponent
             DayId
         }, true, delegate (DayDTO msg)
         {
+            LastSelectedDayId = intDayId;
             // The rows from the previously shown day are destroyed before the new day's rows are
             // built.
             foreach (GameObject gameObject in pairsOfFishes)
@@ -170,8 +171,7 @@ public class EventAlbumMainConnector : WindowComponent
         ShopItemDTO fishItem = @_.Model.FisheryModel.GetFish(fish.id, true);
         elementByName.text = fishItem.name;
         @_.TextureManager.SetTexture(elementByName2, fishItem.big_img_url);
-        // The limit shown here is the fixed text "/ 100", not the fish's pointsLimit.
-        elementByName3.text = fish.pointsEarned + " / 100";
+        elementByName3.text = fish.pointsEarned + " / " + fish.pointsLimit;
         // Old listeners are removed so that a reused slot does not open several fish infos at
         // once.
         componentInChildren.onClick.RemoveAllListeners();

@@ -119,8 +119,8 @@ public class EventSeasonalMainConnector : WindowComponent
             (slot as EventQuestsTaskSlot).Init(tasks[index]);
         }, tasks.Length);
 
-        // A day given (1-based) is selected in the day panel.
-        if (selectedDayId > 0)
+        // Only values of 0 or below are passed on to the day panel.
+        if (selectedDayId <= 0)
         {
             DaysPanel.GetComponentFromInstance<DaysPanel>().ChangeSelected(selectedDayId);
         }

@@ -33,8 +33,8 @@ public class LotteryRewardedAvatar : WindowComponent
         personSlot.SetClubInfo(player.clubInfo);
         avatarButton.onClick.RemoveAllListeners();
         avatarButton.onClick.AddListener((() => @_.GetSystem<ProfileCategoriesSystem>().OpenProfileCategories(player.portalId)));
-        // A null id makes the club button do nothing.
-        clubId = player.clubInfo.id;
+        // A player with no club gives a null id, which makes the club button do nothing.
+        clubId = player.clubInfo != null ? (int?)player.clubInfo.id : null;
         clubbutton.onClick.RemoveAllListeners();
         clubbutton.onClick.AddListener((() => { if (clubId != null) @_.GetSystem<ClubSystem>().OpenClubWindow(new ClubWindowOpenContextOther((int)clubId)); }));
         InitReward(player.reward, currency);

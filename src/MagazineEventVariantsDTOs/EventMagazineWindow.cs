@@ -237,12 +237,12 @@ public class EventMagazineWindow : WindowComponent
     private void UpdateTimers()
     {
         // A negative end on the selected day means it is over: the timer is dropped first so the
-        // reload is requested only once, then the donate event window replaces this one.
+        // reload is requested only once, then the event's window opened again replaces this one.
         if (currentDay >= 0 && dto.days[currentDay].end < 0)
         {
             _.Timer.onEachSecond -= UpdateTimers;
-            _.Endpoints.SendAndRespond<DonateEventPrimaryDTO>(MessageType.GET_DONATE_EVENT, new object[] { dto.id }, true, primary => {
-                _.WindowsManager.OpenWindow<EventDonateWindow>(false).Init(new DonateEventDTO(primary));
+            _.Endpoints.SendAndRespond<MagazineEventDTO>(MessageType.GET_MAGAZINE_EVENT, new object[] { dto.id }, true, magazine => {
+                _.WindowsManager.OpenWindow<EventMagazineWindow>(false).Init(magazine);
                 _.WindowsManager.CloseWindow(this, false);
             });
         }

@@ -1,13 +1,14 @@
-using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// Shows one shop item (DonateItemsWindow.itemSlot). Declared from its caller; not written yet.
+/// Shows one shop item (DonateItemsWindow.itemSlot): its picture (icon) and name (textName).
 /// </summary>
 public class ItemLayoutSlot : MonoBehaviour
 {
 	public void Init(ShopItemDTO item)
 	{
-		throw new NotImplementedException();
+		_.TextureManager.SetTexture(gameObject.GetElementByName<Image>("icon"), item.img_url);
+		gameObject.GetElementByName<Text>("textName").text = item.name;
 	}
 }

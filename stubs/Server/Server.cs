@@ -287,7 +287,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["id"] = (string)account["id"],
-                ["avatar"] = "",
+                ["avatar"] = (string)account["avatar"] ?? "",
                 ["name"] = (string)account["name"],
                 ["countryCode"] = "pl",
                 ["level"] = mine || account["level"] == null ? (int)player["level"] : (int)account["level"],

@@ -152,6 +152,7 @@ namespace Game.Tests
                 Assert.Equal(new[] { "Catch 5 roach", "Fish at Quiet Lake", "Score 50 points with any rod" },
                     Texts(seasonal, "textDescription").OrderBy(t => t));
                 Assert.Equal(new[] { "Quiet Lake" }, Texts(seasonal, "textFisheryName"));
+                Assert.Equal(new[] { "0/1 pcs", "10/50 pts", "2/5 pcs" }, Texts(seasonal, "textStatus").OrderBy(t => t));
                 Assert.Equal(new[] { "Tue" }, Texts(seasonal, "textDate"));
 
                 ClickSmall(game, seasonal, 1);
@@ -170,6 +171,302 @@ namespace Game.Tests
                 EventProgressWindow progress = game.Top<EventProgressWindow>();
                 Assert.Equal("100 points to the next reward", progress.GetText("textYourScoreDesc").text);
                 Assert.Equal(new[] { "Level 1" }, Texts(progress, "textLevel"));
+            }
+        }
+
+        [Fact]
+        public void JoinedEndedAndBlackjackEventsOpenWithNoFee()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenHub(game);
+                EventSeasonalMainConnector ended = Open<EventSeasonalMainConnector>(game, "Winter Cup");
+                Assert.Equal("Winter Cup", ended.GetText("textTitle").text);
+                // A player who did not take part sees its days locked.
+                Assert.All(ended.GetComponentsInChildren<OneDay>(), day => Assert.False(day.GetComponent<Button>().enabled));
+                game.Do("back");
+                Assert.Equal("Lake Album", Open<EventAlbumMainConnector>(game, "Lake Album").GetText("textTitle").text);
+                game.Do("back");
+                Assert.Equal("Card Night", Open<EventBlackjackMainConnector>(game, "Card Night").GetText("textTitle").text);
+                Assert.Equal(20, Profile.gold);
+                Assert.Equal(500, Profile.silver);
+            }
+        }
+
+        [Fact]
+        public void AShortEventShowsItsTaskRecommendedItemsRankingAndPrizes()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenHub(game);
+                Join(game, "Pike Sprint");
+                Assert.Equal(400, Profile.silver);
+                EventShortMainConnector shortEvent = Open<EventShortMainConnector>(game, "Pike Sprint");
+                Assert.Equal(new[] { "Catch the heaviest pike" }, Texts(shortEvent, "textDescription"));
+                // The spoon lure for 2 gold, the lucky hook for 30 silver.
+                Assert.Equal(new[] { "2", "30" }, Texts(shortEvent, "price").OrderBy(p => p));
+
+                ClickSmall(game, shortEvent, 1);
+                EventRanking ranking = game.Top<EventRanking>();
+                game.RunUntil(() => Texts(ranking, "textPlayerName").Length == 3);
+                Assert.Equal(new[] { "Pike Master", "Carp Queen" }, Texts(ranking.GetElementByName("rankingContent").transform, "textPlayerName").Reverse());
+                game.Do("back");
+
+                ClickSmall(game, shortEvent, 2);
+                game.RunUntil(() => game.Top<Prizes>() != null);
+                Assert.Equal(new[] { "1", "2" }, Texts(game.Top<Prizes>(), "textPlace").OrderBy(p => p));
+            }
+        }
+
+        [Fact]
+        public void AnAlbumEventShowsTheDaysFishWithTheirPointsAndTheDaysTips()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenHub(game);
+                EventAlbumMainConnector album = Open<EventAlbumMainConnector>(game, "Lake Album");
+                game.RunUntil(() => Texts(album, "fishName").Length == 3);
+                Assert.Equal("Points today: 60 / 240", album.GetText("PointsText").text);
+                Assert.Equal(new[] { "Bass", "Cod", "Perch" }, Texts(album, "fishName").OrderBy(n => n));
+                Assert.Equal(new[] { "0 / 80", "0 / 80", "60 / 80" }, Texts(album, "pointsText").OrderBy(n => n));
+
+                // The tips are the day's shown: the small hook for 20 silver.
+                ClickSmall(game, album, 1);
+                game.RunUntil(() => game.Top<FullscreenWithContentConnector>() != null);
+                Assert.Equal(new[] { "20" }, Texts(game.Top<FullscreenWithContentConnector>(), "price"));
+                game.Do("click buttonBack");
+
+                ClickSmall(game, album, 2);
+                game.RunUntil(() => game.Top<EventRanking>() != null && Texts(game.Top<EventRanking>(), "playerTextWeight").Length == 2);
+                Assert.Equal("1", game.Top<EventRanking>().GetElementByName("panelMe").GetComponentInChildren<RankingBestFishSlot>().GetText("textPlace").text);
+            }
+        }
+
+        [Fact]
+        public void ADonationGivesItsPointsAndTheDonateEventShowsLevelRankingAndReward()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenHub(game);
+                EventDonateWindow donate = Open<EventDonateWindow>(game, "Harvest Donations");
+                game.RunUntil(() => donate.GetComponentsInChildren<DonateItemSlot>().Length == 2);
+                Assert.Equal("83%", donate.progressText.text);
+                // Maggots for 25 points, small hooks for 5.
+                ClickIn(game, donate.GetComponentsInChildren<DonateItemSlot>()[1], "btnDonate");
+                game.Do("click btnMore", "click btnMore");
+                Assert.Equal("15 pts (x3)", game.Top<DonateItemsWindow>().valueText.text);
+                game.Do("click btnDonate");
+                game.RunUntil(() => donate.currentPointsValue.text.Trim() == "265 pts");
+                Assert.Equal("88%", donate.progressText.text);
+                game.RunUntil(() => donate.GetComponentsInChildren<DonateItemSlot>().Any(s => s.amount.text == "7"));
+
+                game.Do("click btnBadge");
+                Assert.Equal("Level 2", game.Top<DonateEventRewardPopUp>().GetText("textLevel").text);
+                game.Do("back", "click btnPodium");
+                game.RunUntil(() => game.Top<EventRanking>() != null && Texts(game.Top<EventRanking>(), "playerTextWeight").Length == 2);
+                Assert.Equal("1", game.Top<EventRanking>().GetElementByName("panelMe").GetComponentInChildren<RankingBestFishSlot>().GetText("textPlace").text);
+            }
+        }
+
+        [Fact]
+        public void TheDonatedAmountStaysBetweenOneAndTheAmountHeld()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenHub(game);
+                EventDonateWindow donate = Open<EventDonateWindow>(game, "Harvest Donations");
+                game.RunUntil(() => donate.GetComponentsInChildren<DonateItemSlot>().Length == 2);
+                ClickIn(game, donate.GetComponentsInChildren<DonateItemSlot>()[0], "btnDonate");
+                game.Do("click btnLess");
+                Assert.Equal("25 pts (x1)", game.Top<DonateItemsWindow>().valueText.text);
+                for (int i = 0; i < 12; i++) game.Do("click btnMore");
+                Assert.Equal("250 pts (x10)", game.Top<DonateItemsWindow>().valueText.text);
+            }
+        }
+
+        [Fact]
+        public void ALotteryTicketIsPaidAndTheWinnersOfADrawShowTheirRewards()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenHub(game);
+                Join(game, "Golden Draw");
+                LotteryEventWindow lottery = Open<LotteryEventWindow>(game, "Golden Draw");
+                game.RunUntil(() => lottery.yourTicketsText.text == "Your tickets: 0");
+                Assert.Equal("1000", lottery.cashRewardText.text);
+                game.Do("click btnBuyTicket");
+                game.RunUntil(() => lottery.yourTicketsText.text == "Your tickets: 1");
+                Assert.Equal(440, Profile.silver);
+                Assert.Equal("You can buy 4 more", lottery.howMuchYouCanBuyText.text);
+                ClickSmall(game, lottery, 1);
+                Assert.Equal("The winners are known after the draw", game.Top<MessageSmallWindow>().GetText("textMessage").text);
+                game.Do("back", "back");
+
+                lottery = Open<LotteryEventWindow>(game, "Silver Draw");
+                game.RunUntil(() => lottery.timeToLotteryText.text == "Drawn");
+                ClickSmall(game, lottery, 1);
+                game.RunUntil(() => game.Top<LotteryEventRanking>() != null && Texts(game.Top<LotteryEventRanking>(), "playerNameText").Length == 2);
+                Assert.Equal(new[] { "Carp Queen", "Pike Master" }, Texts(game.Top<LotteryEventRanking>(), "playerNameText").OrderBy(n => n));
+                // A winner with no club.
+                RankingSlot carpQueen = game.Top<LotteryEventRanking>().GetComponentsInChildren<RankingSlot>().Single(r => Texts(r, "playerNameText")[0] == "Carp Queen");
+                ClickIn(game, carpQueen, "SmallButton");
+                Assert.Equal(new[] { "400", "2" }, Texts(game.Top<LotteryRewardedAvatar>(), "textQuantity"));
+            }
+        }
+
+        [Fact]
+        public void TicketsStopAtTheDaysLimit()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenHub(game);
+                Join(game, "Golden Draw");
+                LotteryEventWindow lottery = Open<LotteryEventWindow>(game, "Golden Draw");
+                for (int i = 1; i <= 5; i++)
+                {
+                    game.RunUntil(() => lottery.yourTicketsText.text == "Your tickets: " + (i - 1));
+                    game.Do("click btnBuyTicket");
+                }
+                game.RunUntil(() => lottery.yourTicketsText.text == "Your tickets: 5");
+                game.Run(1);
+                Assert.False(lottery.buyTicketButton.interactable);
+                Assert.Equal(400, Profile.silver);
+            }
+        }
+
+        [Fact]
+        public void ABlackjackEventShowsItsRoomsRankingAndChipShop()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenHub(game);
+                EventBlackjackMainConnector blackjack = Open<EventBlackjackMainConnector>(game, "Card Night");
+                Assert.Equal(new[] { "Beginners' table", "High table" }, Texts(blackjack, "title").OrderBy(t => t));
+                Assert.Equal(new[] { "Your score: <color=orange>40</color>", "Your chips: <color=orange>30</color>" }, Texts(blackjack, "text"));
+                BlackjackRoomSlot high = blackjack.GetComponentsInChildren<BlackjackRoomSlot>().Single(r => r.title.text == "High table");
+                ClickIn(game, high, "btnPlay");
+                Assert.Equal("Your level is too low", game.Top<MessageSmallWindow>().GetText("textMessage").text);
+                game.Do("back");
+
+                ClickSmall(game, blackjack, 1);
+                game.RunUntil(() => game.Top<EventBlackjackRank>() != null && Texts(game.Top<EventBlackjackRank>(), "playerNameText").Contains("Pike Master"));
+                Assert.Equal("2", game.Top<EventBlackjackRank>().GetElementByName("me").GetComponent<RankingSlot>().GetText("placeText").text);
+                game.Do("back");
+
+                ClickSmall(game, blackjack, 3);
+                game.RunUntil(() => game.Top<Shop>() != null);
+                Assert.Equal("Chip offers", game.Top<Shop>().GetText("textCategoryName").text);
+                Assert.Equal(3, game.Top<Shop>().GetComponentsInChildren<PackageSlot>().Length);
+                game.Do("back", "back");
+
+                blackjack = Open<EventBlackjackMainConnector>(game, "High Stakes");
+                Assert.Equal("No tables are open", blackjack.GetElementByName("noRoomsInfo").GetComponentInChildren<Text>().text);
+                Assert.True(blackjack.GetElementByName("noRoomsInfo").activeSelf);
+            }
+        }
+
+        [Fact]
+        public void AMagazineEventTrainsSkipsAndExchangesAndShowsTheMagazinesToRead()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenHub(game);
+                Join(game, "Reading Week");
+                EventMagazineWindow magazine = Open<EventMagazineWindow>(game, "Reading Week");
+                game.RunUntil(() => magazine.GetComponentsInChildren<MagazineEventOpenedContainer>().Length == 3);
+                Assert.Equal("Train fish to earn points", magazine.dayController.infoRibbon.text);
+                MagazineEventOpenedContainer[] fish = magazine.GetComponentsInChildren<MagazineEventOpenedContainer>();
+                Assert.Equal(new[] { "Exchange: 18", "Train", "Train" }, fish.Select(f => Texts(f, "textTrain")[0]).OrderBy(t => t));
+
+                // Pike has no training left: its 6 tokens give 18 knowledge.
+                ClickIn(game, fish.Single(f => Texts(f, "textTrain")[0] == "Exchange: 18"), "btnTrain");
+                game.RunUntil(() => Profile.knowledge == 18 && magazine.GetComponentsInChildren<MagazineEventOpenedContainer>().Any(f => Texts(f, "textTrain")[0] == "Exchange: 0"));
+                // Perch has 12 of the 10 tokens its training takes.
+                ClickIn(game, magazine.GetComponentsInChildren<MagazineEventOpenedContainer>().Single(f => Texts(f, "content").Contains("12/10")), "btnTrain");
+                game.Run(1);
+                game.Do("click OneDay");
+                game.RunUntil(() => magazine.GetComponentsInChildren<MagazineEventOpenedContainer>().Any(f => Texts(f, "textTrain")[0] == "Skip for 2"));
+                ClickIn(game, magazine.GetComponentsInChildren<MagazineEventOpenedContainer>().Single(f => Texts(f, "textTrain")[0] == "Skip for 2"), "btnTrain");
+                game.Run(1);
+                game.Do("click OneDay");
+                game.RunUntil(() => magazine.currentPointsValue.text.Trim() == "40 pts");
+
+                game.Do("click btnPodium");
+                game.RunUntil(() => game.Top<EventRanking>() != null && Texts(game.Top<EventRanking>(), "playerTextWeight").Length == 3);
+                Assert.Equal("2", game.Top<EventRanking>().GetElementByName("panelMe").GetComponentInChildren<RankingBestFishSlot>().GetText("textPlace").text);
+                game.Do("back", "back");
+
+                magazine = Open<EventMagazineWindow>(game, "Study Month");
+                game.RunUntil(() => magazine.GetComponentsInChildren<MagazineEventItemContainer>().Length == 2);
+                Assert.Equal("Read magazines to earn points", magazine.dayController.infoRibbon.text);
+                // Each magazine's points and how many were read.
+                Assert.Equal(new[] { "20 pts", "1", "30 pts", "0" }, magazine.GetComponentsInChildren<MagazineEventItemContainer>().SelectMany(c => Texts(c, "content")));
+            }
+        }
+
+        [Fact]
+        public void TheRankingShowsRulesAndPrizesAndTheProgressMarksTheRewardsThatHaveAType()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenHub(game);
+                EventAlbumMainConnector album = Open<EventAlbumMainConnector>(game, "Lake Album");
+                ClickSmall(game, album, 2);
+                game.RunUntil(() => game.Top<EventRanking>() != null);
+                EventRanking ranking = game.Top<EventRanking>();
+                ClickIn(game, ranking.GetElementByName("infoButton").transform, "SmallButton");
+                Assert.Equal("Catch the day's fish to fill the album.", game.Top<MessageWindow>().GetText("textMessage").text);
+                game.Do("back");
+                ClickIn(game, ranking.GetElementByName("rewardsButton").transform, "SmallButton");
+                Assert.Equal(new[] { "1" }, Texts(game.Top<Prizes>(), "textPlace"));
+                game.Do("back", "back");
+
+                // 120 points: past the first two rewards (the first has no type, so no mark), the third is next.
+                ClickSmall(game, album, 3);
+                EventProgressWindow progress = game.Top<EventProgressWindow>();
+                Assert.Equal("80 points to the next reward", progress.GetText("textYourScoreDesc").text);
+                Assert.Equal(2, progress.GetElementByName("bar").GetComponentsInChildren<EventPrizePoint>().Length);
+                game.Do("click btnRight");
+                game.Run(1);
+                Assert.Equal(new[] { "200pts" }, Texts(progress.GetElementByName("bar").transform, "pointsText"));
+                game.Do("click btnRight");
+                game.Run(1);
+                Assert.Equal(new[] { "100pts" }, Texts(progress.GetElementByName("bar").transform, "pointsText"));
+            }
+        }
+
+        [Fact]
+        public void TheDaysPanelSelectsTheDayThatIsOn()
+        {
+            using (TestGame game = new TestGame())
+            {
+                OpenHub(game);
+                // As the window opens, while its day is asked for.
+                ClickIn(game, Card("Lake Album"), "btnTakePart");
+                game.RunUntil(() => _.WindowsManager.GetWindow<EventAlbumMainConnector>() != null);
+                Assert.NotNull(game.Top<WaitForServer>());
+                OneDay[] days = _.WindowsManager.GetWindow<EventAlbumMainConnector>().GetComponentsInChildren<OneDay>();
+                Assert.Equal(days[1].pressedColor, days[1].GetText("textDate").color);
+                Assert.Equal(days[0].unpressedColor, days[0].GetText("textDate").color);
+            }
+        }
+
+        [Fact]
+        public void WhenAMagazineEventsDayEndsItsWindowOpensOnTheNextDay()
+        {
+            using (TestGame game = new TestGame(data => System.IO.File.WriteAllText(System.IO.Path.Combine(data, "events.json"),
+                System.IO.File.ReadAllText(System.IO.Path.Combine(data, "events.json")).Replace("\"name\": \"Reading Week\", \"background\": \"/events/banner.png\", \"begin\": -3600, \"end\": 169200",
+                    "\"name\": \"Reading Week\", \"background\": \"/events/banner.png\", \"begin\": -80, \"end\": 120"))))
+            {
+                System.DateTimeOffset start = System.DateTimeOffset.UtcNow;
+                game.Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
+                OpenHub(game);
+                Join(game, "Reading Week");
+                EventMagazineWindow magazine = Open<EventMagazineWindow>(game, "Reading Week");
+                game.RunUntil(() => magazine.dayController.infoRibbon.text == "Train fish to earn points");
+                game.RunUntil(() => game.Top<EventMagazineWindow>() != magazine && game.Top<EventMagazineWindow>() != null
+                    && game.Top<EventMagazineWindow>().dayController.infoRibbon.text == "Read magazines to earn points", 60);
+                Assert.Equal(new[] { "Day 2" }, Texts(game.Top<EventMagazineWindow>(), "textDate"));
             }
         }
     }
