@@ -67,7 +67,7 @@ namespace Game.Tests
             {
                 HubSplash hub = OpenHub(game);
                 Assert.Equal("FISH EVENTS", hub.TextTitle.text);
-                Assert.Equal(15, hub.GetComponentsInChildren<EventHubElement>().Length);
+                Assert.Equal(16, hub.GetComponentsInChildren<EventHubElement>().Length);
 
                 EventHubElement spring = Card("Spring Festival"), summer = Card("Summer Festival"), winter = Card("Winter Cup");
                 Assert.Matches("^Ends in 4[67]:[0-5][0-9]:[0-5][0-9]$", spring.TextFinish.text);
@@ -114,11 +114,11 @@ namespace Game.Tests
             using (TestGame game = new TestGame())
             {
                 OpenHub(game);
-                ClickIn(game, Card("Night Perch"), "btnTakePart");
+                ClickIn(game, Card("Pro Sprint"), "btnTakePart");
                 Assert.Equal("Your level is too low", game.Top<MessageSmallWindow>().GetText("textMessage").text);
                 game.Run(1);
                 Assert.Equal(500, Profile.silver);
-                Assert.Equal("Take part for 50 silver", Card("Night Perch").TextTakePart.text);
+                Assert.Equal("Take part for 50 silver", Card("Pro Sprint").TextTakePart.text);
             }
         }
 
