@@ -75,7 +75,7 @@ namespace Host
 
         private static string Line(Component part)
         {
-            if (part is Text && ((Text) part).text.Length > 0)
+            if (part is Text && ((Text) part).enabled && ((Text) part).text.Length > 0)
                 return "text " + part.name + ": " + ((Text) part).text.Replace("\n", " / ");
             if (part is Button)
                 return "button " + part.name + (((Button) part).interactable ? "" : " (disabled)");

@@ -128,13 +128,8 @@ public class AlbumProfilePage : ProfileCategoriesPage
                 });
 
             } else {
+                // The own album's training page already carries -1.
                 int id = albumPages[page].id;
-
-                // On your own album the last index is sent as -1. This compares the page id, not
-                // the page index.
-                if (PortalID == _.GetSystem<LoginSystem>().portalId && id == albumPages.Count - 1) {
-                    id = -1;
-                }
 
                 _.Endpoints.Send<AlbumContinentFishDTO>(BRARIMEX.MessageType.GET_ALBUM_FISH_FOR_CONTINENT, new object[] {
                     id,

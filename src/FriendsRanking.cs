@@ -30,9 +30,8 @@ public class FriendsRanking : WindowComponent
 		               friends.Length
 		);
 
-		// Only the first 100 friends are asked for, taken from the unfiltered list, so friends
-		// beyond that keep no social data.
-		List<string> ids = new List<string>(Model.Friends.ToList().GetRange(0,Mathf.Min(100, Model.Friends.Length)).Select((person) => {return person.portalId;}));
+		// Only the first 100 friends are asked for, so friends beyond that keep no social data.
+		List<string> ids = new List<string>(friends.ToList().GetRange(0,Mathf.Min(100, friends.Length)).Select((person) => {return person.portalId;}));
 		GetSystem<LoginSystem>().GetProfiles(ids).then( 
 		                                       this,
 		                                       (socialProfiles) => {
@@ -43,6 +42,7 @@ public class FriendsRanking : WindowComponent
 													var match = socialProfiles.FirstOrDefault((t) => t.getId() == friends[i].portalId);
 													if(match != null)
 													{
+														if (friends[i].social == null) friends[i].social = new SocialPlayerProfile();
 														friends[i].social.name = match.getName(); 
 														friends[i].social.avatar = match.getPhotoURL(); 
 														friends[i].social.portalId = friends[i].portalId; 

@@ -1,3 +1,5 @@
+using System.Linq;
+
 /// <summary>
 /// Adds one text entry per ranking type to the menu content, each opening that ranking.
 /// </summary>
@@ -14,8 +16,8 @@ public class SelectRankings : WindowComponent
 
 		var lvl = textCont.AddSubWindow<TextSlot>();
 		lvl.init(GetLockit("str.fls.rankings.level_tab_name"), delegate {
-			// The level ranking opens for the player's own current level.
-			_.GetSystem<RankingsSystem>().openTodaysRanking(true, _.Model.Profile.level);
+			// The level ranking opens on the bucket of the player's level, given by its lowest level.
+			_.GetSystem<RankingsSystem>().openTodaysRanking(true, _.Model.Buckets.level.Where(b => b.since <= _.Model.Profile.level).Max(b => b.since));
 		});
 
 		var fri = textCont.AddSubWindow<TextSlot>();

@@ -20,18 +20,21 @@ public class TalentResetSlot : WindowElement
 		});
 	}
 
+	private int gold;
+
 	/// <summary>
-	/// Runs every frame so the button follows gold changes. It is enabled and ungreyed only above
-	/// 1000 gold, so exactly 1000 stays greyed.
+	/// Runs every frame so the button follows gold changes. It is enabled and ungreyed once the
+	/// player has the reset's gold.
 	/// </summary>
 	void LateUpdate()
 	{
-		GetElementByName<UnityEngine.UI.Button>("Button").interactable = _.Model.Profile.GetAmount(Currency.Gold) > 1000;
-		GetElementByName<UnityEngine.UI.Button>("Button").GetComponent<UnityEngine.UI.Image>().material = _.Model.Profile.GetAmount(Currency.Gold) > 1000 ? null : grey;
+		GetElementByName<UnityEngine.UI.Button>("Button").interactable = _.Model.Profile.GetAmount(Currency.Gold) >= gold;
+		GetElementByName<UnityEngine.UI.Button>("Button").GetComponent<UnityEngine.UI.Image>().material = _.Model.Profile.GetAmount(Currency.Gold) >= gold ? null : grey;
 	}
 
 	internal void fillWithData(TalentResetDTO talentResetDTO)
 	{
+		gold = talentResetDTO.gold;
 		GetText("banknotes").text = talentResetDTO.gold.ToString() ;
 	}
 }

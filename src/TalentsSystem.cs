@@ -21,33 +21,8 @@ public class TalentsSystem : AGameSystem {
 		}
 		playerStatsDTO = stats;
 		_talentsMainNeedsUpdate = true;
-		// After buying a level, both the open TalentPage and TalentPath are refreshed. The
-		// getWindow results are used without null checks, so both windows must be open.
-		if(mt == BRARIMEX.MessageType.BUY_NEXT_LEVEL_OF_TALENT) {
-			int levelForThisTalent = 0;
-			TalentDTO talentDTO = @_.WindowsManager.GetWindow<TalentPage>().ActualTalentDTO;
-			MineTalentLevelDTO[] mtldto = stats.talents.mine;
-			// A talent the player does not own yet has level 0.
-			if (mtldto.Any(t => t.talentId == talentDTO.talentId)) {
-				levelForThisTalent = (mtldto.First(t => t.talentId == talentDTO.talentId).level);
-			}
-			@_.WindowsManager.GetWindow<TalentPage>().Init(
-				talentDTO,
-				playerStatsDTO.player.talentPoints,
-				levelForThisTalent
-			);
-			@_.WindowsManager.GetWindow<TalentPath>().FillWithData(
-				playerStatsDTO.player.talentPoints,
-				@_.WindowsManager.GetWindow<TalentPath>().TalentPathDTO,
-				mtldto,
-				playerStatsDTO.talents.reset
-			);
-		}
-		// Choosing a group or resetting paths refreshes ProfileCategories, which must be open.
-		if(BRARIMEX.MessageType.CHOOSE_TALENT_GROUP == mt || BRARIMEX.MessageType.RESET_TALENT_PATHS == mt) {
-			ProfileCategories pcat = @_.WindowsManager.GetWindow<ProfileCategories>();
-			pcat.init(_.GetSystem<LoginSystem>().portalId, stats, null);
-		}
+		// The windows are rebuilt by the callbacks of the requests (TalentsMain, TalentLevelSlot,
+		// TalentResetSlot).
 	}
 
 	/// <summary>

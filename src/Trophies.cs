@@ -82,8 +82,7 @@ public class Trophies : ProfileCategoriesPage
 	}
 
 	/// <summary>
-	/// extraSlots adds empty slots. Otherwise slot i shows trophies.trophies[i], so that array
-	/// needs at least amount entries.
+	/// extraSlots adds empty slots. Otherwise slot i shows trophies.trophies[i], empty past its end.
 	/// </summary>
 	private void addSlots(int amount, bool extraSlots = false)
 	{
@@ -92,7 +91,7 @@ public class Trophies : ProfileCategoriesPage
 		{
 			if (!extraSlots)
 			{
-				trophiesModels.Add(trophies != null ? trophies.trophies[i] : null);
+				trophiesModels.Add(trophies != null && i < trophies.trophies.Length ? trophies.trophies[i] : null);
 			} else
 			{
 				trophiesModels.Add(null);

@@ -95,7 +95,7 @@ public class TrophiesAlone : WindowComponent
 		{
 			if (!extraSlots)
 			{
-				trophiesModels.Add(trophies.trophies[i]);
+				trophiesModels.Add(i < trophies.trophies.Length ? trophies.trophies[i] : null);
 			} else
 			{
 				trophiesModels.Add(null);

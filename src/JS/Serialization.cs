@@ -89,6 +89,11 @@ namespace JS
 					return ToDictionary(type, args[0], args[1], data, name);
 				}
 			}
+			if (type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				// A list type of its own (AlbumContinentFishDTO : List<FishDTO>).
+				return ToList(type, data, name);
+			}
 			if (data.kind != Data.Kind.Object)
 			{
 				throw Mismatch(type, data, name);
@@ -217,7 +222,7 @@ namespace JS
 			{
 				throw Mismatch(listType, data, name);
 			}
-			Type element = listType.GetGenericArguments()[0];
+			Type element = (listType.IsGenericType ? listType : listType.BaseType).GetGenericArguments()[0];
 			IList list = (IList)Activator.CreateInstance(listType);
 			foreach (Entry entry in arr.array)
 			{

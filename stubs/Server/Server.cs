@@ -28,6 +28,7 @@ namespace GameServer
         private readonly Dictionary<string, JsonObject> sessions = new Dictionary<string, JsonObject>(); // sid -> account
         private readonly HashSet<string> devices = new HashSet<string>();
         private JsonObject lastSaAccount;
+        private JsonObject account;       // the account whose game message is being answered
         private int counter;
 
         public Server(int port = 0, string dataDir = null)
@@ -292,7 +293,7 @@ namespace GameServer
             foreach (string id in ids)
             {
                 if (string.IsNullOrEmpty(id)) continue;
-                if (id == "!!me!!") { if (me != null) res.Add(Profile(me, true)); continue; }
+                if (id == "!!me!!" || (me != null && id == (string)me["id"])) { if (me != null) res.Add(Profile(me, true)); continue; }
                 JsonObject acc = accounts.OfType<JsonObject>().FirstOrDefault(a => (string)a["id"] == id);
                 if (acc != null) res.Add(Profile(acc, false));
             }
@@ -326,6 +327,7 @@ namespace GameServer
         {
             if (sid == null || !sessions.ContainsKey(sid))
                 return new JsonObject { ["faultCode"] = 1, ["faultString"] = "fls.feedback.error.subject" };
+            account = sessions[sid];
             Func<string, JsonArray, JsonNode> handler;
             if (!Handlers().TryGetValue(method, out handler))
                 return new JsonObject { ["faultCode"] = 2, ["faultString"] = "unknown method" };
