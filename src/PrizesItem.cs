@@ -28,11 +28,11 @@ public class PrizesItem : WindowElement
         }
         else
         {
-            // Existing slots are destroyed rather than returned to the pool, so the next fill
-            // takes all slots from the pool again.
+            // Existing slots go back to the pool, so the next fill takes all slots from the pool
+            // again.
             foreach (RewardInfoSlot slot in slots)
             {
-                Destroy(slot.gameObject);
+                Pool.release(slot);
             }
             slots.Clear();
         }

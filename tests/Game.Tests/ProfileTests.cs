@@ -1,0 +1,367 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ProfileTests
+    {
+        /// <summary>
+        /// The angler's friend is the newbie (accounts.json).
+        /// </summary>
+        private static void LogInAsAngler(TestGame game)
+        {
+            game.RunUntil(() => game.Top<LoginMainWindow>() != null);
+            game.Do("click btnLoginSA", "type inputLogin angler", "type inputPassword fish123", "click btnLogin");
+            game.RunUntil(() => game.Top<MainScreenWindow>() != null && _.GetSystem<BuffsSystem>().enabled);
+        }
+
+        /// <summary>
+        /// The own profile from the friends panel, on the page that many arrow clicks away.
+        /// </summary>
+        private static void OpenMyProfile(TestGame game, string arrow = null, int clicks = 0)
+        {
+            game.Do("click btnFriends", "click btnPlayerProfile");
+            game.RunUntil(() => game.Top<ProfileCategories>() != null);
+            for (int i = 0; i < clicks; i++) game.Do("click " + arrow);
+            game.Run(0.5f);
+        }
+
+        private static string Text(string name, int nth = 1)
+        {
+            return Host.Screen.Find<Text>(name, nth).text;
+        }
+
+        private static bool Shown(string name)
+        {
+            return Host.Screen.Find<Transform>(name) != null;
+        }
+
+        private static string[] Texts<T>(string name) where T : Component
+        {
+            return Host.Screen.Top.GetComponentsInChildren<T>().Select(s => s.gameObject.GetText(name).text).ToArray();
+        }
+
+        private static Action<string> Player(Action<JsonObject> change)
+        {
+            return dir =>
+            {
+                string path = Path.Combine(dir, "player.json");
+                JsonObject player = (JsonObject)JsonNode.Parse(File.ReadAllText(path));
+                change(player);
+                File.WriteAllText(path, player.ToJsonString());
+            };
+        }
+
+        [Fact]
+        public void FriendsPanelShowsMyAvatarAndMyFriends()
+        {
+            using (TestGame game = new TestGame())
+            {
+                LogInAsAngler(game);
+                game.Do("click btnFriends", "wait 0.5");
+                AvatarNew[] avatars = game.Top<MainScreenWindow>().GetElementByName("slideFriends").GetComponentsInChildren<AvatarNew>();
+                Assert.Equal(new[] { "120 pts", "30 pts" }, avatars.Select(a => a.GetText("textWeight").text));
+                Assert.Equal("2", avatars[1].GetText("textLevel").text);
+                Assert.NotNull(game.Top<MainScreenWindow>().GetComponentInChildren<ButtonAddFriendRewarded>());
+            }
+        }
+
+        [Fact]
+        public void ProfilesShowRankPointsEloAndBiggestFishThenBadges()
+        {
+            using (TestGame game = new TestGame())
+            {
+                LogInAsAngler(game);
+                OpenMyProfile(game);
+                Assert.Equal("Profile", Text("textPages"));
+                Assert.Equal(new[] { "Novice", "120 pts", "0 pts", "Bronze", "Pike", "2.350 kg" },
+                    new[] { "textRankName", "textAlbumPoints", "textEloPoints", "textEloRank", "textBiggestFishName", "textWeight" }.Select(n => Text(n)));
+                Assert.False(Shown("buttonGift"));
+                game.Do("click btnClose", "click btn 2");
+                game.RunUntil(() => game.Top<ProfileCategories>() != null);
+                game.Run(0.5f);
+                Assert.Equal(new[] { "Newbie", "1250 pts", "Silver", "Perch" }, new[] { "textPlayerName", "textEloPoints", "textEloRank", "textBiggestFishName" }.Select(n => Text(n)));
+                Assert.True(Shown("buttonGift"));
+                game.Do("click btnRight", "click btnRight");
+                game.Run(0.5f);
+                Assert.Equal("Badges", Text("textPages"));
+                Assert.Equal("Joined the lakes", Text("textDesc"));
+            }
+        }
+
+        [Fact]
+        public void AlbumPagesMainTrainingAndContinentForMeOnlyMainAndContinentForAFriend()
+        {
+            using (TestGame game = new TestGame())
+            {
+                LogInAsAngler(game);
+                OpenMyProfile(game, "btnRight", 1);
+                Assert.Equal(new[] { "Points: 120", "Place: 7" }, new[] { Text("textPoints"), Text("textPlace") });
+                game.Do("click btnAlbumRight");
+                game.Run(0.5f);
+                Assert.Equal("Fish in training", Text("albumTextPages"));
+                Assert.Equal(new[] { "Perch" }, Texts<FishInfoSlot>("textName"));
+                // Europe's id (2) is the page count less one; its page still shows its fish.
+                game.Do("click btnAlbumRight");
+                game.Run(0.5f);
+                Assert.Equal("Europe", Text("albumTextPages"));
+                Assert.Equal(new[] { "Chub", "Perch", "Pike", "Roach", "Trout" }, Texts<FishInfoSlot>("textName").OrderBy(n => n));
+                game.Do("click btnClose", "click btn 2");
+                game.RunUntil(() => game.Top<ProfileCategories>() != null);
+                game.Do("click btnRight");
+                game.Run(0.5f);
+                Assert.Equal("Points: 30", Text("textPoints"));
+                game.Do("click btnAlbumRight");
+                game.Run(0.5f);
+                Assert.Equal("Europe", Text("albumTextPages"));
+            }
+        }
+
+        [Fact]
+        public void ChoosingATalentPathSelectsItAndOpensIt()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                OpenMyProfile(game, "btnLeft", 1);
+                Assert.Equal(new[] { "Talents", "Angler's path", "Choose", "3" }, new[] { "textPages", "textLabel", "textChoose", "textTalentPoints" }.Select(n => Text(n)));
+                Assert.False(Shown("talentResetSlot"));
+                game.Do("click btnChooseInner");
+                Assert.NotNull(game.Top<YesNoWindow>());
+                game.Do("click btnYes");
+                game.Run(0.5f);
+                Assert.Equal("Go", Text("textChoose"));
+                Assert.True(Shown("talentResetSlot"));
+                game.Do("click btnChooseInner");
+                Assert.Equal(new[] { "Patience", "Strong line" }, Texts<TalentSlot>("textTalentName").OrderBy(n => n));
+            }
+        }
+
+        private static void OpenPatience(TestGame game)
+        {
+            OpenMyProfile(game, "btnLeft", 1);
+            game.Do("click btnChooseInner", "click btnYes");
+            game.Run(0.5f);
+            game.Do("click btnChooseInner");
+            game.Do("click TalentSlot(Clone) " + (Array.IndexOf(Texts<TalentSlot>("textTalentName"), "Patience") + 1));
+        }
+
+        [Fact]
+        public void BuyingATalentLevelLightsAStarAndTakesItsPoints()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                OpenPatience(game);
+                Assert.Equal("Patience", Text("textTitle"));
+                Assert.Equal(new[] { "Locked", "Patience I" }, new[] { Text("textLocked"), Text("textTalentLevel", 2) });
+                game.Do("click btnBuy");
+                game.Run(0.5f);
+                Assert.Equal("2", Text("textTalentPoints"));
+                Assert.Equal(new[] { "Patience II", "Bought" }, new[] { Text("textTalentLevel"), Text("textBought") });
+                TalentSlot patience = _.WindowsManager.GetWindow<TalentPath>().GetComponentsInChildren<TalentSlot>().First(s => s.GetText("textTalentName").text == "Patience");
+                Assert.Equal(new[] { true, false }, new[] { 1, 2 }.Select(i => patience.GetElementByName<Image>("panelTalentStarFull" + i).enabled));
+                Assert.Equal(2, _.Model.Profile.talentPoints);
+            }
+        }
+
+        [Fact]
+        public void ResettingTalentsTakesTheGoldAndMakesThePathsAvailable()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                OpenPatience(game);
+                game.Do("click btnBuy");
+                game.Run(0.5f);
+                game.Do("click btnClose", "click btnClose");
+                Assert.Equal("15", Text("banknotes"));
+                game.Do("click Button");
+                Assert.NotNull(game.Top<YesNoWindow>());
+                game.Do("click btnYes");
+                game.Run(0.5f);
+                Assert.Equal(new[] { "Choose", "3" }, new[] { Text("textChoose"), Text("textTalentPoints") });
+                Assert.False(Shown("talentResetSlot"));
+                Assert.Equal(5, _.Model.Profile.gold);
+            }
+        }
+
+        [Fact]
+        public void TalentResetNeedsTheResetsGold()
+        {
+            using (TestGame game = new TestGame(Player(p => p["gold"] = 14)))
+            {
+                game.LogInAsGuest();
+                OpenMyProfile(game, "btnLeft", 1);
+                game.Do("click btnChooseInner", "click btnYes");
+                game.Run(0.5f);
+                Assert.Equal("Button is disabled", Host.Screen.Execute("click Button", game.Run));
+            }
+        }
+
+        [Fact]
+        public void TalentPathStatusesFollowChoosingAndCompleting()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                OpenPatience(game);
+                game.Do("click btnBuy");
+                game.Run(0.5f);
+                game.Do("click btnBuy");
+                game.Run(0.5f);
+                game.Do("click btnClose");
+                // The other path is disabled while this one is selected; no talent of it can be had.
+                game.Do("click btnClose", "click rightButton");
+                Assert.Equal("Trader's path", Text("textLabel"));
+                Assert.True(Shown("panelPathDisabled"));
+                Assert.False(Shown("textChoose"));
+                game.Do("click leftButton", "click btnChooseInner");
+                game.Do("click TalentSlot(Clone) " + (Array.IndexOf(Texts<TalentSlot>("textTalentName"), "Strong line") + 1));
+                game.Do("click btnBuy");
+                game.Run(0.5f);
+                Assert.Equal("0", Text("textTalentPoints"));
+                game.Do("click btnClose", "click btnClose");
+                Assert.Equal(new[] { "Angler's path", "Completed" }, new[] { Text("textLabel"), Text("textChoose") });
+                Assert.True(Shown("panelPathCompleted"));
+                game.Do("click rightButton");
+                Assert.Equal("Choose", Text("textChoose"));
+            }
+        }
+
+        private static void OpenMyTrophies(TestGame game)
+        {
+            OpenMyProfile(game, "btnLeft", 2);
+            Assert.Equal("Trophies", Text("textPages"));
+        }
+
+        [Fact]
+        public void BuyingTrophySlotsAppendsEmptySlotsAndWithTooLittleGoldOffersGold()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                OpenMyTrophies(game);
+                // Three slots, one of them filled.
+                Assert.Equal(new[] { "Pike", "", "" }, Texts<TrophySlot>("textFishName"));
+                game.Do("click btnAddSlots");
+                Assert.Equal("Raise the limit to 5 trophies for 10 gold and get 50 xp?", Text("textMessage"));
+                game.Do("click btnOk");
+                game.Run(0.5f);
+                Assert.Equal(5, Texts<TrophySlot>("textFishName").Length);
+                Assert.Equal(10, _.Model.Profile.gold);
+                game.Do("click btnAddSlots", "click btnOk");
+                Assert.NotNull(game.Top<BuyMoreCurrencyWindow>());
+                game.Run(0.5f);
+                Assert.Equal(10, _.Model.Profile.gold);
+                game.Do("back");
+                Assert.Equal(5, Texts<TrophySlot>("textFishName").Length);
+            }
+        }
+
+        [Fact]
+        public void ACatchIsSavedAsATrophyInTheChosenSlot()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                // What the window after a catch does with the fish.
+                _.GetSystem<TrophiesSystem>().getMyTrophies(new CaughtFishDTO { fishId = 201, fishWeight = 4100 });
+                game.RunUntil(() => game.Top<TrophiesAlone>() != null);
+                Assert.Equal(new[] { "Replace", "Put it here", "Put it here" }, Texts<TrophySlot>("textConfirm"));
+                game.Do("click btnSetFish 2");
+                game.Run(0.5f);
+                Assert.Equal(new[] { "Pike", "Trout", "" }, Texts<TrophySlot>("textFishName"));
+                Assert.False(Shown("btnSetFish"));
+                game.Do("click btnClose");
+                OpenMyTrophies(game);
+                Assert.Equal(new[] { "Pike", "Trout", "" }, Texts<TrophySlot>("textFishName"));
+                Assert.Equal("4.100 kg", Text("textFishWeight", 2));
+            }
+        }
+
+        private static void OpenRanking(TestGame game, int row)
+        {
+            game.Do("click btnRankings", "click TextSlot " + row);
+            game.Run(1f);
+        }
+
+        private static string[] Rows(string name)
+        {
+            return Host.Screen.Top.GetComponentInChildren<SlotsWheel>().GetComponentsInChildren<RankingBestFishSlot>().OrderBy(s => int.Parse(s.GetText("textPlace").text))
+                .Select(s => s.GetText(name).text).ToArray();
+        }
+
+        [Fact]
+        public void LevelRankingShowsTheBucketsPlayersTodayOrYesterdayAndItsPrizes()
+        {
+            using (TestGame game = new TestGame())
+            {
+                LogInAsAngler(game);
+                OpenRanking(game, 2);
+                Assert.Equal(new[] { "Beginners", "Pike", "Yesterday" }, new[] { "textPages", "textName", "todaysRankingText" }.Select(n => Text(n)));
+                Assert.Equal(new[] { "Angler", "Newbie" }, Rows("textPlayerName"));
+                Assert.Equal(new[] { "2.35 kg", "0.18 kg" }, Rows("playerTextWeight"));
+                game.Do("click btnYesterday");
+                game.Run(0.5f);
+                Assert.Equal(new[] { "Perch", "Today" }, new[] { Text("textName"), Text("todaysRankingText") });
+                Assert.Equal(new[] { "Angler", "Newbie" }, Rows("textPlayerName"));
+                Assert.Equal(new[] { "0.42 kg", "0.3 kg" }, Rows("playerTextWeight"));
+                game.Do("click SmallButton");
+                Assert.Equal(new[] { "1", "2", "3" }, game.Top<Prizes>().GetComponentsInChildren<PrizesItem>().Select(p => p.GetText("textPlace").text).OrderBy(t => t));
+            }
+        }
+
+        [Fact]
+        public void AlbumBiggestFishAndFriendsRankings()
+        {
+            using (TestGame game = new TestGame())
+            {
+                LogInAsAngler(game);
+                OpenRanking(game, 1);
+                Assert.Equal("Beginners", Text("textPages"));
+                // The own row above the list.
+                Assert.Equal(new[] { "1", "Angler" }, new[] { "textPlace", "textPlayerName" }
+                    .Select(n => game.Top<AlbumRanking>().GetElementByName("playerContainer").GetText(n).text));
+                Assert.Equal(new[] { "Angler", "Newbie" }, Rows("textPlayerName"));
+                game.Do("click btnClose", "click TextSlot 4");
+                game.RunUntil(() => game.Top<BiggestFishRanking>() != null);
+                game.Run(0.5f);
+                Assert.Equal(new[] { "Veteran", "Angler", "Newbie" }, Rows("textPlayerName"));
+                Assert.Equal(new[] { "4.1 kg", "2.35 kg", "0.18 kg" }, Rows("playerTextWeight"));
+                game.Do("click btnClose", "click TextSlot 3");
+                game.Run(0.5f);
+                Assert.Equal(new[] { "Newbie" }, Rows("textPlayerName"));
+                Assert.Equal(new[] { "30 pts" }, Rows("playerTextWeight"));
+            }
+        }
+
+        [Fact]
+        public void BucketArrowsGoToTheNeighbourBucketsAndWrapAround()
+        {
+            using (TestGame game = new TestGame(Player(p => p["level"] = 3)))
+            {
+                game.LogInAsGuest();
+                OpenRanking(game, 2);
+                Assert.Equal("Beginners", Text("textPages"));
+                foreach (string bucket in new[] { "Masters", "Anglers", "Beginners" })
+                {
+                    game.Do("click btnArrowLeft");
+                    game.Run(0.5f);
+                    Assert.Equal(bucket, Text("textPages"));
+                }
+                game.Do("click btnArrowRight", "wait 0.5", "click btnArrowRight", "wait 0.5");
+                Assert.Equal("Masters", Text("textPages"));
+                game.Run(0.5f);
+                Assert.Equal(new[] { "Veteran" }, Rows("textPlayerName"));
+                game.Do("click btnArrowRight", "wait 0.5");
+                Assert.Equal("Beginners", Text("textPages"));
+            }
+        }
+    }
+}
