@@ -1,6 +1,6 @@
 // Stand-in for the game's server: player profiles (stats, badges, album, trophies, talents) and the
-// rankings. The logged-in player's own part is in profile.json ("me"), the other players' in
-// accounts.json ("stats").
+// rankings. The logged-in player's own part is in profile.json ("me") and his catches (player.json),
+// the other players' in accounts.json ("stats").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,7 +23,7 @@ namespace GameServer
 
         private bool IsMe(string id)
         {
-            return id == (string)account["id"];
+            return id == (string)caller["id"];
         }
 
         private JsonObject Account(string id)
@@ -34,7 +34,7 @@ namespace GameServer
         // The players the rankings know: the logged-in one and every other account.
         private IEnumerable<string> PlayerIds()
         {
-            return new[] { (string)account["id"] }.Concat(accounts.Select(a => (string)a["id"]).Where(id => !IsMe(id)));
+            return new[] { (string)caller["id"] }.Concat(accounts.Select(a => (string)a["id"]).Where(id => !IsMe(id)));
         }
 
         private int Level(string id)
@@ -54,29 +54,49 @@ namespace GameServer
                 .OfType<JsonObject>().First(f => (int)f["id"] == fishId);
         }
 
+        // The album points: the own profile's, or those of another player's account.
+        private int Points(string id)
+        {
+            return IsMe(id) ? int.Parse((string)player["pointsEarned"]) : (int?)Account(id)["pointsEarned"] ?? 0;
+        }
+
+        private static double Kilograms(JsonNode weight)
+        {
+            return double.Parse((string)weight, CultureInfo.InvariantCulture);
+        }
+
         // PlayerAvatarDTO: the social part is filled in by the client from the portal's profiles.
         private JsonObject Avatar(string id)
         {
-            JsonNode points = IsMe(id) ? player["pointsEarned"] : Stats(id)["pointsEarned"];
             return new JsonObject
             {
                 ["portalId"] = id, ["level"] = Level(id).ToString(), ["countryCode"] = "pl",
                 ["elo"] = IsMe(id) ? (int)player["elo"] : (int)Stats(id)["elo"],
-                ["pointsEarned"] = int.Parse((string)points), ["social"] = new JsonObject()
+                ["pointsEarned"] = Points(id), ["social"] = new JsonObject()
             };
         }
 
-        // ProfileDTO: the own profile, or another player's from his account; bestFish is the item of
-        // his biggest fish.
+        private JsonArray Catches()
+        {
+            return player["catches"] as JsonArray ?? new JsonArray();
+        }
+
+        // ProfileDTO: the own profile, whose fish is his heaviest catch, or another player's from his
+        // account; bestFish is the item of that fish.
         private JsonObject ProfileOf(string id)
         {
             JsonObject profile;
-            if (IsMe(id)) profile = (JsonObject)player.DeepClone();
+            if (IsMe(id))
+            {
+                profile = (JsonObject)player.DeepClone();
+                JsonNode heaviest = Catches().OrderByDescending(c => Kilograms(c["weight"])).FirstOrDefault();
+                profile["fish"] = heaviest == null ? null : new JsonObject { ["id"] = (int)heaviest["id"], ["weight"] = (string)heaviest["weight"] };
+            }
             else
             {
                 JsonObject stats = Stats(id);
-                profile = new JsonObject { ["level"] = Level(id) };
-                foreach (string key in new[] { "rankName", "pointsEarned", "elo", "fish" }) profile[key] = stats[key].DeepClone();
+                profile = new JsonObject { ["level"] = Level(id), ["pointsEarned"] = Points(id).ToString() };
+                foreach (string key in new[] { "rankName", "elo", "fish" }) profile[key] = stats[key].DeepClone();
             }
             if (profile["fish"] != null) profile["bestFish"] = FishItem((int)profile["fish"]["id"]).DeepClone();
             return profile;
@@ -124,13 +144,19 @@ namespace GameServer
             {
                 JsonObject main = new JsonObject
                 {
-                    ["points"] = int.Parse((string)ProfileOf(id)["pointsEarned"]),
+                    ["points"] = Points(id),
                     ["place"] = album["place"].DeepClone(), ["percentage"] = album["percentage"].DeepClone(),
                     ["rares"] = new JsonArray(album["rares"].AsArray().Select(f => (JsonNode)new JsonObject { ["id"] = (int)f }).ToArray())
                 };
                 return Repo(main);
             }
-            if (page == -1) return Repo(album["training"] == null ? new JsonArray() : album["training"].DeepClone());
+            // The own album's fish are his catches.
+            JsonArray caught = IsMe(id) ? new JsonArray(Catches().Select(c => (JsonNode)new JsonObject
+            {
+                ["id"] = c["id"].DeepClone(), ["weight"] = c["weight"].DeepClone(), ["stars"] = c["stars"].DeepClone(),
+                ["pointsEarned"] = c["pointsEarned"].DeepClone(), ["pointsLimit"] = 100, ["training"] = c["training"]?.DeepClone()
+            }).ToArray()) : album["fish"].AsArray();
+            if (page == -1) return Repo(new JsonArray(caught.Where(c => c["training"] != null).Select(c => c.DeepClone()).ToArray()));
             JsonNode continent = ProfileData["albumContinents"].AsArray().FirstOrDefault(c => (int)c["id"] == page);
             var fish = new JsonArray();
             if (continent != null)
@@ -138,8 +164,8 @@ namespace GameServer
                     foreach (JsonNode item in Fishery((int)fishery)["fishes"].AsArray())
                     {
                         int fishId = (int)item["id"];
-                        JsonNode caught = album["fish"].AsArray().FirstOrDefault(f => (int)f["id"] == fishId);
-                        fish.Add(caught != null ? caught.DeepClone()
+                        JsonNode progress = caught.FirstOrDefault(f => (int)f["id"] == fishId);
+                        fish.Add(progress != null ? progress.DeepClone()
                             : new JsonObject { ["id"] = fishId, ["pointsEarned"] = 0, ["pointsLimit"] = 100, ["stars"] = 0, ["weight"] = "0" });
                     }
             return Repo(fish);
@@ -160,7 +186,7 @@ namespace GameServer
         [Handles("getMyTrophies")]
         private JsonNode GetMyTrophies(JsonArray args)
         {
-            return Repo(TrophiesOf((string)account["id"]));
+            return Repo(TrophiesOf((string)caller["id"]));
         }
 
         // [fishId, fisheryId, weight, slot]: the fish goes into that slot (replacing what was there).
@@ -170,10 +196,10 @@ namespace GameServer
             JsonObject own = (JsonObject)MyStats["trophies"];
             JsonArray trophies = own["trophies"].AsArray();
             int slot = IntArg(args, 3);
-            if (slot < 0 || slot >= (int)own["limit"]) return Repo(TrophiesOf((string)account["id"]));
+            if (slot < 0 || slot >= (int)own["limit"]) return Repo(TrophiesOf((string)caller["id"]));
             while (trophies.Count <= slot) trophies.Add(null);
             trophies[slot] = new JsonObject { ["fish"] = IntArg(args, 0), ["weight"] = IntArg(args, 2) };
-            return Repo(TrophiesOf((string)account["id"]));
+            return Repo(TrophiesOf((string)caller["id"]));
         }
 
         // [tierId, gold]: takes the next tier's gold and raises the limit; refused (nothing taken)
@@ -181,12 +207,12 @@ namespace GameServer
         [Handles("buyMoreTrophies")]
         private JsonNode BuyMoreTrophies(JsonArray args)
         {
-            JsonObject trophies = TrophiesOf((string)account["id"]);
+            JsonObject trophies = TrophiesOf((string)caller["id"]);
             JsonNode next = trophies["next"];
             if (next != null && (int)next["id"] == IntArg(args, 0) && Pay("gold", (int)next["gold"]))
             {
                 MyStats["trophies"]["limit"] = (int)next["limit"];
-                trophies = TrophiesOf((string)account["id"]);
+                trophies = TrophiesOf((string)caller["id"]);
             }
             return WithPlayer(Repo(trophies));
         }
@@ -214,7 +240,7 @@ namespace GameServer
 
         private JsonObject StatsReply()
         {
-            return WithPlayer(Repo(PlayerStats((string)account["id"])));
+            return WithPlayer(Repo(PlayerStats((string)caller["id"])));
         }
 
         // [groupId]: an available path becomes the selected one, the others are disabled until it
@@ -324,10 +350,10 @@ namespace GameServer
             JsonArray buckets = Buckets(IntArg(args, 0), out min, out max);
             var players = new JsonArray();
             JsonObject me = null;
-            foreach (string id in InBucket(min, max).OrderByDescending(id => (int)Avatar(id)["pointsEarned"]))
+            foreach (string id in InBucket(min, max).OrderByDescending(Points))
             {
                 JsonObject row = Avatar(id);
-                row["points"] = (int)row["pointsEarned"];
+                row["points"] = Points(id);
                 row["place"] = ++place;
                 players.Add(row);
                 if (IsMe(id)) me = (JsonObject)row.DeepClone();
@@ -340,7 +366,7 @@ namespace GameServer
         private JsonNode GetFishRank(JsonArray args)
         {
             var biggest = new JsonArray();
-            Func<string, int> grams = id => (int)Math.Round(double.Parse((string)ProfileOf(id)["fish"]["weight"], CultureInfo.InvariantCulture) * 1000);
+            Func<string, int> grams = id => (int)Math.Round(Kilograms(ProfileOf(id)["fish"]["weight"]) * 1000);
             foreach (string id in PlayerIds().Where(id => ProfileOf(id)["fish"] != null).OrderByDescending(grams))
             {
                 JsonObject row = Avatar(id);
@@ -352,13 +378,13 @@ namespace GameServer
             return Repo(new JsonObject { ["biggest"] = biggest });
         }
 
-        // The initial data's friends (FriendDTO) are the logged-in account's friends.
+        // The initial data's friends are PlayerAvatarDTOs too: the client fills in their social part.
         [SideFields]
-        private void Friends(string method, JsonObject reply)
+        private void FriendsSocial(string method, JsonObject reply)
         {
             if (method != "getInitialData") return;
-            reply["repository"]["friends"] = new JsonArray(account["friends"].AsArray().Where(f => Account((string)f) != null)
-                .Select(f => (JsonNode)Avatar((string)f)).ToArray());
+            foreach (JsonObject friend in reply["repository"]["friends"].AsArray().Cast<JsonObject>())
+                friend["social"] = new JsonObject();
         }
     }
 }

@@ -82,6 +82,19 @@ namespace Game.Tests
             return Top<MainScreenWindow>();
         }
 
+        /// <summary>
+        /// Logs in with one of the server's accounts (all have the password fish123), as a player
+        /// would, and waits until the main screen is up with its fishery's boosts loaded.
+        /// </summary>
+        public MainScreenWindow LogInAs(string login)
+        {
+            RunUntil(() => Top<LoginMainWindow>() != null);
+            Do("click btnLoginSA", "type inputLogin " + login, "type inputPassword fish123", "click btnLogin");
+            RunUntil(() => Top<MainScreenWindow>() != null && _.GetSystem<BuffsSystem>().enabled);
+            Run(0.5f);
+            return Top<MainScreenWindow>();
+        }
+
         public T Top<T>() where T : WindowComponent
         {
             return Host.Screen.Top as T;

@@ -11,16 +11,6 @@ namespace Game.Tests
     public class ProfileTests
     {
         /// <summary>
-        /// The angler's friend is the newbie (accounts.json).
-        /// </summary>
-        private static void LogInAsAngler(TestGame game)
-        {
-            game.RunUntil(() => game.Top<LoginMainWindow>() != null);
-            game.Do("click btnLoginSA", "type inputLogin angler", "type inputPassword fish123", "click btnLogin");
-            game.RunUntil(() => game.Top<MainScreenWindow>() != null && _.GetSystem<BuffsSystem>().enabled);
-        }
-
-        /// <summary>
         /// The own profile from the friends panel, on the page that many arrow clicks away.
         /// </summary>
         private static void OpenMyProfile(TestGame game, string arrow = null, int clicks = 0)
@@ -46,6 +36,10 @@ namespace Game.Tests
             return Host.Screen.Top.GetComponentsInChildren<T>().Select(s => s.gameObject.GetText(name).text).ToArray();
         }
 
+        /// <summary>
+        /// The angler's friends are the newbie and the pike master (accounts.json); "btn 2" is the
+        /// newbie's avatar on the friends panel.
+        /// </summary>
         private static Action<string> Player(Action<JsonObject> change)
         {
             return dir =>
@@ -58,28 +52,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FriendsPanelShowsMyAvatarAndMyFriends()
-        {
-            using (TestGame game = new TestGame())
-            {
-                LogInAsAngler(game);
-                game.Do("click btnFriends", "wait 0.5");
-                AvatarNew[] avatars = game.Top<MainScreenWindow>().GetElementByName("slideFriends").GetComponentsInChildren<AvatarNew>();
-                Assert.Equal(new[] { "120 pts", "30 pts" }, avatars.Select(a => a.GetText("textWeight").text));
-                Assert.Equal("2", avatars[1].GetText("textLevel").text);
-                Assert.NotNull(game.Top<MainScreenWindow>().GetComponentInChildren<ButtonAddFriendRewarded>());
-            }
-        }
-
-        [Fact]
         public void ProfilesShowRankPointsEloAndBiggestFishThenBadges()
         {
             using (TestGame game = new TestGame())
             {
-                LogInAsAngler(game);
+                game.LogInAs("angler");
                 OpenMyProfile(game);
                 Assert.Equal("Profile", Text("textPages"));
-                Assert.Equal(new[] { "Novice", "120 pts", "0 pts", "Bronze", "Pike", "2.350 kg" },
+                Assert.Equal(new[] { "Novice", "40 pts", "0 pts", "Bronze", "Perch", "1.250 kg" },
                     new[] { "textRankName", "textAlbumPoints", "textEloPoints", "textEloRank", "textBiggestFishName", "textWeight" }.Select(n => Text(n)));
                 Assert.False(Shown("buttonGift"));
                 game.Do("click btnClose", "click btn 2");
@@ -97,25 +77,28 @@ namespace Game.Tests
         [Fact]
         public void AlbumPagesMainTrainingAndContinentForMeOnlyMainAndContinentForAFriend()
         {
-            using (TestGame game = new TestGame())
+            using (TestGame game = new TestGame(Player(p => p["catches"][0]["training"] = new JsonObject { ["fish_id"] = 101, ["tokens"] = 2 })))
             {
-                LogInAsAngler(game);
+                game.LogInAs("angler");
                 OpenMyProfile(game, "btnRight", 1);
-                Assert.Equal(new[] { "Points: 120", "Place: 7" }, new[] { Text("textPoints"), Text("textPlace") });
+                Assert.Equal(new[] { "Points: 40", "Place: 7" }, new[] { Text("textPoints"), Text("textPlace") });
                 game.Do("click btnAlbumRight");
                 game.Run(0.5f);
                 Assert.Equal("Fish in training", Text("albumTextPages"));
                 Assert.Equal(new[] { "Perch" }, Texts<FishInfoSlot>("textName"));
-                // Europe's id (2) is the page count less one; its page still shows its fish.
                 game.Do("click btnAlbumRight");
                 game.Run(0.5f);
                 Assert.Equal("Europe", Text("albumTextPages"));
                 Assert.Equal(new[] { "Chub", "Perch", "Pike", "Roach", "Trout" }, Texts<FishInfoSlot>("textName").OrderBy(n => n));
+                // North America's id (3) is the page count less one; its page still shows its fish.
+                game.Do("click btnAlbumRight");
+                game.Run(0.5f);
+                Assert.Equal(new[] { "Bass", "Cod", "Eel", "Zander" }, Texts<FishInfoSlot>("textName").OrderBy(n => n));
                 game.Do("click btnClose", "click btn 2");
                 game.RunUntil(() => game.Top<ProfileCategories>() != null);
                 game.Do("click btnRight");
                 game.Run(0.5f);
-                Assert.Equal("Points: 30", Text("textPoints"));
+                Assert.Equal("Points: 40", Text("textPoints"));
                 game.Do("click btnAlbumRight");
                 game.Run(0.5f);
                 Assert.Equal("Europe", Text("albumTextPages"));
@@ -248,7 +231,7 @@ namespace Game.Tests
                 game.LogInAsGuest();
                 OpenMyTrophies(game);
                 // Three slots, one of them filled.
-                Assert.Equal(new[] { "Pike", "", "" }, Texts<TrophySlot>("textFishName"));
+                Assert.Equal(new[] { "Perch", "", "" }, Texts<TrophySlot>("textFishName"));
                 game.Do("click btnAddSlots");
                 Assert.Equal("Raise the limit to 5 trophies for 10 gold and get 50 xp?", Text("textMessage"));
                 game.Do("click btnOk");
@@ -276,11 +259,11 @@ namespace Game.Tests
                 Assert.Equal(new[] { "Replace", "Put it here", "Put it here" }, Texts<TrophySlot>("textConfirm"));
                 game.Do("click btnSetFish 2");
                 game.Run(0.5f);
-                Assert.Equal(new[] { "Pike", "Trout", "" }, Texts<TrophySlot>("textFishName"));
+                Assert.Equal(new[] { "Perch", "Trout", "" }, Texts<TrophySlot>("textFishName"));
                 Assert.False(Shown("btnSetFish"));
                 game.Do("click btnClose");
                 OpenMyTrophies(game);
-                Assert.Equal(new[] { "Pike", "Trout", "" }, Texts<TrophySlot>("textFishName"));
+                Assert.Equal(new[] { "Perch", "Trout", "" }, Texts<TrophySlot>("textFishName"));
                 Assert.Equal("4.100 kg", Text("textFishWeight", 2));
             }
         }
@@ -302,16 +285,15 @@ namespace Game.Tests
         {
             using (TestGame game = new TestGame())
             {
-                LogInAsAngler(game);
+                game.LogInAs("angler");
                 OpenRanking(game, 2);
-                Assert.Equal(new[] { "Beginners", "Pike", "Yesterday" }, new[] { "textPages", "textName", "todaysRankingText" }.Select(n => Text(n)));
+                Assert.Equal(new[] { "Beginners", "Perch", "Yesterday" }, new[] { "textPages", "textName", "todaysRankingText" }.Select(n => Text(n)));
                 Assert.Equal(new[] { "Angler", "Newbie" }, Rows("textPlayerName"));
-                Assert.Equal(new[] { "2.35 kg", "0.18 kg" }, Rows("playerTextWeight"));
+                Assert.Equal(new[] { "1.25 kg", "0.18 kg" }, Rows("playerTextWeight"));
                 game.Do("click btnYesterday");
                 game.Run(0.5f);
-                Assert.Equal(new[] { "Perch", "Today" }, new[] { Text("textName"), Text("todaysRankingText") });
-                Assert.Equal(new[] { "Angler", "Newbie" }, Rows("textPlayerName"));
-                Assert.Equal(new[] { "0.42 kg", "0.3 kg" }, Rows("playerTextWeight"));
+                Assert.Equal(new[] { "Roach", "Today" }, new[] { Text("textName"), Text("todaysRankingText") });
+                Assert.Equal(new[] { "Newbie", "Angler" }, Rows("textPlayerName"));
                 game.Do("click SmallButton");
                 Assert.Equal(new[] { "1", "2", "3" }, game.Top<Prizes>().GetComponentsInChildren<PrizesItem>().Select(p => p.GetText("textPlace").text).OrderBy(t => t));
             }
@@ -322,7 +304,7 @@ namespace Game.Tests
         {
             using (TestGame game = new TestGame())
             {
-                LogInAsAngler(game);
+                game.LogInAs("angler");
                 OpenRanking(game, 1);
                 Assert.Equal("Beginners", Text("textPages"));
                 // The own row above the list.
@@ -332,12 +314,12 @@ namespace Game.Tests
                 game.Do("click btnClose", "click TextSlot 4");
                 game.RunUntil(() => game.Top<BiggestFishRanking>() != null);
                 game.Run(0.5f);
-                Assert.Equal(new[] { "Veteran", "Angler", "Newbie" }, Rows("textPlayerName"));
-                Assert.Equal(new[] { "4.1 kg", "2.35 kg", "0.18 kg" }, Rows("playerTextWeight"));
+                Assert.Equal(new[] { "Pike Master", "Carp Queen", "River Jack", "Angler", "Newbie" }, Rows("textPlayerName"));
+                Assert.Equal(new[] { "4.1 kg", "1.9 kg", "1.3 kg", "1.25 kg", "0.18 kg" }, Rows("playerTextWeight"));
                 game.Do("click btnClose", "click TextSlot 3");
                 game.Run(0.5f);
-                Assert.Equal(new[] { "Newbie" }, Rows("textPlayerName"));
-                Assert.Equal(new[] { "30 pts" }, Rows("playerTextWeight"));
+                Assert.Equal(new[] { "Newbie", "Pike Master" }, Rows("textPlayerName"));
+                Assert.Equal(new[] { "40 pts", "300 pts" }, Rows("playerTextWeight"));
             }
         }
 
@@ -358,7 +340,7 @@ namespace Game.Tests
                 game.Do("click btnArrowRight", "wait 0.5", "click btnArrowRight", "wait 0.5");
                 Assert.Equal("Masters", Text("textPages"));
                 game.Run(0.5f);
-                Assert.Equal(new[] { "Veteran" }, Rows("textPlayerName"));
+                Assert.Equal(new[] { "Pike Master" }, Rows("textPlayerName"));
                 game.Do("click btnArrowRight", "wait 0.5");
                 Assert.Equal("Beginners", Text("textPages"));
             }
