@@ -253,18 +253,24 @@ namespace Game.Tests
             using (TestGame game = new TestGame())
             {
                 game.LogInAsGuest();
-                // What the window after a catch does with the fish.
-                _.GetSystem<TrophiesSystem>().getMyTrophies(new CaughtFishDTO { fishId = 201, fishWeight = 4100 });
+                game.Do("click btnStartFishing");
+                game.RunUntil(() => Shown("buttonPullout"));
+                game.Do("hold buttonPullout");
+                game.RunUntil(() => game.Top<OutcomeWindow>() != null);
+                string weight = Text("textFishWeight");
+                game.Do("click btnMakeTrophy");
                 game.RunUntil(() => game.Top<TrophiesAlone>() != null);
                 Assert.Equal(new[] { "Replace", "Put it here", "Put it here" }, Texts<TrophySlot>("textConfirm"));
                 game.Do("click btnSetFish 2");
                 game.Run(0.5f);
-                Assert.Equal(new[] { "Perch", "Trout", "" }, Texts<TrophySlot>("textFishName"));
+                Assert.Equal(new[] { "Perch", "Perch", "" }, Texts<TrophySlot>("textFishName"));
+                Assert.Equal(weight, Text("textFishWeight", 2));
                 Assert.False(Shown("btnSetFish"));
                 game.Do("click btnClose");
+                Assert.False(Shown("btnMakeTrophy"));
+                game.Do("click btnClose");
                 OpenMyTrophies(game);
-                Assert.Equal(new[] { "Perch", "Trout", "" }, Texts<TrophySlot>("textFishName"));
-                Assert.Equal("4.100 kg", Text("textFishWeight", 2));
+                Assert.Equal(weight, Text("textFishWeight", 2));
             }
         }
 
