@@ -207,7 +207,7 @@ public class GoldpackLottery : WindowComponent
 		// changed while the window was hidden.
 		if (CardAlreadySelected == true)
 		{
-			setAllChildren(@_.Model.Profile.IsInClub());
+			setAllChildren(!@_.Model.Profile.IsInClub());
 		}
 	}
 

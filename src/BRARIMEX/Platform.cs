@@ -47,24 +47,37 @@ namespace BRARIMEX
             get { return LoginSystem.AppLink; }
         }
 
+        // The payload that each purchase started with, by product id (StoreBrarimexPayload).
+        private readonly Dictionary<string, BrarimexPayload> payloads = new Dictionary<string, BrarimexPayload>();
+
+        /// <summary>
+        /// What the portal's confirmPurchase verifies: the product's id and the store's receipt.
+        /// </summary>
         public object GetBackendReceiptFromProduct(Product product)
         {
-            throw new NotImplementedException();
+            return new Dictionary<string, string> { { "product_id", product.definition.id }, { "receipt", product.receipt } };
         }
 
+        /// <summary>
+        /// The status of each receipt from confirmPurchase's reply ({statuses: [{status, product_id}]}).
+        /// </summary>
         public List<CommonPurchaseBrarimexPaymentsStatus> GetConfirmationStatuses(object confirmation)
         {
-            throw new NotImplementedException();
+            return JS.Serialization.Deserialize<List<CommonPurchaseBrarimexPaymentsStatus>>(((JS.Data)confirmation)["statuses"]);
         }
 
         public void StoreBrarimexPayload(Product product, BrarimexPayload payload)
         {
-            throw new NotImplementedException();
+            payloads[product.definition.id] = payload;
         }
 
+        /// <summary>
+        /// True when the receipt carries the payload that this product's purchase was started with.
+        /// </summary>
         public bool VerifyBrarimexPayloadForProduct(Product product)
         {
-            throw new NotImplementedException();
+            BrarimexPayload payload;
+            return payloads.TryGetValue(product.definition.id, out payload) && product.GetReceipt().Payload == JsonUtility.ToJson(payload);
         }
 
         private class GoldpacksMessageType : MessageType

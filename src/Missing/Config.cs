@@ -1,13 +1,11 @@
-using System;
-
 /// <summary>
 /// The game's ad configuration: the Tapjoy app id that TapjoyAdNetwork.Initialize connects with.
-/// Declared from its caller; no value is known.
+/// No id is known: a placeholder, as HeyzapAdNetwork's publisher id is.
 /// </summary>
 public static class Config
 {
 	public static string TapjoyAppId
 	{
-		get { throw new NotImplementedException(); }
+		get { return "YOUR_TAPJOY_APP_ID"; }
 	}
 }

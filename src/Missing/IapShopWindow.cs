@@ -1,12 +1,22 @@
-using System;
+using System.Linq;
+using UnityEngine.Purchasing;
 
 /// <summary>
-/// The gold packs shop window (PaymentsSystem, old design). Declared from its caller; not written yet.
+/// The gold packs shop window (PaymentsSystem, old design): an IapShopItem per store product of the
+/// packs, and first the ad tile when a rewarded ad is ready for it.
 /// </summary>
 public class IapShopWindow : WindowComponent
 {
 	public void Init()
 	{
-		throw new NotImplementedException();
+		GoldpackDTO[] goldpacks = GetSystem<PaymentsSystem>().Goldpacks.ToArray();
+		AdSystem ads = GetSystem<AdSystem>();
+		ScrollBehaviour scroll = GetComponent<ScrollBehaviour>();
+		scroll.ClearElements();
+		if (ads.IsRewardAvailable(AdSystem.Source.IapShopIconRewardedClicked))
+		{
+			scroll.AddSingleSlot<IapShopItem, int>(ads.AdsDTO.showing.rewarded.amount);
+		}
+		scroll.PopulateScroll<IapShopItem, Product>(goldpacks.Select(g => g.Product), goldpacks);
 	}
 }

@@ -70,8 +70,14 @@ public class PromotionsSystem : AGameSystem
         }
     }
 
+    /// <summary>
+    /// The amount of the pack's currency that it gives (its promo amount, if it has one) and what
+    /// that is above its regular amount.
+    /// </summary>
     public static void getGoldpackAmounts(GoldpackDTO goldpack, out int extra, out int display)
     {
-        throw new NotImplementedException();
+        Currency currency = goldpack.Value(Currency.Gems) > 0 ? Currency.Gems : Currency.Gold;
+        display = (int)goldpack.Value(currency);
+        extra = display - (int)goldpack.Value(currency, false);
     }
 }

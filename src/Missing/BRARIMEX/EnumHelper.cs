@@ -3,14 +3,14 @@ using System;
 namespace BRARIMEX
 {
 	/// <summary>
-	/// Enum value from its name (OneOnOneMessageSystem: toEnum&lt;GoldpackType&gt;(purchaseType, true)).
-	/// Declared from its caller; not written yet.
+	/// Enum value from its name (OneOnOneMessageSystem: toEnum&lt;GoldpackType&gt;(purchaseType, true));
+	/// the flag ignores case.
 	/// </summary>
 	public static class EnumHelper
 	{
 		public static T toEnum<T>(string value, bool flag)
 		{
-			throw new NotImplementedException();
+			return (T)Enum.Parse(typeof(T), value, flag);
 		}
 	}
 }

@@ -59,7 +59,7 @@ namespace UnityEngine
         public static void RequestAnswered() { System.Threading.Interlocked.Decrement(ref requestsInFlight); }
 
         /// <summary>Destroys every scene object now (OnDisable/OnDestroy run), clears coroutines, invokes, queues and the
-        /// Resources cache, forgets the loaded PlayerPrefs (re-read from file), sets time and frameCount to 0.</summary>
+        /// Resources cache, forgets the loaded PlayerPrefs (re-read from file), sets time and frameCount to 0; the store stops paying.</summary>
         public static void Reset()
         {
             Building = false;
@@ -69,9 +69,18 @@ namespace UnityEngine
             while (posted.TryDequeue(out _)) { }
             Time.ResetTime();
             Input.ReleaseKeys();
+            Purchasing.UnityPurchasing.PayPurchases = false;
             Resources.ClearCache();
             PlayerPrefs.Unload();
             Application.LastOpenedUrl = null;
+        }
+
+        /// <summary>The app goes to the background (a store dialog, another app) or comes back: OnApplicationPause(paused)
+        /// to every enabled behaviour.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (mb.onEnabled && Object.Alive(mb)) GameObject.DeliverTo(mb, "OnApplicationPause", paused);
         }
 
         internal static void RunNextFrame(Action a) { nextFrame.Add(a); }

@@ -135,6 +135,9 @@ namespace UnityEngine.Purchasing
         {
             if (product == null) return;
             Initiated.Add(product.definition.id);
+            // The store's dialog takes the screen: the app is paused until the player is back.
+            EngineLoop.Pause(true);
+            EngineLoop.Pause(false);
             if (!UnityPurchasing.PayPurchases) { listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled); return; }
             product.transactionID = "standin-" + (nextTx++);
             product.receipt = JsonUtility.ToJson(new Receipt { Store = "StandIn", TransactionId = product.transactionID, Payload = payload ?? "" });
