@@ -19,7 +19,8 @@ public class PreloaderSystem : AGameSystem
     public readonly Steps DoneSteps = new Steps();
 
     /// <summary>
-    /// The login steps done so far. The first step opens the loading screen.
+    /// The login steps done so far. The first step opens the loading screen, unless the player is
+    /// already in the game: a late login (LoginSystem.LateLogIn) shows it once it has succeeded.
     /// </summary>
     public class Steps
     {
@@ -33,7 +34,7 @@ public class PreloaderSystem : AGameSystem
         public void AddStep(Step step)
         {
             done.Add(step);
-            if (_.WindowsManager.GetWindow<PreloaderWindow>() == null)
+            if (_.SessionId == null && _.WindowsManager.GetWindow<PreloaderWindow>() == null)
             {
                 _.WindowsManager.OpenWindow<PreloaderWindow>(true);
             }
@@ -62,17 +63,18 @@ public class PreloaderSystem : AGameSystem
 
     /// <summary>
     /// The initial data is set before anything hears of it, because the main screen and the
-    /// systems read it through the model as they start.
+    /// systems read it through the model as they start; the main screen opens first, as it hears
+    /// of the initial data too (the championship's ribbon).
     /// </summary>
     private void onInitialData(InitialDataDTO initialData)
     {
         _.InitialData = initialData;
         _.Model.FisheryModel.SetFisheries(initialData.fisheries);
+        _.WindowsManager.OpenWindow<MainScreenWindow>(true);
         if (OnGotInitialData != null)
         {
             OnGotInitialData();
         }
-        _.WindowsManager.OpenWindow<MainScreenWindow>(true);
         _.WindowsManager.CloseWindow<PreloaderWindow>();
         _.WindowsManager.CloseWindow<LoginMainWindow>();
     }
