@@ -83,6 +83,8 @@ namespace Host
                 return "toggle " + part.name + ": " + (((Toggle) part).isOn ? "on" : "off");
             if (part is InputField)
                 return "input " + part.name + ": " + ((InputField) part).text;
+            if (part is Slider)
+                return "slider " + part.name + ": " + ((Slider) part).value.ToString(CultureInfo.InvariantCulture);
             if (part is Dropdown)
                 return "dropdown " + part.name + ": " + string.Join(" | ", ((Dropdown) part).options.Select(o => o.text));
             return null;
@@ -131,7 +133,21 @@ namespace Host
                     wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f);
                     return Describe();
                 case "click":
-                    return Click(words.Length > 1 ? words[1] : "", words.Length > 2 ? int.Parse(words[2]) : 1) ?? Describe();
+                    // The name may hold spaces; a last word that is a number is N.
+                    string clicked = command.Trim().Substring(5).Trim();
+                    int nth, space = clicked.LastIndexOf(' ');
+                    if (space > 0 && int.TryParse(clicked.Substring(space + 1), out nth)) clicked = clicked.Substring(0, space);
+                    else nth = 1;
+                    return Click(clicked, nth) ?? Describe();
+                case "slide":
+                    Slider slider = words.Length > 1 ? Find<Slider>(words[1]) : null;
+                    if (slider == null) return "no slider named " + (words.Length > 1 ? words[1] : "");
+                    slider.value = float.Parse(words.Length > 2 ? words[2] : "0", CultureInfo.InvariantCulture);
+                    foreach (Component handler in slider.GetComponents<Component>())
+                    {
+                        if (handler is IEndDragHandler) ((IEndDragHandler) handler).OnEndDrag(new PointerEventData(null));
+                    }
+                    return Describe();
                 case "hold":
                 case "release":
                     Transform pressed = words.Length > 1 ? Find<Transform>(words[1]) : null;
@@ -159,7 +175,7 @@ namespace Host
                     wait(0.1f);
                     return Describe();
                 default:
-                    return "commands: show | click NAME [N] | type NAME TEXT | hold NAME | release NAME | pick NAME OPTION | back | wait SECONDS | quit";
+                    return "commands: show | click NAME [N] | type NAME TEXT | hold NAME | release NAME | pick NAME OPTION | slide NAME VALUE | back | wait SECONDS | quit";
             }
         }
 

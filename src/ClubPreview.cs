@@ -14,9 +14,9 @@ internal class ClubPreview : WindowElement, IScroll<ClubFrontDTO>
 		_.TextureManager.SetTexture(GetElementByName<Image>("thumb"), _.InitialData.club.symbols.First((ClubSymbolDTO t) => t.id == clubFrontDTO.symbol).url);
 		this.GetElementByName<Text>("clubName").text = clubFrontDTO.name;
 
-		GetElementByName<Text>("reqLevelText").text = GetLockit ("fls.club.slot.members") + " " +
+		GetElementByName<Text>("clubbersText").text = GetLockit ("fls.club.slot.members") + " " +
 			clubFrontDTO.members.count + "/" + clubFrontDTO.members.limit;
-		GetElementByName<Text>("clubbersText").text = GetLockit ("fls.club.slot.level") + " " + clubFrontDTO.level;
+		GetElementByName<Text>("reqLevelText").text = GetLockit ("fls.club.slot.level") + " " + clubFrontDTO.level;
 
 		// A player below the club's level sees neither join nor apply.
 		if (_.Model.Profile.level < clubFrontDTO.level) {
@@ -46,7 +46,6 @@ internal class ClubPreview : WindowElement, IScroll<ClubFrontDTO>
 	public void onJoinClick()
 	{
 		_.GetSystem<ClubSystem>().enterClub(clubFrontDTO);
-		_.WindowsManager.CloseWindow<ClubWindow>();
 
 		if (_.GetSystem<LoginSystem>().firstTime) {
 			_.Initializer.GetComponent<GoogleAnalyticsV4> ().LogEvent (new EventHitBuilder ()

@@ -16,9 +16,9 @@ public class ClubRanking : WindowComponent
 			GetElementByName("yourClubSlot").AddSubWindow<RankingBestFishSlot>().FillWithData(clubRankingDTO.mineClub, (RewardDTO[])null);
 		}
 
-		// rewards is indexed with the club index, so it needs at least as many entries as clubs.
+		// rewards is indexed with the club index; clubs past the last reward get none.
 		GetComponent<SlotsWheel>().PopulateScroll<RankingBestFishSlot>((index, slot) => {
-					((RankingBestFishSlot)slot).FillWithData(clubRankingDTO.clubs[index], clubRankingDTO.rewards[index].rewards);
+					((RankingBestFishSlot)slot).FillWithData(clubRankingDTO.clubs[index], index < clubRankingDTO.rewards.Length ? clubRankingDTO.rewards[index].rewards : null);
 				}, clubRankingDTO.clubs.Length);
 	}
 }

@@ -50,9 +50,7 @@ public class ClubShoutboxWindow : SingleTab
             }
 
             var chatElement = GetElementByName("shoutboxMessages").AddSubWindow<ChatElement>();
-            // The club id passed to the rows comes from the profile's clubPersonal, not the clubId
-            // argument.
-            chatElement.init(shoutDTO, @_.Model.Profile.clubPersonal.id, tmpList, this);
+            chatElement.init(shoutDTO, ClubId, tmpList, this);
             ChatElements.Add(chatElement);
         }
 

@@ -131,13 +131,13 @@ public class ClubWindowCreate : WindowElement
     }
 
     /// <summary>
-    /// Reads the displayed Text components, not the InputFields, plus the chosen symbol, membership
-    /// type and minimum level.
+    /// Reads the name and description InputFields, plus the chosen symbol, membership type and
+    /// minimum level.
     /// </summary>
     private ClubFrontDTO getValuesFromPage()
     {
-        var name = this.GetElementByName<Text>("namePanelText").text;
-        var description = this.GetElementByName<Text>("descriptionText").text;
+        var name = this.GetElementByName<InputField>("namePanelInputField").text;
+        var description = this.GetElementByName<InputField>("nameDescriptionInputField").text;
         // Needs a symbol chosen first; fillWithData always sets one.
         var symbol = _chosenSymbol.id;
         var type = this.GetElementByName<ClubWindowMembershipSlider>("clubTypeSlider").getTypeForBackend();
@@ -178,8 +178,9 @@ public class ClubWindowCreate : WindowElement
                     var profile = new ClubPersonalDTO();
                     profile.id = result.id;
                     profile.member = new ClubPersonalMemberDTO();
-                    profile.member.type = ClubMemberType.Leader.nameId;
+                    profile.member.type = "leader";
                     profile.buff = new ClubPersonalBuffDTO();
+                    @_.Model.Profile.clubPersonal = profile;
                     // Reopens the club window on the player's own club so it shows the saved
                     // values, then closes this form.
                     @_.WindowsManager.CloseWindow<ClubWindow>();
@@ -239,8 +240,9 @@ public class ClubWindowCreate : WindowElement
                     var profile = new ClubPersonalDTO();
                     profile.id = result.id;
                     profile.member = new ClubPersonalMemberDTO();
-                    profile.member.type = ClubMemberType.Leader.nameId;
+                    profile.member.type = "leader";
                     profile.buff = new ClubPersonalBuffDTO();
+                    @_.Model.Profile.clubPersonal = profile;
                     @_.WindowsManager.CloseWindow<ClubWindow>();
                 }
             });

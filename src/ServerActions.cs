@@ -147,14 +147,16 @@ public class ServerActions
 
             var type = typeof(T);
 
+            // The player is updated before the callback, so a window it rebuilds sees the new state.
+            ActionOnObject("player", BRARIMEX.MessageType.GET_PLAYER_INFO, json);
+
             if (onFinished != null)
             {
                 onFinished(((T)parsed));
             }
 
-            // Player, quest and fishery-change updates are dispatched after the callback, so
-            // onFinished sees state from before them.
-            ActionOnObject("player", BRARIMEX.MessageType.GET_PLAYER_INFO, json);
+            // Quest and fishery-change updates are dispatched after the callback, so onFinished sees
+            // state from before them.
             ActionOnObject("quests", BRARIMEX.MessageType.UPDATE_QUESTS, json, data);
             ActionOnObject("changeFishery", BRARIMEX.MessageType.NEED_TO_CHANGE_FISHERY, json);
             

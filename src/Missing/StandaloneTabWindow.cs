@@ -1,19 +1,27 @@
-using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// A tab window opened with a list of pages and a title, then shown at a page (ClubDetails edit,
-/// closed by ClubWindowCreate). Declared from its callers; not written yet.
+/// A tab window opened with a list of pages and a title, then shown at a page with init (ClubDetails
+/// edit, closed by ClubWindowCreate).
 /// </summary>
-public class StandaloneTabWindow : WindowComponent
+public class StandaloneTabWindow : TabWindow
 {
+	private List<BaseSubPage> pages;
+	private string title;
+
 	public void prepare(List<BaseSubPage> pages, string title)
 	{
-		throw new NotImplementedException();
+		this.pages = pages;
+		this.title = title;
 	}
 
-	public void init(int page)
+	protected override List<BaseSubPage> FillSubPages()
 	{
-		throw new NotImplementedException();
+		return pages;
+	}
+
+	protected override string GetTitle()
+	{
+		return title;
 	}
 }

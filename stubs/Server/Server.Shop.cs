@@ -139,12 +139,14 @@ namespace GameServer
             return WithPlayer(Repo(new JsonObject { ["success"] = success }));
         }
 
-        // A request to the club for strength boosts; the player may ask again in an hour.
+        // A request to the club for strength boosts, shown in the club's chat; the player may ask
+        // again in an hour.
         [Handles("sendClubGiftRequestMessage")]
         private JsonNode SendClubGiftRequest(JsonArray args)
         {
             JsonObject buff = player["clubPersonal"] == null ? null : player["clubPersonal"]["buff"] as JsonObject;
             if (buff != null) buff["request"] = new JsonObject { ["duration"] = 3600 };
+            if (buff != null) ClubGiftRequest();
             return WithPlayer(Repo(new JsonObject { ["success"] = buff != null }));
         }
 

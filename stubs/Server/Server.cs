@@ -28,6 +28,7 @@ namespace GameServer
         private readonly Dictionary<string, JsonObject> sessions = new Dictionary<string, JsonObject>(); // sid -> account
         private readonly HashSet<string> devices = new HashSet<string>();
         private JsonObject lastSaAccount;
+        private JsonObject caller;        // the account of the game message being answered
         private int counter;
 
         public Server(int port = 0, string dataDir = null)
@@ -293,7 +294,7 @@ namespace GameServer
             {
                 if (string.IsNullOrEmpty(id)) continue;
                 if (id == "!!me!!") { if (me != null) res.Add(Profile(me, true)); continue; }
-                JsonObject acc = accounts.OfType<JsonObject>().FirstOrDefault(a => (string)a["id"] == id);
+                JsonObject acc = accounts.OfType<JsonObject>().FirstOrDefault(a => (string)a["id"] == id) ?? ClubPlayer(id);
                 if (acc != null) res.Add(Profile(acc, false));
             }
             return res;
@@ -327,6 +328,7 @@ namespace GameServer
             if (sid == null || !sessions.ContainsKey(sid))
                 return new JsonObject { ["faultCode"] = 1, ["faultString"] = "fls.feedback.error.subject" };
             Func<string, JsonArray, JsonNode> handler;
+            caller = sessions[sid];
             if (!Handlers().TryGetValue(method, out handler))
                 return new JsonObject { ["faultCode"] = 2, ["faultString"] = "unknown method" };
             JsonNode reply = handler(method, args);
