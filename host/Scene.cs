@@ -122,6 +122,16 @@ namespace Host
             fishery.FisheryContainer = container.AddComponent<FisheryContainer>();
             fishery.changeFisheryTime = 1f;
 
+            // The continents' low-resolution maps (blank, 2 : 1) and the chosen button's material.
+            MapSystem map = systems.AddComponent<MapSystem>();
+            List<MapSystem.NamedSprite> maps = new List<MapSystem.NamedSprite>();
+            foreach (string continent in new[] { "europe", "north-america" })
+            {
+                maps.Add(new MapSystem.NamedSprite { name = "map_" + continent, sprite = Sprite.Create(new Texture2D(2048, 1024), new Rect(0, 0, 2048, 1024), new Vector2(0.5f, 0.5f)) });
+            }
+            map.maps = maps.ToArray();
+            map.selectedButtonMaterial = new Material { name = "selectedButton" };
+
             // The fishing view starts hidden; its rod is a chain of five parts, each holding the
             // next part first and its picture last.
             FishingSystem fishing = systems.AddComponent<FishingSystem>();
@@ -142,6 +152,32 @@ namespace Host
             {
                 new GameObject("rodPicture").AddComponent<Image>().transform.SetParent(rodPart.transform);
             }
+
+            // The rod's Animator: the cast animation, played on each start and after "CastRod",
+            // ends with onCastEnd. The float hangs on its slack under the sea; the lines run from
+            // the rod's tip; splashes go into the waves.
+            Animator animator = fishingView.AddComponent<Animator>();
+            animator.enableEvents.Add("onCastEnd");
+            animator.triggerEvents["CastRod"] = new List<string> { "onCastEnd" };
+            RodBehaviour rod = fishing.rodBehavior;
+            rod.line = ViewPart(fishingView, "line").gameObject;
+            rod.straightLine = ViewPart(fishingView, "straightLine").gameObject.AddComponent<UILineRenderer>();
+            rod.straightLine.Points = new Vector2[2];
+            rod.target = ViewPart(fishingView, "target");
+            rod.tip = ViewPart(fishingView, "tip");
+            rod.lineTip = ViewPart(rod.tip.gameObject, "lineTip");
+            RectTransform floatSlack = ViewPart(ViewPart(fishingView, "sea").gameObject, "floatSlack");
+            rod.FloatObject = ViewPart(floatSlack.gameObject, "FloatObject").gameObject;
+            rod.FloatObject.AddComponent<Animator>();
+            rod.Waves = ViewPart(fishingView, "Waves");
+            rod.wavePrefab = Resources.Load<GameObject>("Wave");
+        }
+
+        private static RectTransform ViewPart(GameObject parent, string name)
+        {
+            GameObject part = new GameObject(name);
+            part.transform.SetParent(parent.transform);
+            return part.AddComponent<RectTransform>();
         }
 
         /// <summary>
