@@ -113,6 +113,8 @@ namespace Game.Tests
             foreach (string command in commands) Host.Screen.Execute(command, Run);
         }
 
+        private static readonly System.Collections.Generic.Dictionary<FieldInfo, object> InitialDelegates = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+
         /// <summary>
         /// A new process would start with the game's static state empty; the tests share one
         /// process, so the static events and the global access point are cleared between games.
@@ -126,7 +128,13 @@ namespace Game.Tests
                 {
                     if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
                     {
+                        // A delegate field that is no event keeps the value its initializer gave it
+                        // (ClubSystem's reply handlers), as a new process would have it.
+                        if (type.GetEvent(field.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) == null && !InitialDelegates.ContainsKey(field))
+                            InitialDelegates[field] = field.GetValue(null);
                         field.SetValue(null, null);
+                        if (InitialDelegates.ContainsKey(field))
+                            field.SetValue(null, InitialDelegates[field]);
                     }
                 }
             }
