@@ -38,7 +38,7 @@ namespace GameServer
                     ["stars"] = caught == null ? 0 : (int)caught["stars"],
                     ["pointsEarned"] = earned,
                     ["pointsLimit"] = 100,
-                    ["training"] = caught == null || caught["training"] == null ? null : caught["training"].DeepClone()
+                    ["training"] = Training((int)f["id"]) ?? (caught == null || caught["training"] == null ? null : caught["training"].DeepClone())
                 });
             }
             return Repo(new JsonObject
@@ -129,7 +129,7 @@ namespace GameServer
             var fishery = (JsonObject)data.DeepClone();
             bool needLevel = (int)data["level"] > (int)player["level"] && !openedFisheries.Contains(id);
             JsonArray licences = (JsonArray)data["licences"];
-            bool needItem = licences.Count > 0 && !licences.Any(licence => Held((int)licence) > 0) || (int)data["vehicle"] != 0 && Held((int)data["vehicle"]) == 0;
+            bool needItem = licences.Count > 0 && !licences.Any(licence => Held((int)licence) > 0) && !LicenceRunning(id) || (int)data["vehicle"] != 0 && Held((int)data["vehicle"]) == 0;
             fishery["playerNeedLevel"] = needLevel;
             fishery["activeForPlayer"] = openedFisheries.Contains(id) || !needLevel && !needItem;
             JsonArray contents = fishery["contents"] as JsonArray;
