@@ -368,10 +368,11 @@ namespace GameServer
             return WithPlayer(Success(success));
         }
 
+        // Whether a club bonus of a bought pack waits to be drawn (distributeClubBonus).
         [Handles("clubBonusAvailable")]
         private JsonNode ClubBonusAvailable(JsonArray args)
         {
-            return Repo(new JsonObject { ["available"] = ClubsData["bonusAvailable"].DeepClone() });
+            return Repo(new JsonObject { ["available"] = clubBonusesOwed > 0 });
         }
 
         // The clubs by prestige (ClubRankingDTO), the player's among them, the time left and the rewards by place.

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -404,6 +405,45 @@ namespace Game.Tests
                 game.Do("click giftButton");
                 game.RunUntil(() => game.Top<MessageSmallWindow>() != null);
                 Assert.Equal("You have no boosts left to send.", game.Top<MessageSmallWindow>().GetText("textMessage").text);
+            }
+        }
+
+        [Fact]
+        public void SupportingTheClubDrawsTheBonusOfABoughtPackOrElseOffersThePacks()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                // A pack with a club bonus, bought outside a club: the lottery's confirm opens the
+                // club list, and joining there leaves the lottery on top.
+                UnityPurchasing.PayPurchases = true;
+                game.Server.PurchasesPaid = true;
+                game.Do("click goldPanel");
+                game.RunUntil(() => game.Top<IapShopWindow>() != null);
+                game.Do("click btnBuy 2");
+                game.RunUntil(() => game.Top<RatingWindow>() != null);
+                game.Do("click btnClose", "click btnConfirm");
+                game.RunUntil(() => game.Top<ClubWindow>() != null && Previews().Length > 0);
+                Assert.Equal("Find a club", PageTitle);
+                Click(Preview("Pike Hunters"), "join");
+                game.RunUntil(() => game.Top<GoldpackLottery>() != null && Profile.IsInClub());
+                game.Do("back");
+
+                OpenClubs(game);
+                NextPage<ClubListOfMembers>(game);
+                NextPage<ClubShoutboxWindow>(game);
+                game.Do("click btnSupportYourClub");
+                game.RunUntil(() => game.Top<GoldpackLottery>() != null);
+                GoldpackLottery lottery = game.Top<GoldpackLottery>();
+                Assert.False(lottery.GetElementByName("textAmount").activeSelf);
+                game.Do("click qMark 1");
+                game.RunUntil(() => lottery.GetElementByName<Button>("btnConfirm").interactable);
+                game.Do("click btnConfirm");
+                game.RunUntil(() => game.Top<ClubWindow>() != null);
+
+                // The bonus is drawn: supporting the club now offers the packs.
+                game.Do("click btnSupportYourClub");
+                game.RunUntil(() => game.Top<IapShopWindow>() != null);
             }
         }
 
