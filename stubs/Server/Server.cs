@@ -303,7 +303,7 @@ namespace GameServer
             {
                 if (string.IsNullOrEmpty(id)) continue;
                 if (id == "!!me!!" || (me != null && id == (string)me["id"])) { if (me != null) res.Add(Profile(me, true)); continue; }
-                JsonObject acc = accounts.OfType<JsonObject>().FirstOrDefault(a => (string)a["id"] == id);
+                JsonObject acc = accounts.OfType<JsonObject>().FirstOrDefault(a => (string)a["id"] == id) ?? ClubPlayer(id);
                 if (acc != null) res.Add(Profile(acc, false));
             }
             return res;
