@@ -302,8 +302,8 @@ namespace GameServer
             foreach (string id in ids)
             {
                 if (string.IsNullOrEmpty(id)) continue;
-                if (id == "!!me!!") { if (me != null) res.Add(Profile(me, true)); continue; }
-                JsonObject acc = accounts.OfType<JsonObject>().FirstOrDefault(a => (string)a["id"] == id);
+                if (id == "!!me!!" || (me != null && id == (string)me["id"])) { if (me != null) res.Add(Profile(me, true)); continue; }
+                JsonObject acc = accounts.OfType<JsonObject>().FirstOrDefault(a => (string)a["id"] == id) ?? ClubPlayer(id);
                 if (acc != null) res.Add(Profile(acc, false));
             }
             return res;
