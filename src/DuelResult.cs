@@ -100,7 +100,7 @@ public class DuelResult : WindowComponent
 		pointsBefore.current = UnityEngine.Mathf.Min(pointsBefore.limit, pointsBefore.current + (int)msg.reward.Currencies.Get(Currency.DuelPoints));
 		// The reward is claimable only when the profile flag is set and the capped total exactly
 		// fills the limit.
-		rewardToRecive = _.Model.Profile.duels.ready && pointsBefore.current == pointsBefore.limit;
+		rewardToRecive = _.Model.Profile.duels.rewardReady && pointsBefore.current == pointsBefore.limit;
 	    ProfileDTO.DuelPointsDTO duels = _.Model.Profile.duels;
 		if (rewardToRecive)
 		{

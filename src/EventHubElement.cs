@@ -189,9 +189,9 @@ public class EventHubElement : WindowElement
             return;
         }
 
-        // Already joined, Blackjack and ended events open straight away with no payment. Because
-        // Blackjack is caught here, the next branch is never reached.
-        if (EventInHubDTO.participating || EventInHubDTO._Type == EventInHubDTO.Type.Blackjack || EventInHubDTO.GetTimeToEnd() < 0)
+        // Already joined and ended events open straight away with no payment; a Blackjack event opens
+        // through the room system, which keeps its id for playing again.
+        if (EventInHubDTO.participating || EventInHubDTO.GetTimeToEnd() < 0)
         {
             EventInHubDTO._Type.OpenEvent(EventInHubDTO.id);
         }

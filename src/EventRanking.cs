@@ -24,6 +24,7 @@ public class EventRanking : WindowComponent
         _.GetSystem<LoginSystem>().getMyProfile().then(myProfile =>
         {
             rank.me.social = myProfile;
+            GetElementByName("panelMe").RemoveChildren();
             GetElementByName("panelMe").AddSubWindow<RankingBestFishSlot>().FillWithData(rank.me, false, forcePoints);
         });
         var players = rank.players.Select(p => p.portalId).ToList();

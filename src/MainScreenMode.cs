@@ -34,7 +34,7 @@ public class MainScreenMode {
 			// Assumes LastStage and its blackjack entry are present when the mode is entered;
 			// OnEachSecond checks for null but this line does not.
 			var blackjack = _.GetSystem<RoomSystem>().LastStage.blackjack;
-			window.GetComponentInChildren<SlideCompetitors>().Init(blackjack.entry, blackjack.entries);
+			window.GetComponentInChildren<SlideCompetitors>(true).Init(blackjack.entry, blackjack.entries);
 
 			// Fills the info grid at once so it is not blank until the first timer tick.
 			OnEachSecond(window);

@@ -39,7 +39,6 @@ public class ProfileDTO
 		}
 
 		public Points points = new Points();
-		public bool ready;
 		public bool rewardReady;
 
 		/// <summary>Points count while no reward waits and no cooldown runs.</summary>
