@@ -157,6 +157,7 @@ namespace Game.Tests
             _.IsInitialized = false;
             _.SessionId = null;
             _.InitialData = null;
+            MainScreenMode.current = null;
         }
 
         private static void Copy(string from, string to)
