@@ -11,9 +11,9 @@ namespace GameServer
     public sealed partial class Server
     {
         // rooms.json: "blackjack", a room's length, the weight limit (g) and the rivals who take the
-        // other seats in turn (each one's catch); "duels", a duel's length, its two fish, the items recommended for it, the
-        // opponents paired in turn (each one's catch of each fish, kg), what each result gives, the
-        // opponents met before and the player's duel stats.
+        // other seats in turn (each one's catch); "duels", a duel's length, its two fish, the items
+        // recommended for it, the opponents paired in turn (each one's catch of each fish, kg), what
+        // each result gives, the opponents met before and the player's duel stats.
         private JsonObject roomsData;
         // Checks of the duel queue so far (-1: not in it); the running duel and when it ends.
         private int duelChecks = -1;
@@ -76,7 +76,8 @@ namespace GameServer
             JsonArray seats = table["seats"].AsArray();
             if (table["started"] == null)
             {
-                seats.Add(Seat((string)Blackjack["rivals"][seats.Count - 1]["portalId"], (JsonObject)Blackjack["rivals"][seats.Count - 1]));
+                JsonObject rival = (JsonObject)Blackjack["rivals"][seats.Count - 1];
+                seats.Add(Seat((string)rival["portalId"], rival));
                 if (seats.Count < (int)table["template"]["capacity"]["min"]) return RoomStatus("idle");
                 table["started"] = ServerNow();
                 return RoomStatus("ready");
