@@ -360,6 +360,9 @@ namespace GameServer
         {
             JsonObject ev = Event("magazine", args);
             JsonObject day = (JsonObject)ev["days"][DayIndex(ev, args)];
+            if (day["items"] == null)
+                // An "any" day: the points a magazine (or training) of any kind gives, and how many so far.
+                return Repo(new JsonObject { ["id"] = (int)ev["id"], ["cid"] = StringArg(args, 1), ["type"] = (string)day["type"], ["points"] = Points(ev), ["value"] = (int)day["value"], ["total"] = (int)day["total"] });
             JsonArray items = new JsonArray();
             foreach (JsonObject item in day["items"].AsArray().Cast<JsonObject>())
             {
@@ -392,7 +395,7 @@ namespace GameServer
         {
             int fishId = IntArg(args, 0);
             foreach (JsonObject e in AllEvents.Where(e => (string)e["type"] == "magazine" && (bool)e["participating"]))
-                foreach (JsonObject item in e["days"].AsArray().SelectMany(d => d["items"].AsArray()).Cast<JsonObject>())
+                foreach (JsonObject item in e["days"].AsArray().Where(d => d["items"] != null).SelectMany(d => d["items"].AsArray()).Cast<JsonObject>())
                     if ((int)item["id"] == fishId && item["sets"] != null)
                     {
                         ev = e;

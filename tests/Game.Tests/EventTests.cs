@@ -67,7 +67,7 @@ namespace Game.Tests
             {
                 HubSplash hub = OpenHub(game);
                 Assert.Equal("FISH EVENTS", hub.TextTitle.text);
-                Assert.Equal(16, hub.GetComponentsInChildren<EventHubElement>().Length);
+                Assert.Equal(17, hub.GetComponentsInChildren<EventHubElement>().Length);
 
                 EventHubElement spring = Card("Spring Festival"), summer = Card("Summer Festival"), winter = Card("Winter Cup");
                 Assert.Matches("^Ends in 4[67]:[0-5][0-9]:[0-5][0-9]$", spring.TextFinish.text);

@@ -214,21 +214,15 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Puts the magazine icon on the main screen the way a magazine event's row does.
+        /// Opens the magazine event whose day counts any magazine read: its row holds the magazine icon.
         /// </summary>
         private static GameObject MagazineIcon(TestGame game)
         {
-            GameObject row = new GameObject("row");
-            row.SetActive(false);
-            MagazineEventClosedContainer container = row.AddComponent<MagazineEventClosedContainer>();
-            FieldInfo icon = typeof(MagazineEventClosedContainer).GetField("magazineIcon", BindingFlags.Instance | BindingFlags.NonPublic);
-            icon.SetValue(container, Resources.Load<GameObject>("Elements/MagazineIcon"));
-            FieldInfo place = typeof(MagazineEventClosedContainer).GetField("iconContainer", BindingFlags.Instance | BindingFlags.NonPublic);
-            place.SetValue(container, row.AddComponent<RectTransform>());
-            row.transform.SetParent(game.Top<MainScreenWindow>().transform);
-            row.SetActive(true);
-            container.Init(MagazineEventVariant.AnyMagazines, new string[0], new Action<Text>[0]);
-            return row;
+            game.Do("click btnEvent");
+            game.RunUntil(() => game.Top<HubSplash>() != null);
+            game.Do("click btnTakePart 1");
+            game.RunUntil(() => game.Top<EventMagazineWindow>() != null && game.Top<EventMagazineWindow>().GetComponentInChildren<MagazineEventClosedContainer>() != null);
+            return game.Top<EventMagazineWindow>().GetComponentInChildren<MagazineEventClosedContainer>().gameObject;
         }
 
         [Fact]
@@ -263,8 +257,9 @@ namespace Game.Tests
                 game.Do("click summaryPresser");
                 Assert.Null(game.Top<OpenMagazinesWindow>());
 
-                // The server took it too: the next refresh says one.
+                // The server took it too: the next refresh says one (the event's row is built anew).
                 game.Run(22f);
+                row = game.Top<EventMagazineWindow>().GetComponentInChildren<MagazineEventClosedContainer>().gameObject;
                 Assert.Equal("1", row.GetText("ammountField").text);
                 game.Do("click MagazineIcon(Clone)");
                 game.RunUntil(() => game.Top<OpenMagazinesWindow>() != null);
