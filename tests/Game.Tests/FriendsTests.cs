@@ -13,15 +13,6 @@ namespace Game.Tests
             return Host.Screen.Find<Text>(name).text;
         }
 
-        private static MainScreenWindow LogInAsAngler(TestGame game)
-        {
-            game.RunUntil(() => game.Top<LoginMainWindow>() != null);
-            game.Do("click btnLoginSA", "type inputLogin angler", "type inputPassword fish123", "click btnLogin");
-            game.RunUntil(() => game.Top<MainScreenWindow>() != null);
-            game.Run(0.5f);
-            return game.Top<MainScreenWindow>();
-        }
-
         private static AvatarNew[] FriendAvatars(MainScreenWindow window)
         {
             return window.GetElementByName("swipePanel").GetComponentsInChildren<AvatarNew>();
@@ -61,13 +52,7 @@ namespace Game.Tests
         public void ConnectTeaserShowsTheBonusAndTheGuestPlaysOn()
         {
             // Once the day's bonus is taken the guest's connect button shows in its place.
-            using (TestGame game = new TestGame(dir =>
-            {
-                string file = Path.Combine(dir, "initialData.json");
-                JsonObject data = (JsonObject)JsonNode.Parse(File.ReadAllText(file));
-                data["dailyBonus"]["active"] = false;
-                File.WriteAllText(file, data.ToJsonString());
-            }))
+            using (TestGame game = new TestGame(TestGame.EditData("initialData.json", data => data["dailyBonus"]["active"] = false)))
             {
                 game.LogInAsGuest();
                 Assert.Equal("+50", Text("fbConnectAmountText"));
@@ -85,7 +70,7 @@ namespace Game.Tests
         {
             using (TestGame game = new TestGame())
             {
-                LogInAsAngler(game);
+                game.LogInAs("angler");
                 game.Do("click btnFriends", "click ButtonAddFriend", "type textFriendNameBlack Newbie", "click send");
                 game.RunUntil(() => game.Top<MessageSmallWindow>() != null);
                 Assert.Equal("Invitation sent to Newbie", Text("textMessage"));
@@ -101,7 +86,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GuestsAddFriendSlotOffersTheFacebookConnectEachTime()
+        public void GuestsAddFriendSlotAndEmptyFriendsRankingOfferTheFacebookConnect()
         {
             using (TestGame game = new TestGame())
             {
@@ -113,6 +98,13 @@ namespace Game.Tests
                 game.Do("click ButtonAddFriend");
                 Assert.NotNull(game.Top<ConnectWithFacebookTeaser>());
                 Assert.Null(_.WindowsManager.GetWindow<WaitForServer>());
+
+                // A guest has no friends: the friends ranking offers the connect in their place.
+                game.Do("click close", "click btnRankings", "click TextSlot 3");
+                game.RunUntil(() => game.Top<FriendsRanking>() != null);
+                Assert.Equal("No friends yet", Text("textNoFriends"));
+                game.Do("click ConnectButton");
+                Assert.NotNull(game.Top<ConnectWithFacebookTeaser>());
             }
         }
 
@@ -121,7 +113,7 @@ namespace Game.Tests
         {
             using (TestGame game = new TestGame())
             {
-                MainScreenWindow window = LogInAsAngler(game);
+                MainScreenWindow window = game.LogInAs("angler");
                 game.Do("click btnFriends");
                 AvatarNew[] avatars = FriendAvatars(window);
                 Assert.Equal(new[] { "2", "12" }, avatars.Select(a => a.GetText("textLevel").text));
@@ -135,7 +127,7 @@ namespace Game.Tests
         {
             using (TestGame game = new TestGame())
             {
-                MainScreenWindow window = LogInAsAngler(game);
+                MainScreenWindow window = game.LogInAs("angler");
                 _.InitialData.friends = _.Model.Friends.Where(f => f.portalId == "alone_3").ToArray();
                 _.Model.Friends[0].level = "7";
                 window.GetComponentInChildren<SlideFriends>().updateFriendsSlide();

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -93,6 +94,20 @@ namespace Game.Tests
             RunUntil(() => Top<MainScreenWindow>() != null && _.GetSystem<BuffsSystem>().enabled);
             Run(0.5f);
             return Top<MainScreenWindow>();
+        }
+
+        /// <summary>
+        /// An edit of one of the server's data files, for a game's editServerData.
+        /// </summary>
+        public static Action<string> EditData(string file, Action<JsonObject> change)
+        {
+            return dir =>
+            {
+                string path = Path.Combine(dir, file);
+                JsonObject data = (JsonObject)JsonNode.Parse(File.ReadAllText(path));
+                change(data);
+                File.WriteAllText(path, data.ToJsonString());
+            };
         }
 
         public T Top<T>() where T : WindowComponent

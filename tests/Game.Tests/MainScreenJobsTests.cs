@@ -13,17 +13,6 @@ namespace Game.Tests
         /// <summary>
         /// Changes one of the server's data files before the game starts.
         /// </summary>
-        private static Action<string> Edit(string file, Action<JsonObject> change)
-        {
-            return dir =>
-            {
-                string path = Path.Combine(dir, file);
-                JsonObject data = (JsonObject)JsonNode.Parse(File.ReadAllText(path));
-                change(data);
-                File.WriteAllText(path, data.ToJsonString());
-            };
-        }
-
         private static bool Shown(string name)
         {
             return Host.Screen.Find<Transform>(name) != null;
@@ -99,7 +88,7 @@ namespace Game.Tests
         [Fact]
         public void IdlePlayerGetsHintsInTurnAndAnActionHidesThem()
         {
-            using (TestGame game = new TestGame(Edit("initialData.json", data => data["initSettings"]["playerSuggestionTime"] = 5)))
+            using (TestGame game = new TestGame(TestGame.EditData("initialData.json", data => data["initSettings"]["playerSuggestionTime"] = 5)))
             {
                 game.LogInAsGuest();
                 game.RunUntil(() => Shown("textBubble"));
@@ -116,8 +105,8 @@ namespace Game.Tests
         [Fact]
         public void OnlyGroupAGetsHints()
         {
-            Action<string> edit = Edit("initialData.json", data => data["initSettings"]["playerSuggestionTime"] = 5);
-            using (TestGame game = new TestGame(edit + Edit("player.json", player => player["playerSuggestionGroup"] = "B")))
+            Action<string> edit = TestGame.EditData("initialData.json", data => data["initSettings"]["playerSuggestionTime"] = 5);
+            using (TestGame game = new TestGame(edit + TestGame.EditData("player.json", player => player["playerSuggestionGroup"] = "B")))
             {
                 game.LogInAsGuest();
                 game.Run(10f);
@@ -141,7 +130,7 @@ namespace Game.Tests
         [Fact]
         public void NewPlayerGetsTheTutorial()
         {
-            using (TestGame game = new TestGame(Edit("player.json", player => player["tutorial"] = true)))
+            using (TestGame game = new TestGame(TestGame.EditData("player.json", player => player["tutorial"] = true)))
             {
                 game.RunUntil(() => game.Top<LoginMainWindow>() != null);
                 game.Do("click btnLogin");
@@ -207,7 +196,7 @@ namespace Game.Tests
         /// <summary>The chests of the server's data, keeping only the one at the index.</summary>
         private static Action<string> OnlyChest(int index)
         {
-            return Edit("mainscreen.json", data =>
+            return TestGame.EditData("mainscreen.json", data =>
             {
                 JsonArray chests = (JsonArray)data["treasureBox"]["chests"];
                 data["treasureBox"]["chests"] = new JsonArray(chests[index].DeepClone());
@@ -270,7 +259,7 @@ namespace Game.Tests
         [Fact]
         public void LaterDaysShowAsTheFifthAndASecondClaimGetsNothing()
         {
-            using (TestGame game = new TestGame(Edit("initialData.json", data => data["dailyBonus"]["day"] = 7)))
+            using (TestGame game = new TestGame(TestGame.EditData("initialData.json", data => data["dailyBonus"]["day"] = 7)))
             {
                 game.LogInAsGuest();
                 game.Do("click btnDaily", "click okButton");

@@ -40,17 +40,6 @@ namespace Game.Tests
         /// The angler's friends are the newbie and the pike master (accounts.json); "btn 2" is the
         /// newbie's avatar on the friends panel.
         /// </summary>
-        private static Action<string> Player(Action<JsonObject> change)
-        {
-            return dir =>
-            {
-                string path = Path.Combine(dir, "player.json");
-                JsonObject player = (JsonObject)JsonNode.Parse(File.ReadAllText(path));
-                change(player);
-                File.WriteAllText(path, player.ToJsonString());
-            };
-        }
-
         [Fact]
         public void ProfilesShowRankPointsEloAndBiggestFishThenBadges()
         {
@@ -77,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void AlbumPagesMainTrainingAndContinentForMeOnlyMainAndContinentForAFriend()
         {
-            using (TestGame game = new TestGame(Player(p => p["catches"][0]["training"] = new JsonObject { ["fish_id"] = 101, ["tokens"] = 2 })))
+            using (TestGame game = new TestGame(TestGame.EditData("player.json", p => p["catches"][0]["training"] = new JsonObject { ["fish_id"] = 101, ["tokens"] = 2 })))
             {
                 game.LogInAs("angler");
                 OpenMyProfile(game, "btnRight", 1);
@@ -177,7 +166,7 @@ namespace Game.Tests
         [Fact]
         public void TalentResetNeedsTheResetsGold()
         {
-            using (TestGame game = new TestGame(Player(p => p["gold"] = 14)))
+            using (TestGame game = new TestGame(TestGame.EditData("player.json", p => p["gold"] = 14)))
             {
                 game.LogInAsGuest();
                 OpenMyProfile(game, "btnLeft", 1);
@@ -332,7 +321,7 @@ namespace Game.Tests
         [Fact]
         public void BucketArrowsGoToTheNeighbourBucketsAndWrapAround()
         {
-            using (TestGame game = new TestGame(Player(p => p["level"] = 3)))
+            using (TestGame game = new TestGame(TestGame.EditData("player.json", p => p["level"] = 3)))
             {
                 game.LogInAsGuest();
                 OpenRanking(game, 2);
