@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -30,26 +29,19 @@ namespace Game.Tests
         /// A game of the player at that level, with the rooms' data (rooms.json) first changed; the
         /// server's clock runs in the game's simulated time.
         /// </summary>
-        private static TestGame Game(int level = 1, Action<JsonNode> rooms = null, Action<JsonNode> player = null)
+        private static TestGame Game(int level = 1, Action<JsonObject> rooms = null, Action<JsonObject> player = null)
         {
             TestGame game = new TestGame(data =>
             {
-                Edit(data, "player.json", p => { p["level"] = level; if (player != null) player(p); });
-                if (rooms != null) Edit(data, "rooms.json", rooms);
+                TestGame.EditData("player.json", p => { p["level"] = level; if (player != null) player(p); })(data);
+                if (rooms != null) TestGame.EditData("rooms.json", rooms)(data);
                 // Every fish of the first fishery weighs 600 g.
-                Edit(data, "fishing.json", fishing => { foreach (string id in new[] { "101", "102", "103" }) { fishing["fish"][id]["minWeight"] = 600; fishing["fish"][id]["maxWeight"] = 600; } });
+                TestGame.EditData("fishing.json", fishing => { foreach (string id in new[] { "101", "102", "103" }) { fishing["fish"][id]["minWeight"] = 600; fishing["fish"][id]["maxWeight"] = 600; } })(data);
             });
             DateTimeOffset start = DateTimeOffset.UtcNow;
             game.Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
             game.LogInAs("angler");
             return game;
-        }
-
-        private static void Edit(string data, string file, Action<JsonNode> edit)
-        {
-            JsonNode node = JsonNode.Parse(File.ReadAllText(Path.Combine(data, file)));
-            edit(node);
-            File.WriteAllText(Path.Combine(data, file), node.ToJsonString());
         }
 
         /// <summary>Clicks, as a player would, the button of that name inside a part of the top window.</summary>
