@@ -21,12 +21,6 @@ namespace GameServer
             get { return boostsData ?? (boostsData = (JsonObject)Load("boosts.json")); }
         }
 
-        // Boosts, nets and trainings run by the server's clock.
-        private long ServerNow()
-        {
-            return Clock().ToUnixTimeSeconds();
-        }
-
         private JsonObject RunningBoosts(int fisheryId)
         {
             JsonObject running;
@@ -40,11 +34,11 @@ namespace GameServer
         private JsonNode GetBuffs(JsonArray args)
         {
             JsonObject running = RunningBoosts(IntArg(args, 0));
-            var buffs = new JsonObject { ["now"] = ServerNow() };
+            var buffs = new JsonObject { ["now"] = Now() };
             foreach (string type in BuffTypes)
             {
                 JsonNode buff = running[type];
-                buffs[type] = buff != null && (type == "net" || (long)buff["endTimestamp"] > ServerNow()) ? buff.DeepClone() : null;
+                buffs[type] = buff != null && (type == "net" || (long)buff["endTimestamp"] > Now()) ? buff.DeepClone() : null;
             }
             return Repo(buffs);
         }
@@ -53,7 +47,7 @@ namespace GameServer
         private bool LicenceRunning(int fisheryId)
         {
             JsonNode licence = RunningBoosts(fisheryId)["licence"];
-            return licence != null && (long)licence["endTimestamp"] > ServerNow();
+            return licence != null && (long)licence["endTimestamp"] > Now();
         }
 
         private static JsonObject Buff(JsonObject item, long setup, long start, long end)
@@ -74,7 +68,7 @@ namespace GameServer
             }
             if (item == null || !TakeFromBackpack((int)item["id"], 1)) return Repo(null);
             string type = (string)item["type"] == "seaFood" ? "food" : (string)item["type"];
-            RunningBoosts(IntArg(args, 0))[type] = Buff(item, ServerNow(), ServerNow(), ServerNow() + (int)BoostsData["durations"][type]);
+            RunningBoosts(IntArg(args, 0))[type] = Buff(item, Now(), Now(), Now() + (int)BoostsData["durations"][type]);
             return GetBuffs(args);
         }
 
@@ -89,7 +83,7 @@ namespace GameServer
             bool status = net != null && running["net"] == null && TakeFromBackpack(itemId, 1);
             if (status)
             {
-                long ready = ServerNow() + (int)net["ready"];
+                long ready = Now() + (int)net["ready"];
                 running["net"] = Buff(ShopItem(itemId), ready, ready, ready + (int)net["lasts"]);
             }
             return Repo(new JsonObject { ["status"] = status, ["fisheryId"] = fisheryId, ["timeToReady"] = net == null ? 0 : (int)net["ready"] });
@@ -105,7 +99,7 @@ namespace GameServer
         // net sold for gems) for each started netPayment hours left.
         private int NetPrice(JsonNode net)
         {
-            long left = (long)net["setupTimestamp"] - ServerNow();
+            long left = (long)net["setupTimestamp"] - Now();
             JsonNode payment = initialData["netPayment"];
             return left <= 0 ? 0 : (int)Math.Ceiling(left / (3600.0 * (int)payment["hours"])) * (int)payment["gold"];
         }
@@ -146,7 +140,7 @@ namespace GameServer
                 foreach (var fish in (JsonObject)BoostsData["training"])
                 {
                     JsonObject training = (JsonObject)fish.Value.DeepClone();
-                    training["ends"] = ServerNow() + (int)training["duration"];
+                    training["ends"] = Now() + (int)training["duration"];
                     trainings[int.Parse(fish.Key)] = training;
                 }
                 return trainings;
@@ -157,12 +151,12 @@ namespace GameServer
         private JsonNode Training(int fishId)
         {
             JsonObject training;
-            if (!Trainings.TryGetValue(fishId, out training) || (long)training["ends"] <= ServerNow()) return null;
+            if (!Trainings.TryGetValue(fishId, out training) || (long)training["ends"] <= Now()) return null;
             return new JsonObject
             {
                 ["fish_id"] = fishId,
                 ["tokens"] = 0,
-                ["training"] = new JsonObject { ["duration"] = (long)training["ends"] - ServerNow(), ["time"] = (int)training["duration"], ["skip"] = training["skip"].DeepClone() }
+                ["training"] = new JsonObject { ["duration"] = (long)training["ends"] - Now(), ["time"] = (int)training["duration"], ["skip"] = training["skip"].DeepClone() }
             };
         }
 

@@ -18,11 +18,6 @@ namespace GameServer
             get { return mainScreenData ?? (mainScreenData = (JsonObject)Load("mainscreen.json")); }
         }
 
-        private static long Now()
-        {
-            return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        }
-
         // The chest to open now or next; null once every chest of the data is claimed.
         private JsonObject Chest()
         {

@@ -21,7 +21,7 @@ namespace GameServer
                 if (eventsData == null)
                 {
                     eventsData = (JsonObject)Load("events.json");
-                    eventsStart = ServerNow();
+                    eventsStart = Now();
                 }
                 return eventsData;
             }
@@ -42,7 +42,7 @@ namespace GameServer
         // Seconds from now to a moment given from the events' start (by the server's clock).
         private long Left(long moment)
         {
-            return eventsStart + moment - ServerNow();
+            return eventsStart + moment - Now();
         }
 
         private static long Score(JsonObject ev)
@@ -430,7 +430,7 @@ namespace GameServer
                 item["begun"] = true;
                 Trainings[(int)item["id"]] = new JsonObject
                 {
-                    ["duration"] = (int)set["duration"], ["ends"] = ServerNow() + (int)set["duration"], ["skip"] = With((JsonObject)item["skip"].DeepClone(), ("time", (int)set["duration"]))
+                    ["duration"] = (int)set["duration"], ["ends"] = Now() + (int)set["duration"], ["skip"] = With((JsonObject)item["skip"].DeepClone(), ("time", (int)set["duration"]))
                 };
             }
             return Repo(FishTraining(item));

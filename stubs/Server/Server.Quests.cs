@@ -8,11 +8,6 @@ namespace GameServer
 {
     public sealed partial class Server
     {
-        /// <summary>
-        /// The server's clock; a test sets it to its simulated time, so that timed quests run out.
-        /// </summary>
-        public Func<DateTimeOffset> Clock = () => DateTimeOffset.UtcNow;
-
         // quests.json: {"categories": [QuestsCategoryDTO without unvisited], "clubPool": [QuestDTO]},
         // the pool holding the club quests that an exchange hands out in turn.
         private JsonObject quests;

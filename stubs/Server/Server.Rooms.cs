@@ -79,10 +79,10 @@ namespace GameServer
                 JsonObject rival = (JsonObject)Blackjack["rivals"][seats.Count - 1];
                 seats.Add(Seat((string)rival["portalId"], rival));
                 if (seats.Count < (int)table["template"]["capacity"]["min"]) return RoomStatus("idle");
-                table["started"] = ServerNow();
+                table["started"] = Now();
                 return RoomStatus("ready");
             }
-            if (TableEnds > ServerNow()) return RoomStatus("ongoing");
+            if (TableEnds > Now()) return RoomStatus("ongoing");
             EndTable();
             return WithPlayer(RoomStatus("finished", true));
         }
@@ -188,7 +188,7 @@ namespace GameServer
                     },
                     ["recommended"] = Duels["recommended"].DeepClone()
                 };
-                duelEnds = ServerNow() + (int)Duels["duration"];
+                duelEnds = Now() + (int)Duels["duration"];
                 duelChecks = -1;
             }
             return Repo(new JsonObject { ["state"] = duel != null ? 2 : duelChecks });
@@ -263,7 +263,7 @@ namespace GameServer
         [Handles("checkDuelStatus")]
         private JsonNode CheckDuelStatus(JsonArray args)
         {
-            if (duel != null && duelEnds <= ServerNow()) EndDuel(false);
+            if (duel != null && duelEnds <= Now()) EndDuel(false);
             return Repo(new JsonObject());
         }
 
@@ -310,7 +310,7 @@ namespace GameServer
                 foreach (JsonNode fish in duel["participants"]["me"]["course"].AsArray().Where(c => (int)c["id"] == (int)caught["fishId"]))
                     fish["score"] = Math.Max((double)fish["score"], (int)caught["fishWeight"] / 1000.0);
             bool playing = table != null && table["started"] != null;
-            if (playing && caught != null && TableEnds > ServerNow())
+            if (playing && caught != null && TableEnds > Now())
             {
                 JsonObject me = (JsonObject)table["seats"][0];
                 me["entries"].AsArray().Add(new JsonObject { ["id"] = (int)caught["fishId"], ["weight"] = (int)caught["fishWeight"] / 1000.0 });
@@ -328,7 +328,7 @@ namespace GameServer
                 {
                     ["blackjack"] = new JsonObject
                     {
-                        ["mode"] = "blackjack", ["duration"] = TableEnds - ServerNow(), ["template"] = table["template"].DeepClone(),
+                        ["mode"] = "blackjack", ["duration"] = TableEnds - Now(), ["template"] = table["template"].DeepClone(),
                         ["entry"] = table["seats"][0].DeepClone(), ["entries"] = table["seats"].DeepClone()
                     }
                 };
@@ -336,7 +336,7 @@ namespace GameServer
             {
                 MarkCourse();
                 JsonObject running = (JsonObject)duel.DeepClone();
-                running["duration"] = duelEnds - ServerNow();
+                running["duration"] = duelEnds - Now();
                 reply["stage"] = new JsonObject { ["duel"] = running };
             }
             if (method == "getInitialData")

@@ -391,6 +391,17 @@ namespace GameServer
             lock (gate) pendingMessages.Add(message);
         }
 
+        /// <summary>
+        /// The server's clock; a test sets it to its simulated time, so that what runs by the clock
+        /// (chests, offers, boosts, quests, tournaments, events, rooms) runs with the game.
+        /// </summary>
+        public Func<DateTimeOffset> Clock = () => DateTimeOffset.UtcNow;
+
+        private long Now()
+        {
+            return Clock().ToUnixTimeSeconds();
+        }
+
         private JsonObject WithPlayer(JsonObject reply)
         {
             reply["player"] = player.DeepClone();

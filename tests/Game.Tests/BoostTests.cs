@@ -138,8 +138,7 @@ namespace Game.Tests
         {
             using (TestGame game = new TestGame())
             {
-                DateTimeOffset start = DateTimeOffset.UtcNow;
-                game.Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
+                game.RunServerOnGameTime();
                 game.LogInAsGuest();
                 UseFromBackpack(game, Nets, 2);
                 game.RunUntil(() => TimeLeft("btnBuffNet") != null);

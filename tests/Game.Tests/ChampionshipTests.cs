@@ -158,8 +158,7 @@ namespace Game.Tests
         {
             using (TestGame game = new TestGame(Tournaments((data, t) => t("Carp Cup")["end"] = 10)))
             {
-                DateTimeOffset start = DateTimeOffset.UtcNow;
-                game.Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
+                game.RunServerOnGameTime();
                 LogInAsAngler(game);
                 _.Model.BackpackModel.IsDirty = false;
                 // The server sees the end at the next request and the refresh after it brings the message.

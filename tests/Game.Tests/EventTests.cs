@@ -458,8 +458,7 @@ namespace Game.Tests
                 System.IO.File.ReadAllText(System.IO.Path.Combine(data, "events.json")).Replace("\"name\": \"Reading Week\", \"background\": \"/events/banner.png\", \"begin\": -3600, \"end\": 169200",
                     "\"name\": \"Reading Week\", \"background\": \"/events/banner.png\", \"begin\": -80, \"end\": 120"))))
             {
-                System.DateTimeOffset start = System.DateTimeOffset.UtcNow;
-                game.Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
+                game.RunServerOnGameTime();
                 OpenHub(game);
                 Join(game, "Reading Week");
                 EventMagazineWindow magazine = Open<EventMagazineWindow>(game, "Reading Week");

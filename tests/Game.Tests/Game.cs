@@ -110,6 +110,16 @@ namespace Game.Tests
             };
         }
 
+        /// <summary>
+        /// From now on the server's clock runs with the game's simulated time, so that what runs by
+        /// it (boosts, quests, tournaments, events, rooms) ends within a test.
+        /// </summary>
+        public void RunServerOnGameTime()
+        {
+            DateTimeOffset start = DateTimeOffset.UtcNow;
+            Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
+        }
+
         public T Top<T>() where T : WindowComponent
         {
             return Host.Screen.Top as T;

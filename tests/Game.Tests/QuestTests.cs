@@ -26,8 +26,7 @@ namespace Game.Tests
 				});
 				if (editQuests != null) Edit(Path.Combine(dir, "quests.json"), editQuests);
 			});
-			DateTimeOffset start = DateTimeOffset.UtcNow;
-			game.Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
+			game.RunServerOnGameTime();
 			game.LogInAsGuest();
 			return game;
 		}

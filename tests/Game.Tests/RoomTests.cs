@@ -38,8 +38,7 @@ namespace Game.Tests
                 // Every fish of the first fishery weighs 600 g.
                 TestGame.EditData("fishing.json", fishing => { foreach (string id in new[] { "101", "102", "103" }) { fishing["fish"][id]["minWeight"] = 600; fishing["fish"][id]["maxWeight"] = 600; } })(data);
             });
-            DateTimeOffset start = DateTimeOffset.UtcNow;
-            game.Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
+            game.RunServerOnGameTime();
             game.LogInAs("angler");
             return game;
         }
