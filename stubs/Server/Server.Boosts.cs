@@ -60,6 +60,9 @@ namespace GameServer
         [Handles("addBuff")]
         private JsonNode AddBuff(JsonArray args)
         {
+            // A boost is used where the player is: that fishery is his last one from now on.
+            player["lastFisheryId"] = IntArg(args, 0);
+            player["currentFisheryId"] = IntArg(args, 0);
             JsonObject item = ShopItem(IntArg(args, 1));
             if (item != null && (string)item["type"] == "net")
             {

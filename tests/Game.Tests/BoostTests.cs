@@ -98,6 +98,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEndedLicenceTakesThePlayerToTheFirstFisheryWhenItsNoticeCloses()
+        {
+            using (TestGame game = new TestGame(TestGame.EditData("boosts.json", data => data["durations"]["licence"] = 20)))
+            {
+                game.LogInAsGuest();
+                game.Do("click btnMap");
+                game.RunUntil(() => game.Top<Map>() != null && game.Top<Map>().GetComponentInChildren<FisheryPoint>() != null);
+                game.Do("click map_north-america");
+                game.Run(0.1f);
+                game.Do("click FisheryPoint(Clone) 2");
+                game.RunUntil(() => game.Top<FisheryInfoWindow>() != null);
+                game.Do("click button");
+                game.RunUntil(() => game.Top<FisheryRequirementsWindow>() != null);
+                game.Do("click btnBuy");
+                game.RunUntil(() => _.GetSystem<FisherySystem>().CurrentFisheryId == 4 && TimeLeft("btnBuffLicence") != null);
+                game.RunUntil(() => game.Top<BuffEndedWindow>() != null, 40f);
+                Assert.Equal("Your Pine Lake Licence has expired.", game.Top<BuffEndedWindow>().GetText("msgText").text);
+                game.Do("click btnClose");
+                game.RunUntil(() => _.GetSystem<FisherySystem>().CurrentFisheryId == 1);
+            }
+        }
+
+        [Fact]
         public void TappingABoostIconAsksToJoinAClubOrOpensTheBackpackAtTheBoost()
         {
             using (TestGame game = new TestGame())
