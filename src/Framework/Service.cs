@@ -4,12 +4,14 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
+using System.Threading.Tasks;
 using UnityEngine;
 
 /// <summary>
-/// The transport to the game's servers. Requests run off the main thread; their callbacks are
-/// queued and run on the main thread by TryProcessQueue, once a frame. A game message or portal
-/// call is a JSON POST {"method", "sid", "params"}; the plain helpers send a form or a query.
+/// The transport to the game's servers. Requests run off the main thread, one after another;
+/// their callbacks are queued and run on the main thread by TryProcessQueue, once a frame. A game
+/// message or portal call is a JSON POST {"method", "sid", "params"}; the plain helpers send a
+/// form or a query.
 /// </summary>
 public class Service
 {
@@ -99,9 +101,23 @@ public class Service
         }
     }
 
-    private async void Send(HttpRequestMessage request, Action<string> onOk, Action<string> onError)
+    /// <summary>
+    /// Requests go out one at a time, in the order they were made, as over one connection: the
+    /// server sees them, and their callbacks run, in that order.
+    /// </summary>
+    private void Send(HttpRequestMessage request, Action<string> onOk, Action<string> onError)
     {
         EngineLoop.RequestSent();
+        lock (replies)
+        {
+            previous = previous.ContinueWith(done => SendNow(request, onOk, onError)).Unwrap();
+        }
+    }
+
+    private Task previous = Task.CompletedTask;
+
+    private async Task SendNow(HttpRequestMessage request, Action<string> onOk, Action<string> onError)
+    {
         string text = null;
         string error = null;
         try

@@ -116,7 +116,8 @@ namespace Game.Tests
         /// </summary>
         public void RunServerOnGameTime()
         {
-            DateTimeOffset start = DateTimeOffset.UtcNow;
+            // From a whole second, so that the server's seconds turn with the game's.
+            DateTimeOffset start = DateTimeOffset.FromUnixTimeSeconds(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
             Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
         }
 
