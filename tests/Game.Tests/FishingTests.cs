@@ -63,7 +63,7 @@ namespace Game.Tests
         }
 
         /// <summary>Casts, waits for the bite and pulls until the outcome shows.</summary>
-        private static void CatchAFish(TestGame game)
+        internal static void CatchAFish(TestGame game)
         {
             game.Do("click btnStartFishing");
             game.RunUntil(PulloutShown);
