@@ -1,5 +1,5 @@
 // Stand-in for the game's server: gold packs, store purchases (never confirmed as paid unless a test
-// says so), the club bonus of a bought pack, and the ads' settings and placements.
+// says so), the club bonus of a bought pack, and the ads' settings, placements and rewards.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -12,11 +12,15 @@ namespace GameServer
         public bool PurchasesPaid;
 
         // From payments.json: "goldpacks", the packs on sale (id = the store's product id);
-        // "clubBonusPrizes", the shop items that the cards of a pack's club bonus hold.
+        // "clubBonusPrizes", the shop items that the cards of a pack's club bonus hold; "adReward",
+        // what a watched rewarded ad gives, up to "adsPerDay" times a day.
         private JsonObject paymentsData;
         private int clubBonusesOwed;
         private bool creditedByPurchase;
         private readonly JsonArray adPlacements = new JsonArray();
+        private long adWatchesDay;
+        private int adWatches;
+        private bool creditedByAd;
 
         private JsonObject PaymentsData
         {
@@ -87,6 +91,43 @@ namespace GameServer
         {
             adPlacements.Add(args.DeepClone());
             return Repo(new JsonObject { ["success"] = true });
+        }
+
+        [Handles("getAdRewards")]
+        private JsonNode GetAdRewards(JsonArray args)
+        {
+            return Repo(PaymentsData["adReward"].DeepClone());
+        }
+
+        // [source, adId]: a rewarded ad is watched. Within the day's number its reward is credited
+        // and told in a one-on-one "advertisement" message; available tells whether another is left.
+        [Handles("adWatching")]
+        private JsonNode AdWatching(JsonArray args)
+        {
+            if (adWatchesDay != Now() / 86400)
+            {
+                adWatchesDay = Now() / 86400;
+                adWatches = 0;
+            }
+            int perDay = (int)PaymentsData["adsPerDay"];
+            if (adWatches < perDay)
+            {
+                adWatches++;
+                JsonObject reward = (JsonObject)PaymentsData["adReward"].DeepClone();
+                Grant(reward);
+                creditedByAd = true;
+                QueueMessage(new JsonObject { ["type"] = "advertisement", ["reward"] = reward });
+            }
+            return Repo(new JsonObject { ["available"] = adWatches < perDay });
+        }
+
+        // The player's new amounts ride on the refresh that brings an ad's message.
+        [SideFields]
+        private void PlayerAfterAd(string method, JsonObject reply)
+        {
+            if (method != "refreshMessages" || !creditedByAd) return;
+            creditedByAd = false;
+            WithPlayer(reply);
         }
     }
 }

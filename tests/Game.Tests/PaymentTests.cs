@@ -13,8 +13,8 @@ namespace Game.Tests
     /// <summary>
     /// The server's packs: "Pouch of gold" (gold_100, 100 gold), "Chest of gold" (gold_500, 500 gold
     /// raised to 600 by a promo, with a club bonus), "Bag of gems" (gems_10). The player has 20 gold
-    /// and 5 gems. Ads: interstitials every 2nd fishery change, rewarded for 5 gold; no network is
-    /// ever ready.
+    /// and 5 gems. Ads: interstitials every 2nd fishery change, none ever ready; rewarded for 5 gold
+    /// (AdTests).
     /// </summary>
     public class PaymentTests
     {
@@ -77,13 +77,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GoldPanelListsThePacksWithPromoAndClubBonusAndNoAdTile()
+        public void GoldPanelListsThePacksWithPromoAndClubBonusAfterTheAdTile()
         {
             using (TestGame game = LoggedIn())
             {
                 IapShopWindow shop = OpenPacks(game);
                 Assert.Null(game.Top<WaitForServer>());
-                Assert.Equal(new[] { "POUCH OF GOLD", "CHEST OF GOLD", "BAG OF GEMS" }, shop.GetComponentsInChildren<IapShopItem>().Select(i => i.GetText("textName").text));
+                Assert.Equal(new[] { "", "POUCH OF GOLD", "CHEST OF GOLD", "BAG OF GEMS" }, shop.GetComponentsInChildren<IapShopItem>().Select(i => i.GetText("textName").text));
 
                 IapShopItem chest = Pack(shop, "CHEST OF GOLD"), pouch = Pack(shop, "POUCH OF GOLD");
                 Assert.Equal("600", chest.GetText("textAmount").text);
@@ -212,10 +212,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NoRewardedAdIsEverReadySoItsButtonsStayHiddenAndAClickSaysSo()
+        public void WithNoRewardedNetworkReadyItsButtonsStayHiddenAndAClickSaysSo()
         {
-            using (TestGame game = LoggedIn())
+            using (TestGame game = new TestGame(TestGame.EditData("initialData.json", data => data["initSettings"]["ads"]["waterfall"]["rewarded"] = new JsonArray("tapjoy"))))
             {
+                game.LogInAsGuest();
                 Assert.False(game.Top<MainScreenWindow>().GetElementByName("rewardedAddIcon").activeSelf);
                 BuyMoreCurrencyWindow tooPoor = _.WindowsManager.OpenWindow<BuyMoreCurrencyWindow>();
                 tooPoor.fillWithData(Currency.Gold);
