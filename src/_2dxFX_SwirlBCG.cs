@@ -205,6 +205,9 @@ public class OfferDTO : PromopackDTO
         get { return offerID == null ? id : offerID; }
     }
 
+    // The store sells an offer under its id (the serializer fills the readonly id, not IAP's).
+    public override string StoreId { get { return Id; } }
+
     public string offerID;
 
 

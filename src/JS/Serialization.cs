@@ -11,7 +11,8 @@ namespace JS
 	/// <summary>
 	/// Fills DTOs from Data, without attributes:
 	/// - a JSON key binds to the public instance field, or the property with a public setter, of
-	///   exactly that name (case-sensitive); static, readonly and const members are skipped;
+	///   exactly that name (case-sensitive), readonly fields too (OfferDTO's are filled so); static
+	///   and const members are skipped;
 	/// - the JSON keys are iterated, so absent keys keep their initialisers and unknown keys are
 	///   ignored;
 	/// - setters run (they are part of the DTO's contract) but never get null: a null value for a
@@ -179,7 +180,7 @@ namespace JS
 		}
 
 		/// <summary>
-		/// Public instance fields (not readonly) and properties with a public setter, by exact
+		/// Public instance fields and properties with a public setter, by exact
 		/// name; a derived class's member wins over a base one of the same name.
 		/// </summary>
 		static Dictionary<string, MemberInfo> Members(Type type)
@@ -197,7 +198,7 @@ namespace JS
 				{
 					foreach (FieldInfo f in t.GetFields(flags))
 					{
-						if (!f.IsInitOnly && !f.IsLiteral && !members.ContainsKey(f.Name))
+						if (!f.IsLiteral && !members.ContainsKey(f.Name))
 						{
 							members.Add(f.Name, f);
 						}

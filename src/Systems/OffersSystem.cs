@@ -22,6 +22,14 @@ public class OffersSystem : AGameSystem
         return offers.Count == 0 ? null : offers[0];
     }
 
+    /// <summary>
+    /// The running offers in their order: the pages of the promotion hub.
+    /// </summary>
+    public List<OfferDTO> GetOffers()
+    {
+        return offers;
+    }
+
     public override void Restart()
     {
         offers.Clear();

@@ -1,5 +1,5 @@
-// Stand-in for the game's server: gold packs, store purchases (never confirmed as paid unless a test
-// says so), the club bonus of a bought pack, and the ads' settings and placements.
+// Stand-in for the game's server: gold packs, store purchases of packs and offers (never confirmed
+// as paid unless a test says so), the club bonus of a bought pack, and the ads' settings and placements.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -42,8 +42,15 @@ namespace GameServer
         {
             string productId = args.Count > 0 && args[0] is JsonObject receipt ? (string)receipt["product_id"] : null;
             JsonObject pack = ((JsonArray)PaymentsData["goldpacks"]).OfType<JsonObject>().FirstOrDefault(p => (string)p["id"] == productId);
-            string status = pack == null ? "unknown" : PurchasesPaid ? "ok" : "unpaid";
-            if (status == "ok")
+            // An offer (mainscreen.json) is sold under its id and credits its reward.
+            JsonObject offer = ((JsonArray)MainScreenData["offers"]).OfType<JsonObject>().FirstOrDefault(o => (string)o["id"] == productId);
+            string status = pack == null && offer == null ? "unknown" : PurchasesPaid ? "ok" : "unpaid";
+            if (status == "ok" && offer != null)
+            {
+                Grant((JsonObject)offer["reward"]);
+                creditedByPurchase = true;
+            }
+            else if (status == "ok")
             {
                 string currency = pack["gems"] != null ? "gems" : "gold";
                 Credit(currency, (int)pack[currency]);

@@ -41,7 +41,7 @@ namespace Game.Tests
 			Quest q = Parse("{\"Status\":\"a\",\"status\":\"b\",\"NAME\":\"x\",\"nope\":1,\"shared\":1,\"fixedValue\":5}");
 			Assert.Equal("a", q.Status);
 			Assert.Equal(new[] { "b" }, q.statusCalls);
-			Assert.True(q.name == "initial" && Quest.shared == 7 && q.fixedValue == 1);
+			Assert.True(q.name == "initial" && Quest.shared == 7 && q.fixedValue == 5);
 		}
 
 		[Fact]
