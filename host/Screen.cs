@@ -138,10 +138,12 @@ namespace Host
                     int nth, space = clicked.LastIndexOf(' ');
                     if (space > 0 && int.TryParse(clicked.Substring(space + 1), out nth)) clicked = clicked.Substring(0, space);
                     else nth = 1;
+                    Input.Touch();
                     return Click(clicked, nth) ?? Describe();
                 case "slide":
                     Slider slider = words.Length > 1 ? Find<Slider>(words[1]) : null;
                     if (slider == null) return "no slider named " + (words.Length > 1 ? words[1] : "");
+                    Input.Touch();
                     slider.value = float.Parse(words.Length > 2 ? words[2] : "0", CultureInfo.InvariantCulture);
                     foreach (Component handler in slider.GetComponents<Component>())
                     {
@@ -152,6 +154,7 @@ namespace Host
                 case "release":
                     Transform pressed = words.Length > 1 ? Find<Transform>(words[1]) : null;
                     if (pressed == null) return "nothing to press named " + (words.Length > 1 ? words[1] : "");
+                    Input.Hold(words[0] == "hold");
                     PointerEventData pointer = new PointerEventData(null);
                     foreach (Component handler in pressed.GetComponents<Component>())
                     {

@@ -222,8 +222,8 @@ public class OneOnOneMessageSystem : AGameSystem
         {
             foreach (var message in json.array)
             {
-                // The block is checked per message, but nothing in this loop changes it, so a
-                // whole batch is either all queued or all processed.
+                // The block is checked per message: a popup that blocks holds the rest of the
+                // batch until it closes.
                 if (IsBlocked > 0)
                 {
                     // store

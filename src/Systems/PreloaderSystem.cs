@@ -58,15 +58,17 @@ public class PreloaderSystem : AGameSystem
 
     private void onLoginSuccess()
     {
-        _.Endpoints.Send<InitialDataDTO>(BRARIMEX.MessageType.GET_INITIAL_DATA, null, false, null, onInitialData);
+        _.Endpoints.Send<InitialDataDTO>(BRARIMEX.MessageType.GET_INITIAL_DATA);
     }
 
     /// <summary>
-    /// The initial data is set before anything hears of it, because the main screen and the
-    /// systems read it through the model as they start; the main screen opens first, as it hears
-    /// of the initial data too (the championship's ribbon).
+    /// The dispatcher calls the systems in the order of their names: the initial data is set before
+    /// the later ones hear of it, because the main screen and the systems read it through the model
+    /// as they start; the main screen opens first, as it hears of the initial data too (the
+    /// championship's ribbon), so that a window that a later system opens (the tutorial) lies over it.
     /// </summary>
-    private void onInitialData(InitialDataDTO initialData)
+    [SubscribeTo(typeof(InitialDataDTO))]
+    public void onInitialData(BRARIMEX.MessageType mt, InitialDataDTO initialData, JS.Data json, object data)
     {
         _.InitialData = initialData;
         _.Model.FisheryModel.SetFisheries(initialData.fisheries);

@@ -99,6 +99,11 @@ namespace Game.Tests
                 Assert.False(Shown("textBubble"));
                 game.RunUntil(() => Shown("textBubble"));
                 Assert.Equal("Better gear waits in the shop", Host.Screen.Find<Text>("textBubble").text);
+
+                // A click that asks nothing of the server is a touch: the bubble goes too.
+                game.Do("click btnShop");
+                game.Run(0.1f);
+                Assert.False(Shown("textBubble"));
             }
         }
 
@@ -134,7 +139,10 @@ namespace Game.Tests
             {
                 game.RunUntil(() => game.Top<LoginMainWindow>() != null);
                 game.Do("click btnLogin");
-                game.RunUntil(() => _.WindowsManager.GetWindow<TutorialWindow>() != null);
+                // The tutorial lies over the main screen, and closing it leaves the player there.
+                game.RunUntil(() => game.Top<TutorialWindow>() != null && _.WindowsManager.GetWindow<MainScreenWindow>() != null);
+                game.Do("back");
+                Assert.NotNull(game.Top<MainScreenWindow>());
             }
         }
 
@@ -297,12 +305,16 @@ namespace Game.Tests
             {
                 game.LogInAsGuest();
                 game.Server.QueueMessage(new JsonObject { ["type"] = "random_item", ["topic"] = "Lucky find", ["item_id"] = 1005, ["amount"] = 3 });
+                game.Server.QueueMessage(new JsonObject { ["type"] = "random_item", ["topic"] = "Second find", ["item_id"] = 1006, ["amount"] = 2 });
                 game.RunUntil(() => game.Top<RibbonBasicPopupWindow>() != null, 25f);
                 Assert.Equal("Lucky find", Text("textRibbon"));
                 game.RunUntil(() => Shown("textQuantity"));
                 Assert.Equal("3", Text("textQuantity"));
                 game.Do("click BaseButton");
                 Assert.NotNull(game.Top<MainScreenWindow>());
+                // The second message waits until the first popup is closed.
+                game.RunUntil(() => game.Top<RibbonBasicPopupWindow>() != null);
+                Assert.Equal("Second find", Text("textRibbon"));
             }
         }
     }

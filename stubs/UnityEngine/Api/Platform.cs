@@ -5,17 +5,22 @@ namespace UnityEngine
 {
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
 
-    /// <summary>The host has no keyboard or touch screen: no key is ever down, no touch ever present.</summary>
+    /// <summary>The host has no keyboard or touch screen: its commands press the keys and touch the screen.</summary>
     public static class Input
     {
         public static bool multiTouchEnabled { get; set; }
-        public static int touchCount { get { return 0; } }
+        // The host's touches: a tap between frames lasts through the next frame, a hold until its release.
+        static int tappedBeforeFrame = -1;
+        static bool held;
+        public static int touchCount { get { return held || Time.frameCount == tappedBeforeFrame + 1 ? 1 : 0; } }
+        public static void Touch() { tappedBeforeFrame = Time.frameCount; }
+        public static void Hold(bool down) { held = down; Touch(); }
         // The host's keys: a key pressed between frames is down during the next frame.
         static KeyCode pressed;
         static int pressedBeforeFrame = -1;
         public static void PressKey(KeyCode key) { pressed = key; pressedBeforeFrame = Time.frameCount; }
         // A new game starts again at frame 0: a key pressed in the last one is forgotten.
-        internal static void ReleaseKeys() { pressedBeforeFrame = -1; }
+        internal static void ReleaseKeys() { pressedBeforeFrame = tappedBeforeFrame = -1; held = false; }
         public static bool GetKeyDown(KeyCode key) { return key == pressed && Time.frameCount == pressedBeforeFrame + 1; }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
