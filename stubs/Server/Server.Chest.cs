@@ -56,12 +56,11 @@ namespace GameServer
             return WithPlayer(Repo(new JsonObject { ["success"] = success }));
         }
 
-        // Credits a reward's currencies (the stand-in keeps no backpack for its items).
+        // Credits a reward's currencies and puts its items (one unless an amount is given) in the backpack.
         private void Grant(JsonObject reward)
         {
-            var currencies = reward["currencies"] as JsonObject;
-            if (currencies == null) return;
-            foreach (var currency in currencies) Credit(currency.Key, (int)currency.Value);
+            foreach (var currency in reward["currencies"] as JsonObject ?? new JsonObject()) Credit(currency.Key, (int)currency.Value);
+            foreach (JsonNode item in reward["items"] as JsonArray ?? new JsonArray()) AddToBackpack((int)item["id"], (int?)item["amount"] ?? 1);
         }
     }
 }

@@ -243,6 +243,8 @@ namespace GameServer
             EditClub(club, args, 1);
             ClubsData["clubs"].AsArray().Add(club);
             Join(club, "leader");
+            // The new leader has no boosts to give yet, as the game shows him.
+            player["clubPersonal"]["buff"]["points"] = 0;
             return WithPlayer(Repo(Front(club)));
         }
 

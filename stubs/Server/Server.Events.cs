@@ -415,6 +415,22 @@ namespace GameServer
             ev["score"] = Score(ev) + (int)item["points"];
         }
 
+        // A magazine read counts on the day that is on of each magazine event the player takes part
+        // in: one more read and the day's points (an "any" day's value, or that magazine's points).
+        private void CountMagazine(int magazineId)
+        {
+            foreach (JsonObject ev in AllEvents.Where(e => (string)e["type"] == "magazine" && (bool)e["participating"]))
+            {
+                int index = Days(ev).Select(d => (string)d["status"]).ToList().IndexOf("active");
+                JsonObject day = index < 0 ? null : (JsonObject)ev["days"][index];
+                if (day == null || !((string)day["type"]).StartsWith("magazines")) continue;
+                JsonObject read = day["items"] == null ? day : day["items"].AsArray().Cast<JsonObject>().FirstOrDefault(i => (int)i["id"] == magazineId);
+                if (read == null) continue;
+                read["total"] = (int)read["total"] + 1;
+                ev["score"] = Score(ev) + (int)(read["value"] ?? read["points"]);
+            }
+        }
+
         // [fishId]: starts the fish's next training for its tokens.
         [Handles("startTraining")]
         private JsonNode StartTraining(JsonArray args)

@@ -49,12 +49,12 @@ namespace GameServer
             return Repo(magazine.DeepClone());
         }
 
-        // [id]: the magazine has been read; one of that id is used up.
+        // [id]: the magazine has been read; one of that id is used up and counts in the magazine events.
         [Handles("closeMagazine")]
         private JsonNode CloseMagazine(JsonArray args)
         {
             int id = IntArg(args, 0);
-            TakeFromBackpack(id, 1);
+            if (TakeFromBackpack(id, 1)) CountMagazine(id);
             return Repo(new JsonObject { ["id"] = id });
         }
     }

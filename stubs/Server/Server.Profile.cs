@@ -1,6 +1,6 @@
 // Stand-in for the game's server: player profiles (stats, badges, album, trophies, talents) and the
 // rankings. The logged-in player's own part is in profile.json ("me") and his catches (player.json),
-// the other players' in accounts.json ("stats").
+// the other players' in accounts.json and the anglers' in clubs.json ("stats").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,9 +26,10 @@ namespace GameServer
             return id == (string)caller["id"];
         }
 
+        // Another player's account, or one of the anglers of clubs.json.
         private JsonObject Account(string id)
         {
-            return accounts.OfType<JsonObject>().FirstOrDefault(a => (string)a["id"] == id);
+            return accounts.OfType<JsonObject>().FirstOrDefault(a => (string)a["id"] == id) ?? ClubPlayer(id);
         }
 
         // The players the rankings know: the logged-in one and every other account.
@@ -133,7 +134,8 @@ namespace GameServer
         // ---- Album ----
 
         // [0, playerId]: AlbumMainPageDTO; [continentId, playerId]: the continent's fish with the
-        // player's progress (AlbumContinentFishDTO); [-1, playerId]: the fish in training.
+        // player's progress (AlbumContinentFishDTO); [-1, playerId]: the fish in training. Each
+        // fish's training is the running one, as the fisheries answer it.
         [Handles("getAlbumPage")]
         private JsonNode GetAlbumPage(JsonArray args)
         {
@@ -156,17 +158,17 @@ namespace GameServer
                 ["id"] = c["id"].DeepClone(), ["weight"] = c["weight"].DeepClone(), ["stars"] = c["stars"].DeepClone(),
                 ["pointsEarned"] = c["pointsEarned"].DeepClone(), ["pointsLimit"] = 100, ["training"] = c["training"]?.DeepClone()
             }).ToArray()) : album["fish"].AsArray();
-            if (page == -1) return Repo(new JsonArray(caught.Where(c => c["training"] != null).Select(c => c.DeepClone()).ToArray()));
-            JsonNode continent = ProfileData["albumContinents"].AsArray().FirstOrDefault(c => (int)c["id"] == page);
             var fish = new JsonArray();
-            if (continent != null)
+            foreach (JsonNode continent in ProfileData["albumContinents"].AsArray().Where(c => page == -1 || (int)c["id"] == page))
                 foreach (JsonNode fishery in continent["fisheries"].AsArray())
                     foreach (JsonNode item in Fishery((int)fishery)["fishes"].AsArray())
                     {
                         int fishId = (int)item["id"];
                         JsonNode progress = caught.FirstOrDefault(f => (int)f["id"] == fishId);
-                        fish.Add(progress != null ? progress.DeepClone()
-                            : new JsonObject { ["id"] = fishId, ["pointsEarned"] = 0, ["pointsLimit"] = 100, ["stars"] = 0, ["weight"] = "0" });
+                        JsonObject shown = progress != null ? (JsonObject)progress.DeepClone()
+                            : new JsonObject { ["id"] = fishId, ["pointsEarned"] = 0, ["pointsLimit"] = 100, ["stars"] = 0, ["weight"] = "0" };
+                        if (Training(fishId) != null) shown["training"] = Training(fishId);
+                        if (page != -1 || shown["training"] != null) fish.Add(shown);
                     }
             return Repo(fish);
         }

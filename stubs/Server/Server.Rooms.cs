@@ -218,10 +218,9 @@ namespace GameServer
             return participant["course"].AsArray().Sum(c => (double)c["score"]);
         }
 
-        // The duel ends: its result waits for the player (a "duel_finished" message), with the elo
-        // and duel points that it gives; a full bar of points makes the league's reward ready. The
-        // game learns the new points with the profile of a later reply (the duel lobby's), so the
-        // result adds this duel's points to the ones before it.
+        // The duel ends: its result waits for the player (a "duel_finished" message, which brings
+        // his profile along), with the elo and duel points that it gives; a full bar of points makes
+        // the league's reward ready.
         private void EndDuel(bool forfeit)
         {
             MarkCourse();

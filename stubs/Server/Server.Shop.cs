@@ -37,9 +37,15 @@ namespace GameServer
             return Backpack.TryGetValue(itemId, out amount) ? amount : 0;
         }
 
+        // Adds to the backpack; the equipped item of that id shows the new amount.
         private void AddToBackpack(int itemId, int amount)
         {
             Backpack[itemId] = Held(itemId) + amount;
+            foreach (string slot in new[] { "lastRod", "lastLine", "lastHook", "lastReel", "lastBait", "lastLure" })
+            {
+                var eq = player[slot] as JsonObject;
+                if (eq != null && (int)eq["id"] == itemId) eq["amount"] = Held(itemId);
+            }
         }
 
         /// <summary>Takes the amount out of the backpack; false (nothing taken) if the player holds fewer.</summary>
@@ -82,23 +88,18 @@ namespace GameServer
             if (!PayFor(item, StringArg(args, 1))) return WithPlayer(Repo(null));
             int itemId = (int)item["id"];
             AddToBackpack(itemId, Math.Max(1, IntArg(args, 2)));
-            foreach (string slot in new[] { "lastRod", "lastLine", "lastHook", "lastReel", "lastBait", "lastLure" })
-            {
-                var eq = player[slot] as JsonObject;
-                if (eq != null && (int)eq["id"] == itemId) eq["amount"] = Held(itemId);
-            }
             return WithPlayer(Repo(player.DeepClone()));
         }
 
-        // The shop's categories with only the held items (empty subcategories stay), and the held
-        // items by id and amount.
+        // The shop's categories with only the held items, a package's among them (empty
+        // subcategories stay), and the held items by id and amount.
         [Handles("getBackpackNew")]
         private JsonNode GetBackpack(JsonArray args)
         {
             JsonArray maincats = (JsonArray)Shop["maincats"].DeepClone();
             foreach (JsonObject subcat in maincats.SelectMany(m => (JsonArray)m["subcats"]).Cast<JsonObject>())
             {
-                subcat["items"] = new JsonArray(subcat["items"].AsArray().Select(i => (int)i).Where(i => Held(i) > 0).Select(i => (JsonNode)i).ToArray());
+                subcat["items"] = new JsonArray(subcat["items"].AsArray().Select(i => (int)i).Concat(subcat["packages"].AsArray().Select(p => (int)p["id"])).Where(i => Held(i) > 0).Select(i => (JsonNode)i).ToArray());
                 subcat["packages"] = new JsonArray();
             }
             JsonArray all = new JsonArray(Backpack.Select(p => (JsonNode)new JsonObject { ["id"] = p.Key, ["amount"] = p.Value }).ToArray());

@@ -209,8 +209,13 @@ namespace Game.Tests
                 game.Do("click createButton");
                 game.RunUntil(() => game.Top<MainScreenWindow>() != null && Profile.IsInClub());
                 Assert.Equal("leader", Profile.clubPersonal.member.type);
+                // A later reply brings the server's player: the new leader has no boosts to give there either.
+                game.Do("click btnDaily", "click okButton");
+                game.RunUntil(() => Host.Screen.Find<Text>("osText") != null);
+                game.Do("click okButton");
 
                 OpenClubs(game);
+                Assert.Equal("0", Texts("txtGiftNoAmt").Single());
                 Assert.Equal("Bream Team", Texts("textClubName").Last());
                 Assert.Equal("Friends of the bream", Texts("clubDescriptionText").Single());
                 Assert.Equal("25", Texts("txtLevel").Single());
@@ -346,6 +351,11 @@ namespace Game.Tests
                 Assert.EndsWith("Ben asks the club for a boost", chat[1]);
                 Assert.EndsWith("Anna sent a boost to Ben", chat[2]);
                 Assert.StartsWith("2h ago", chat[0]);
+                // An author's avatar opens his profile.
+                game.Do("click btn 1");
+                game.RunUntil(() => game.Top<ProfileCategories>() != null);
+                Assert.Equal(new[] { "Anna", "240 pts" }, new[] { "textPlayerName", "textAlbumPoints" }.Select(n => game.Top<ProfileCategories>().GetText(n).text));
+                game.Do("back");
 
                 game.Do("click btnSendChat");
                 Assert.Null(game.Top<WaitForServer>());
@@ -482,6 +492,8 @@ namespace Game.Tests
                     rows.Select(r => r.GetText("textPlace").text + " " + r.GetText("textClubName").text + " " + Active(r, "trophiesButton")).OrderBy(r => r));
                 game.Run(2f);
                 Assert.StartsWith("Ends in 23:59:5", ranking.GetText("textTimer").text);
+                Click(rows.Single(r => r.GetText("textClubName").text == "Deep Divers").GetComponentInChildren<SmallButton>(), "SmallButton");
+                Assert.Equal("1", game.Top<Prizes>().GetComponentInChildren<PrizesItem>().GetText("textPlace").text);
             }
         }
     }

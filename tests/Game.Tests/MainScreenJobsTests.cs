@@ -253,6 +253,10 @@ namespace Game.Tests
                 game.Do("click okButton");
                 Assert.NotNull(game.Top<MainScreenWindow>());
                 Assert.Equal("600", Text("textSilver"));
+                // The day's worms are in the backpack too.
+                game.Do("click btnBackpack");
+                game.RunUntil(() => game.Top<StorageMainCategories>() != null);
+                Assert.Equal(21, _.Model.BackpackModel.GetItemById(1005).amount);
             }
         }
 

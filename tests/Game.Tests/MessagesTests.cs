@@ -261,6 +261,9 @@ namespace Game.Tests
                 game.Run(22f);
                 row = game.Top<EventMagazineWindow>().GetComponentInChildren<MagazineEventClosedContainer>().gameObject;
                 Assert.Equal("1", row.GetText("ammountField").text);
+                // The magazine read counts in the event: its points and one read.
+                Assert.Equal("25 pts", game.Top<EventMagazineWindow>().currentPointsValue.text.Trim());
+                Assert.Equal(new[] { "25 pts", "1" }, row.GetComponentsInChildren<Text>().Where(t => t.name == "content").Select(t => t.text));
                 game.Do("click MagazineIcon(Clone)");
                 game.RunUntil(() => game.Top<OpenMagazinesWindow>() != null);
                 Assert.Equal("Pike Weekly", Shown("magazineTitle"));

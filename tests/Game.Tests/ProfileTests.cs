@@ -66,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void AlbumPagesMainTrainingAndContinentForMeOnlyMainAndContinentForAFriend()
         {
-            using (TestGame game = new TestGame(TestGame.EditData("player.json", p => p["catches"][0]["training"] = new JsonObject { ["fish_id"] = 101, ["tokens"] = 2 })))
+            using (TestGame game = new TestGame())
             {
                 game.LogInAs("angler");
                 OpenMyProfile(game, "btnRight", 1);
@@ -74,11 +74,14 @@ namespace Game.Tests
                 game.Do("click btnAlbumRight");
                 game.Run(0.5f);
                 Assert.Equal("Fish in training", Text("albumTextPages"));
-                Assert.Equal(new[] { "Perch" }, Texts<FishInfoSlot>("textName"));
+                // The fish that is training (boosts.json), caught or not.
+                Assert.Equal(new[] { "Roach" }, Texts<FishInfoSlot>("textName"));
                 game.Do("click btnAlbumRight");
                 game.Run(0.5f);
                 Assert.Equal("Europe", Text("albumTextPages"));
                 Assert.Equal(new[] { "Chub", "Perch", "Pike", "Roach", "Trout" }, Texts<FishInfoSlot>("textName").OrderBy(n => n));
+                // The continent's page keeps the fishery's training.
+                Assert.NotNull(_.Model.FisheryModel.GetFishery(1).fishes.Single(f => f.id == 102).training);
                 // North America's id (3) is the page count less one; its page still shows its fish.
                 game.Do("click btnAlbumRight");
                 game.Run(0.5f);
@@ -313,8 +316,8 @@ namespace Game.Tests
                 Assert.Equal(new[] { "4.1 kg", "1.9 kg", "1.3 kg", "1.25 kg", "0.18 kg" }, Rows("playerTextWeight"));
                 game.Do("click btnClose", "click TextSlot 3");
                 game.Run(0.5f);
-                Assert.Equal(new[] { "Newbie", "Pike Master" }, Rows("textPlayerName"));
-                Assert.Equal(new[] { "40 pts", "300 pts" }, Rows("playerTextWeight"));
+                Assert.Equal(new[] { "Pike Master", "Newbie" }, Rows("textPlayerName"));
+                Assert.Equal(new[] { "300 pts", "40 pts" }, Rows("playerTextWeight"));
             }
         }
 

@@ -352,15 +352,16 @@ namespace Game.Tests
                 Assert.Equal("0.200 kg", result.GetText("otherSum").text);
                 Assert.Equal("10 / 10", result.GetText("pointsCount").text);
                 Assert.Equal("Play again", result.GetText("buttonText").text);
+                // The result's message brings the player with the full bar.
+                Assert.True(Profile.duels.rewardReady);
                 game.Do("click fish1Btn");
                 Assert.Equal("Perch", game.Top<FishInfoWindow>().GetText("textName").text);
                 game.Do("back", "click btnPlayAgain");
                 game.RunUntil(() => Window<EnemySearch>() != null);
                 game.RunUntil(() => game.Top<MainScreenWindow>() != null && MainScreenMode.current == MainScreenMode.duelMode, 15);
 
-                // The catch's reply brings the full bar of the duel before: this duel's result claims it.
+                // The full bar of the duel before: this duel's result claims it.
                 CatchAFish(game);
-                Assert.True(Profile.duels.rewardReady);
                 game.Do("click btnSurrender", "click btnYes");
                 game.RunUntil(() => game.Top<DuelResult>() != null, 30);
                 Assert.Equal("Reward ready!", game.Top<DuelResult>().GetText("buttonText").text);

@@ -223,6 +223,10 @@ namespace Game.Tests
 
                 game.Do("click btnBuy");
                 game.RunUntil(() => Profile.chip == 20);
+                // The package is held in the backpack's chip offers.
+                game.Do("back", "back", "back");
+                OpenBackpack(game, 3);
+                Assert.Equal("5", BackpackSlot(1030).GetText("textQuantity").text);
             }
         }
 
