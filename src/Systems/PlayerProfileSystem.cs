@@ -17,6 +17,12 @@ public class PlayerProfileSystem : AGameSystem
 
     public AvatarNew myAvatar;
 
+    /// <summary>
+    /// Whether the player changed his gear since fishing last started: the server learns the gear
+    /// only with START_FISHING, so until then the profile of a reply keeps the gear he equipped.
+    /// </summary>
+    bool gearUnsent;
+
     private void Awake()
     {
         PreloaderSystem.OnGotInitialData += updateFishingMode;
@@ -29,8 +35,9 @@ public class PlayerProfileSystem : AGameSystem
 
     /// <summary>
     /// A profile that comes with any reply (its "player" field, or the answer to
-    /// GET_PLAYER_INFO) replaces the one from the initial data; a higher level than the replaced
-    /// one is a level-up.
+    /// GET_PLAYER_INFO) replaces the one from the initial data, with the gear that the player
+    /// equipped if the server does not have it yet; a higher level than the replaced one is a
+    /// level-up.
     /// </summary>
     [SubscribeTo(typeof(ProfileDTO))]
     public void onPlayerProfile(MessageType mt, ProfileDTO msg, JS.Data json, object data)
@@ -40,6 +47,10 @@ public class PlayerProfileSystem : AGameSystem
             return;
         }
         bool levelUp = _.InitialData.profile != null && msg.level > _.InitialData.profile.level;
+        if (gearUnsent)
+        {
+            foreach (LastEq slot in Enum.GetValues(typeof(LastEq))) msg.setLastEq(slot, _.InitialData.profile.getLastEq(slot));
+        }
         _.InitialData.profile = msg;
         updateFishingMode();
         if (OnProfileChanged != null)
@@ -52,6 +63,12 @@ public class PlayerProfileSystem : AGameSystem
         }
     }
 
+    [SubscribeTo(typeof(StartFishingDTO))]
+    public void onStartFishing(MessageType mt, StartFishingDTO msg, JS.Data json, object data)
+    {
+        gearUnsent = false;
+    }
+
     /// <summary>
     /// Equipment goes into its slot: an item that the fishing mode does not allow switches to the
     /// first mode that allows it, and the equipment that mode does not allow is taken off. Boosts
@@ -61,6 +78,7 @@ public class PlayerProfileSystem : AGameSystem
     {
         if (_.Model.ProfileModel.setLastEq(item))
         {
+            gearUnsent = true;
             FishingMode mode = ProfileModel.currentFishingMode;
             if (mode == null || !_.Model.ShopModel.CanUseInFishingMode(item, mode))
             {

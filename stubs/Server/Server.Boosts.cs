@@ -163,8 +163,8 @@ namespace GameServer
             };
         }
 
-        // [fishId]: takes the skip's price and ends the training (null when there is none or the
-        // player can't pay).
+        // [fishId]: takes the skip's price and ends the training, with the player (null when there
+        // is none or the player can't pay).
         [Handles("skipTraining")]
         private JsonNode SkipTraining(JsonArray args)
         {
@@ -172,7 +172,7 @@ namespace GameServer
             JsonNode skip = Training(fishId) == null ? null : Trainings[fishId]["skip"];
             if (skip == null || !Pay((string)skip["currency"], (int)skip["value"])) return Repo(null);
             Trainings.Remove(fishId);
-            return Repo(new JsonObject());
+            return WithPlayer(Repo(new JsonObject()));
         }
     }
 }

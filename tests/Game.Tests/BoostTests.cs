@@ -201,6 +201,8 @@ namespace Game.Tests
                 game.Do("click btnSkipTraining");
                 Assert.Equal("Skip the training?", game.Top<EndFishTrainingMessageWindow>().GetText("textTitle").text);
                 game.Do("click btnConfirm");
+                // The reply shows the price taken: of 20 gold, 2 for the net and 3 for the skip.
+                game.RunUntil(() => Profile.gold == 15);
                 Assert.Same(info, game.Top<FishInfoWindow>());
                 Assert.Equal(-1, info.timer);
                 game.RunUntil(() => !info.GetElementByName("panelTraining").activeSelf);

@@ -237,6 +237,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EquippedGearStaysOverTheProfileOfAReplyUntilFishingSendsIt()
+        {
+            using (TestGame game = Game())
+            {
+                game.LogInAsGuest();
+                game.Do("click eq_bait");
+                game.RunUntil(() => game.Top<Backpack>() != null);
+                game.Do("click btnUse 1");
+                Assert.Equal(1013, Profile.lastBait.id);
+                // The chest's reply brings the server's profile, with the worms it knows.
+                game.Do("click btnChest");
+                game.RunUntil(() => game.Top<TreasureBoxRewardPopUp>() != null);
+                game.Do("click btnClaim");
+                game.RunUntil(() => Profile.silver == 550);
+                Assert.Equal(1013, Profile.lastBait.id);
+                // Fishing sends the maggots: the profile of the next reply has them, one used.
+                game.Do("click btnClose");
+                CatchAFish(game);
+                game.RunUntil(() => Profile.lastBait.amount == 9);
+                Assert.Equal(1013, Profile.lastBait.id);
+            }
+        }
+
+        [Fact]
         public void WithoutBaitNothingBitesAndADepletedBaitAsksForAnother()
         {
             using (TestGame game = Game("player.json", player => player["lastBait"]["amount"] = 0))
