@@ -12,7 +12,8 @@ namespace GameServer
     {
         // rooms.json: "blackjack", a room's length, the weight limit (g) and the rivals who take the
         // other seats in turn (each one's catch); "duels", a duel's length, its two fish, the items
-        // recommended for it, the opponents paired in turn (each one's catch of each fish, kg), what
+        // recommended for it, the opponents paired in turn (each one's catch of each fish, kg; the
+        // standalone accounts for a standalone player, the clubs' anglers for the others), what
         // each result gives, the opponents met before and the player's duel stats.
         private JsonObject roomsData;
         // Checks of the duel queue so far (-1: not in it); the running duel and when it ends.
@@ -175,7 +176,11 @@ namespace GameServer
         {
             if (duel == null && ++duelChecks >= 2)
             {
-                JsonObject opponent = (JsonObject)Duels["opponents"][duelsPaired++ % Duels["opponents"].AsArray().Count];
+                // Each backend's players meet only each other: the client looks a standalone id up only
+                // from a standalone login, and the other ids only from the others.
+                bool standalone = ((string)caller["id"]).Contains("alone");
+                List<JsonNode> opponents = Duels["opponents"].AsArray().Where(o => ((string)o["portalId"]).Contains("alone") == standalone).ToList();
+                JsonObject opponent = (JsonObject)opponents[duelsPaired++ % opponents.Count];
                 JsonArray course = Duels["course"].AsArray();
                 duel = new JsonObject
                 {

@@ -324,6 +324,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGuestDuelsAPlayerOfHisOwnBackendAndGetsTheResult()
+        {
+            using (TestGame game = new TestGame(TestGame.EditData("player.json", p => p["level"] = 10)))
+            {
+                game.RunServerOnGameTime();
+                game.LogInAsGuest();
+                Duel(game);
+                game.RunUntil(() => Main.GetText("textOtherName").text == "Anna");
+                game.Do("click btnSurrender", "click btnYes");
+                game.RunUntil(() => game.Top<DuelResult>() != null, 30);
+                Assert.Equal("Anna", game.Top<DuelResult>().GetText("otherName").text);
+            }
+        }
+
+        [Fact]
         public void ADuelEndsWithOneCheckWhenItsTimeIsUpAndItsCatchesCount()
         {
             using (TestGame game = Game(10, rooms => rooms["duels"]["duration"] = 30))
