@@ -114,9 +114,6 @@ namespace GameServer
         private void SettleChampionships(string method, JsonObject reply)
         {
             int now = ChampionshipNow;
-            // The reply that carries a tournament's or a duel's result brings the credited player along.
-            if (reply["oneOnOneMessages"] is JsonArray carried && carried.Any(m => (string)m["type"] == "championship" || (string)m["type"] == "duel_finished"))
-                WithPlayer(reply);
             if (method == "getInitialData")
                 reply["repository"]["initSettings"]["isChampionship"] = Running(now) != null;
             if (caller == null) return;

@@ -33,6 +33,10 @@ namespace GameServer
             {
                 reply["oneOnOneMessages"] = new JsonArray(pendingMessages.Select(m => m.DeepClone()).ToArray());
                 pendingMessages.Clear();
+                // A result that credited the player (a tournament's, a duel's, a watched ad's) brings
+                // his new state along.
+                if (reply["oneOnOneMessages"].AsArray().Any(m => new[] { "championship", "duel_finished", "advertisement" }.Contains((string)m["type"])))
+                    WithPlayer(reply);
             }
             return reply;
         }

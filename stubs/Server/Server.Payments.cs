@@ -21,7 +21,6 @@ namespace GameServer
         private readonly JsonArray adPlacements = new JsonArray();
         private long adWatchesDay;
         private int adWatches;
-        private bool creditedByAd;
 
         private JsonObject PaymentsData
         {
@@ -123,19 +122,9 @@ namespace GameServer
                 adWatches++;
                 JsonObject reward = (JsonObject)PaymentsData["adReward"].DeepClone();
                 Grant(reward);
-                creditedByAd = true;
                 QueueMessage(new JsonObject { ["type"] = "advertisement", ["reward"] = reward });
             }
             return Repo(new JsonObject { ["available"] = adWatches < perDay });
-        }
-
-        // The player's new amounts ride on the refresh that brings an ad's message.
-        [SideFields]
-        private void PlayerAfterAd(string method, JsonObject reply)
-        {
-            if (method != "refreshMessages" || !creditedByAd) return;
-            creditedByAd = false;
-            WithPlayer(reply);
         }
     }
 }

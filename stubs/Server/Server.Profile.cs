@@ -167,7 +167,8 @@ namespace GameServer
                         JsonNode progress = caught.FirstOrDefault(f => (int)f["id"] == fishId);
                         JsonObject shown = progress != null ? (JsonObject)progress.DeepClone()
                             : new JsonObject { ["id"] = fishId, ["pointsEarned"] = 0, ["pointsLimit"] = 100, ["stars"] = 0, ["weight"] = "0" };
-                        if (Training(fishId) != null) shown["training"] = Training(fishId);
+                        JsonNode training = Training(fishId);
+                        if (training != null) shown["training"] = training;
                         if (page != -1 || shown["training"] != null) fish.Add(shown);
                     }
             return Repo(fish);
