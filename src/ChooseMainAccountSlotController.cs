@@ -30,7 +30,7 @@ public class ChooseMainAccountSlotController
 		new PlayersCurrencyController(view.GetElementByName<InjectPrefab>("gold", false).GetComponentFromInstance<PlayersCurrencyView>(), Currency.Gold, achiev.Gold, null);
 		new PlayersCurrencyController(view.GetElementByName<InjectPrefab>("silver", false).GetComponentFromInstance<PlayersCurrencyView>(), Currency.Silver, achiev.Silver, null);
 		view.GetText("textLevel").text = _.GetSystem<LockitSystem>().GetLockit("fls.reward.level.header").Replace("{level}", achiev.Level.ToString());
-		view.GetElementByName<InjectPrefab>("panelFishInfo", false).GetComponentFromInstance<JustShowFish>().Init(achiev.BestFishImagePath, achiev.BestFishWeight);
+		view.GetElementByName<InjectPrefab>("panelFishInfo", false).GetComponentFromInstance<ShowMeAFish>().Init(achiev.BestFishImagePath, achiev.BestFishWeight);
 		UnityEngine.UI.Button elementByName = view.GetElementByName<UnityEngine.UI.Button>("chooseBtn", false);
 		// Listeners are cleared first so re-initialising a reused view never stacks a second
 		// choose handler.

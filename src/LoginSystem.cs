@@ -293,7 +293,7 @@ public class LoginSystem : AGameSystem
 			_.GetSystem<PreloaderSystem>().DoneSteps.Clear();
 			_.GetSystem<PreloaderSystem>().DoneSteps.AddStep(PreloaderSystem.Step.Logging);
 
-			(platform as FacebookPlugin.FacebookPlatform).lateLogIn(onLoginSucceeded, s => { });
+			(platform as FacebookPlugin.FacebookPlatform).lateLogIn(loginData => { CurrentPlatform = platform; onLoginSucceeded(loginData); }, s => { });
 		}
 		else
 		{

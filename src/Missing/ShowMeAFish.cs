@@ -1,7 +1,8 @@
 /// <summary>
 /// A fish picture (fishImage) with an optional weight (textWeight), filled from a shop item or a
-/// short fish record (rankings, event quests, blackjack results, magazine events), or left blank
-/// for an empty fish. With showInfo a tap (onClick) opens the fish's info.
+/// short fish record (rankings, event quests, blackjack results, magazine events) or a picture and
+/// a weight (the account choice), or left blank for an empty fish. With showInfo a tap (onClick)
+/// opens the fish's info.
 /// </summary>
 public class ShowMeAFish : WindowElement
 {
@@ -28,6 +29,15 @@ public class ShowMeAFish : WindowElement
 	{
 		Init(_.Model.FisheryModel.GetFish(fish.id), showInfo);
 		GetText("textWeight").text = WeightUtil.GetWeightString(fish.weight);
+		GetElementByName("textWeight").SetActive(true);
+	}
+
+	/// <summary>A fish by its picture and weight in grams (an account's best fish), with no info.</summary>
+	public void Init(string imagePath, int weight)
+	{
+		fish = null;
+		_.TextureManager.SetTexture(GetElementByName("fishImage"), imagePath);
+		GetText("textWeight").text = WeightUtil.GetWeightString(weight);
 		GetElementByName("textWeight").SetActive(true);
 	}
 

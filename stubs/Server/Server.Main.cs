@@ -13,8 +13,8 @@ namespace GameServer
         {
             var repo = (JsonObject)initialData.DeepClone();
             repo["profile"] = player.DeepClone();
-            // The account's friends (accounts.json), as the game knows them, by their album points.
-            repo["friends"] = new JsonArray(accounts.OfType<JsonObject>().Where(a => caller["friends"].AsArray().Any(id => (string)id == (string)a["id"])).OrderByDescending(a => Points((string)a["id"]))
+            // The account's friends (other accounts or the clubs' anglers), as the game knows them, by their album points.
+            repo["friends"] = new JsonArray(caller["friends"].AsArray().Select(id => Account((string)id)).Where(a => a != null).OrderByDescending(a => Points((string)a["id"]))
                 .Select(a => (JsonNode)new JsonObject { ["portalId"] = (string)a["id"], ["level"] = (int)Profile(a, false)["level"], ["countryCode"] = "pl", ["pointsEarned"] = (int?)a["pointsEarned"] ?? 0 }).ToArray());
             return new JsonObject { ["repository"] = repo };
         }

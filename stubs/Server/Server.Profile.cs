@@ -82,6 +82,11 @@ namespace GameServer
             return player["catches"] as JsonArray ?? new JsonArray();
         }
 
+        private JsonNode Heaviest()
+        {
+            return Catches().OrderByDescending(c => Kilograms(c["weight"])).FirstOrDefault();
+        }
+
         // ProfileDTO: the own profile, whose fish is his heaviest catch, or another player's from his
         // account; bestFish is the item of that fish.
         private JsonObject ProfileOf(string id)
@@ -90,7 +95,7 @@ namespace GameServer
             if (IsMe(id))
             {
                 profile = (JsonObject)player.DeepClone();
-                JsonNode heaviest = Catches().OrderByDescending(c => Kilograms(c["weight"])).FirstOrDefault();
+                JsonNode heaviest = Heaviest();
                 profile["fish"] = heaviest == null ? null : new JsonObject { ["id"] = (int)heaviest["id"], ["weight"] = (string)heaviest["weight"] };
             }
             else

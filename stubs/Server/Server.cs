@@ -26,7 +26,7 @@ namespace GameServer
         private JsonArray accounts;       // [{login,password,id,name,player_accepted_rodo,friends:[ids]}]
         private JsonObject protocol;
         private readonly Dictionary<string, JsonObject> sessions = new Dictionary<string, JsonObject>(); // sid -> account
-        private readonly HashSet<string> devices = new HashSet<string>();
+        private readonly Dictionary<string, JsonObject> guests = new Dictionary<string, JsonObject>(); // device -> its guest account
         private JsonObject lastSaAccount;
         private JsonObject caller;        // the account of the game message being answered
         private int counter;
@@ -155,7 +155,7 @@ namespace GameServer
                 return "";
             }
             if (path == "/protocol") return protocol.ToJsonString();
-            if (path == "/fb/mobile/" || path == "/fb/mobile") return GuestLogin(form);
+            if (path == "/fb/mobile/" || path == "/fb/mobile") return Get(form, "user_token") == null ? GuestLogin(form) : FacebookLogin(form);
             if (path.StartsWith("/fb/mobilePayment/init"))
                 return new JsonObject { ["init"] = new JsonObject { ["txid"] = "tx" + (++counter) } }.ToJsonString();
             if (path == "/sa/login") return SaLogin(form);
@@ -218,8 +218,9 @@ namespace GameServer
         private string GuestLogin(Dictionary<string, string> form)
         {
             string device = Get(form, "device_id") ?? "";
-            bool isRegister = devices.Add(device);
-            var account = new JsonObject { ["id"] = "guest_" + device, ["name"] = (string)player["name"], ["friends"] = new JsonArray() };
+            JsonObject account;
+            bool isRegister = !guests.TryGetValue(device, out account);
+            if (isRegister) guests[device] = account = new JsonObject { ["id"] = "guest_" + device, ["name"] = (string)player["name"], ["friends"] = new JsonArray() };
             return Ok(new JsonObject { ["sid"] = NewSession(account), ["isRegister"] = isRegister }).ToJsonString();
         }
 
@@ -325,7 +326,7 @@ namespace GameServer
                     var ids = args.Count > 0 && args[0] is JsonArray a ? a.Select(i => (string)i) : Enumerable.Empty<string>();
                     return Profiles(ids, me);
                 case "selectAccount":
-                    return new JsonObject();
+                    return SelectAccount(me, argSid);
             }
             return Handle("portal:" + method, args) ?? new JsonObject { ["faultCode"] = 2, ["faultString"] = "unknown method" };
         }

@@ -19,12 +19,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Clicks the teaser's connect button: the Facebook stand-in answers an error, which the
-        /// late login drops; the teaser stays and the guest plays on.
+        /// Clicks the teaser's connect button while Facebook refuses logins: the late login drops
+        /// the error; the teaser stays and the guest plays on.
         /// </summary>
         private static void ConnectFails(TestGame game)
         {
             string sid = _.SessionId;
+            FacebookSDK.Unity.FB.LoginError = "Facebook is not available";
             game.Do("click ConnectButton");
             game.Run(1f);
             Assert.NotNull(game.Top<ConnectWithFacebookTeaser>());
@@ -38,9 +39,10 @@ namespace Game.Tests
             using (TestGame game = new TestGame())
             {
                 game.RunUntil(() => game.Top<LoginMainWindow>() != null);
+                FacebookSDK.Unity.FB.LoginError = "Facebook is not available";
                 game.Do("click ConnectButton");
                 game.RunUntil(() => _.WindowsManager.GetWindow<MessageSmallWindow>() != null && game.Top<LoginMainWindow>() != null);
-                Assert.Equal("Facebook is not available (stand-in)", Text("textMessage"));
+                Assert.Equal("Facebook is not available", Text("textMessage"));
                 game.Do("click btnCloseSmallMessage");
                 game.RunUntil(() => game.Top<LoginMainWindow>() != null);
                 Assert.Null(_.WindowsManager.GetWindow<MessageSmallWindow>());

@@ -59,7 +59,7 @@ namespace UnityEngine
         public static void RequestAnswered() { System.Threading.Interlocked.Decrement(ref requestsInFlight); }
 
         /// <summary>Destroys every scene object now (OnDisable/OnDestroy run), clears coroutines, invokes, queues and the
-        /// Resources cache, forgets the loaded PlayerPrefs (re-read from file), sets time and frameCount to 0; the store stops paying.</summary>
+        /// Resources cache, forgets the loaded PlayerPrefs (re-read from file), sets time and frameCount to 0; the store stops paying, Facebook signs out.</summary>
         public static void Reset()
         {
             Building = false;
@@ -70,6 +70,7 @@ namespace UnityEngine
             Time.ResetTime();
             Input.ReleaseKeys();
             Purchasing.UnityPurchasing.PayPurchases = false;
+            FacebookSDK.Unity.FB.Reset();
             Resources.ClearCache();
             PlayerPrefs.Unload();
             Application.LastOpenedUrl = null;
