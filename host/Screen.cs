@@ -153,8 +153,9 @@ namespace Host
                 case "hold":
                 case "release":
                     Transform pressed = words.Length > 1 ? Find<Transform>(words[1]) : null;
+                    // The finger lifts even when what it pressed has gone (the minigame closed).
+                    if (pressed != null || words[0] == "release") Input.Hold(words[0] == "hold");
                     if (pressed == null) return "nothing to press named " + (words.Length > 1 ? words[1] : "");
-                    Input.Hold(words[0] == "hold");
                     PointerEventData pointer = new PointerEventData(null);
                     foreach (Component handler in pressed.GetComponents<Component>())
                     {

@@ -108,6 +108,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFingerLiftedAfterTheMinigameClosedLetsTheHintsShowAgain()
+        {
+            using (TestGame game = new TestGame(TestGame.EditData("initialData.json", data => data["initSettings"]["playerSuggestionTime"] = 5)))
+            {
+                game.LogInAsGuest();
+                FishingTests.CatchAFish(game);
+                game.Do("release buttonPullout", "click btnClose");
+                game.RunUntil(() => Shown("textBubble"));
+            }
+        }
+
+        [Fact]
         public void OnlyGroupAGetsHints()
         {
             Action<string> edit = TestGame.EditData("initialData.json", data => data["initSettings"]["playerSuggestionTime"] = 5);
