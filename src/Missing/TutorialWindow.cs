@@ -1,6 +1,6 @@
 /// <summary>
 /// The tutorial window (TutorialSystem opens it; ResourceManagerSystem sets its "footsteps" image).
-/// No member is used by the code. Not written yet.
+/// No member of its own is used by the code; its view's close button calls onCloseClick.
 /// </summary>
 public class TutorialWindow : WindowComponent
 {

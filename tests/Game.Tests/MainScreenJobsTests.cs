@@ -151,10 +151,11 @@ namespace Game.Tests
             {
                 game.RunUntil(() => game.Top<LoginMainWindow>() != null);
                 game.Do("click btnLogin");
-                // The tutorial lies over the main screen, and closing it leaves the player there.
+                // The tutorial lies over the main screen; its close button leaves the player there, fishing.
                 game.RunUntil(() => game.Top<TutorialWindow>() != null && _.WindowsManager.GetWindow<MainScreenWindow>() != null);
-                game.Do("back");
+                game.Do("click btnClose");
                 Assert.NotNull(game.Top<MainScreenWindow>());
+                FishingTests.CatchAFish(game);
             }
         }
 
