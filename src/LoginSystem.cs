@@ -405,7 +405,7 @@ public class LoginSystem : AGameSystem
 		}
 
 		return (CachedFuture<SocialPlayerProfile>) CurrentPlatform.getProfile(id)
-			.then(result =>	profileCache.AddRange(result));
+			.then(result =>	profileCache.AddRange(result.Where(r => profileCache.All(p => p.id != r.id))));
 	}
 
 	public Future<SocialPlayerProfile> getMyProfile()

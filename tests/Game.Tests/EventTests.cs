@@ -315,6 +315,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALotterysWinnersShowAfterADuelInTheSameSession()
+        {
+            using (TestGame game = new TestGame(TestGame.EditData("player.json", p => p["level"] = 10)))
+            {
+                game.RunServerOnGameTime();
+                game.LogInAsGuest();
+                // The duel's panel looks up both players' profiles twice at once: each is kept once.
+                RoomTests.Duel(game);
+                game.Do("click btnSurrender", "click btnYes");
+                game.RunUntil(() => game.Top<DuelResult>() != null, 30);
+                game.Do("click btnClose", "click btnEvent");
+                game.RunUntil(() => game.Top<HubSplash>() != null);
+                LotteryEventWindow lottery = Open<LotteryEventWindow>(game, "Silver Draw");
+                game.RunUntil(() => lottery.timeToLotteryText.text == "Drawn");
+                ClickSmall(game, lottery, 1);
+                game.RunUntil(() => game.Top<LotteryEventRanking>() != null && Texts(game.Top<LotteryEventRanking>(), "playerNameText").Length == 2);
+            }
+        }
+
+        [Fact]
         public void TicketsStopAtTheDaysLimit()
         {
             using (TestGame game = new TestGame())

@@ -180,6 +180,8 @@ namespace Game.Tests
             LoginSystem.GuestPlatform.reset();
             LoginSystem.StandalonePlatform.reset();
             LoginSystem.FacebookPlatform.reset();
+            // The profiles that an earlier game looked up.
+            typeof(LoginSystem).GetField("profileCache", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Collections.Generic.List<SocialPlayerProfile>());
             _.IsInitialized = false;
             _.SessionId = null;
             _.InitialData = null;

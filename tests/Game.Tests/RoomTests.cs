@@ -246,7 +246,7 @@ namespace Game.Tests
         }
 
         /// <summary>Plays a duel from the lobby and waits until it runs on the main screen.</summary>
-        private static void Duel(TestGame game)
+        internal static void Duel(TestGame game)
         {
             game.Do("click btnDuels");
             game.RunUntil(() => game.Top<DuelWindow>() != null);
