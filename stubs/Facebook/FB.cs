@@ -96,7 +96,7 @@ namespace FacebookSDK.Unity
             else
             {
                 JsonObject user = User();
-                string fields = parts.Length > 1 && parts[1].StartsWith("fields=") ? parts[1].Substring(7) : "id,name";
+                string fields = parts.Length > 1 ? parts[1].Replace("fields=", "") : "";
                 foreach (string field in fields.Split(',').Where(f => user[f] != null))
                 {
                     JsonNode value = user[field];
