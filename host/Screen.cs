@@ -139,6 +139,7 @@ namespace Host
                     if (space > 0 && int.TryParse(clicked.Substring(space + 1), out nth)) clicked = clicked.Substring(0, space);
                     else nth = 1;
                     Input.Touch();
+                    EngineLoop.StartNew();
                     return Click(clicked, nth) ?? Describe();
                 case "slide":
                     Slider slider = words.Length > 1 ? Find<Slider>(words[1]) : null;

@@ -45,6 +45,11 @@ public class FisherySystem : AGameSystem
 		_.Timer.OnEachSecondAlways += OnEachSecond;
 	}
 
+	public override void Restart()
+	{
+		CurrentFisheryId = 0;
+	}
+
 	private void OnEachSecond()
 	{
         // Id 0 means no fishery is selected yet, so the per-second check stays idle until one is

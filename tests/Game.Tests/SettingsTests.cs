@@ -91,10 +91,14 @@ namespace Game.Tests
             {
                 game.LogInAsGuest();
                 OpenSettings(game);
+                System.Collections.Generic.List<string> exceptions = new System.Collections.Generic.List<string>();
+                Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
                 game.Do("click btnLogout");
                 game.RunUntil(() => game.Top<LoginMainWindow>() != null);
+                game.Run(1f);
                 Assert.False(_.GetSystem<LoginSystem>().IsLoggedIn);
                 Assert.Null(_.WindowsManager.GetWindow<MainScreenWindow>());
+                Assert.Empty(exceptions);
             }
         }
 

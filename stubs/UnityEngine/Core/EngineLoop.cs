@@ -31,9 +31,7 @@ namespace UnityEngine
         {
             Time.Advance(deltaTime);
             RunNextFrameActions();
-            // Start for every enabled component that has not started
-            foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (!mb.started && mb.onEnabled && Object.Alive(mb)) { mb.started = true; Messages.Send(mb, "Start"); }
+            StartNew();
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (mb.started && mb.onEnabled && Object.Alive(mb)) Messages.Send(mb, "Update");
             foreach (Coroutine c in coroutines.ToArray())
@@ -46,6 +44,14 @@ namespace UnityEngine
                 if (!c.done && c.endOfFrame) { c.endOfFrame = false; c.Step(); }
             coroutines.RemoveAll(c => c.done);
             RunDestroys();
+        }
+
+        /// <summary>Start for every enabled component that has not started. A frame passes before anything new is
+        /// seen, so the host runs this before each input as well.</summary>
+        public static void StartNew()
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (!mb.started && mb.onEnabled && Object.Alive(mb)) { mb.started = true; Messages.Send(mb, "Start"); }
         }
 
         /// <summary>Thread-safe: runs the action on the loop thread during the next Frame.</summary>
