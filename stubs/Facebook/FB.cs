@@ -60,9 +60,11 @@ namespace FacebookSDK.Unity
             AccessToken.CurrentAccessToken = null;
         }
 
+        private static JsonArray users;
+
         private static JsonObject User()
         {
-            JsonArray users = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Facebook", "facebook.json")))["users"].AsArray();
+            users ??= JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Facebook", "facebook.json")))["users"].AsArray();
             string id = Environment.GetEnvironmentVariable("FACEBOOK_USER");
             return (JsonObject)(users.FirstOrDefault(u => (string)u["id"] == id) ?? users[0]);
         }
