@@ -109,6 +109,8 @@ namespace Host
         {
             try
             {
+                // A frame passes before a player sees what is new, and Start runs before it.
+                EngineLoop.StartNew();
                 return Run(command, wait);
             }
             catch (Exception e)
@@ -139,7 +141,6 @@ namespace Host
                     if (space > 0 && int.TryParse(clicked.Substring(space + 1), out nth)) clicked = clicked.Substring(0, space);
                     else nth = 1;
                     Input.Touch();
-                    EngineLoop.StartNew();
                     return Click(clicked, nth) ?? Describe();
                 case "slide":
                     Slider slider = words.Length > 1 ? Find<Slider>(words[1]) : null;

@@ -46,8 +46,7 @@ namespace UnityEngine
             RunDestroys();
         }
 
-        /// <summary>Start for every enabled component that has not started. A frame passes before anything new is
-        /// seen, so the host runs this before each input as well.</summary>
+        /// <summary>Start for every enabled component that has not started; the host runs it before each command as well.</summary>
         public static void StartNew()
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
