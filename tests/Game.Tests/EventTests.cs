@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.RoomTests;
 
 namespace Game.Tests
 {
@@ -53,11 +54,6 @@ namespace Game.Tests
         private static void ClickSmall(TestGame game, Component part, int nth)
         {
             ClickIn(game, part.GetComponentsInChildren<SmallButton>().ElementAt(nth - 1), "SmallButton");
-        }
-
-        private static string[] Texts(Component part, string name)
-        {
-            return part.GetComponentsInChildren<Text>().Where(t => t.name == name).Select(t => t.text).ToArray();
         }
 
         [Fact]

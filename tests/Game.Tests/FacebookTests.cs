@@ -4,16 +4,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.RoomTests;
 
 namespace Game.Tests
 {
     public class FacebookTests
     {
-        private static string[] Texts(string name)
-        {
-            return Host.Screen.Top.GetComponentsInChildren<Text>(false).Where(t => t.name == name).Select(t => t.text).ToArray();
-        }
-
         private static long Gold()
         {
             return _.Model.Profile.GetAmount(Currency.Gold);
@@ -62,10 +58,10 @@ namespace Game.Tests
                 ConnectAsGuest(game);
                 game.RunUntil(() => game.Top<ChooseMainAccountWindow>() != null);
                 // The Facebook account's slot first; it is the better one.
-                Assert.Equal(new[] { "Level 6", "Level 1" }, Texts("textLevel"));
-                Assert.Equal(new[] { "15", "120", "2400", "5", "20", "500" }, Texts("textAmount"));
-                Assert.Equal(new[] { "2.300 kg", "1.250 kg" }, Texts("textWeight"));
-                Assert.Single(Texts("recommend"));
+                Assert.Equal(new[] { "Level 6", "Level 1" }, Texts(Host.Screen.Top, "textLevel"));
+                Assert.Equal(new[] { "15", "120", "2400", "5", "20", "500" }, Texts(Host.Screen.Top, "textAmount"));
+                Assert.Equal(new[] { "2.300 kg", "1.250 kg" }, Texts(Host.Screen.Top, "textWeight"));
+                Assert.Single(Texts(Host.Screen.Top, "recommend"));
                 Assert.True(game.Top<ChooseMainAccountWindow>().GetElementByName("fbSlot").GetElementByName("recommend").activeSelf);
 
                 game.Do("click chooseBtn 2", "click btnYes");
@@ -119,15 +115,15 @@ namespace Game.Tests
                 LogInWithFacebook(game);
                 game.Do("click btnFriends", "click ButtonAddFriend");
                 game.RunUntil(() => game.Top<FacebookFriendsInvite>() != null);
-                Assert.Equal(6, Texts("nameText").Length);
+                Assert.Equal(6, Texts(Host.Screen.Top, "nameText").Length);
                 game.Do("click btnAll");
-                Assert.Equal(new[] { "Alice", "Bruno", "Kasia", "Mark", "Ola", "Tom", "Zoe" }, Texts("nameText").OrderBy(n => n));
+                Assert.Equal(new[] { "Alice", "Bruno", "Kasia", "Mark", "Ola", "Tom", "Zoe" }, Texts(Host.Screen.Top, "nameText").OrderBy(n => n));
 
                 List<string> log = new List<string>();
                 Application.logMessageReceived += (message, stack, type) => log.Add(message);
                 game.Do("click btnSend", "click checkbox 1", "click checkbox 2", "click btnSend");
                 string sent = "[Facebook] app request \"Come fishing with me!\" sent to ";
-                Assert.Equal(new[] { sent + "nobody", sent + string.Join(", ", Texts("nameText").Take(2)) }, log.Where(m => m.StartsWith("[Facebook] app request")));
+                Assert.Equal(new[] { sent + "nobody", sent + string.Join(", ", Texts(Host.Screen.Top, "nameText").Take(2)) }, log.Where(m => m.StartsWith("[Facebook] app request")));
             }
         }
     }

@@ -50,7 +50,7 @@ namespace Game.Tests
             game.Do("click " + button + " " + (Host.Screen.Top.GetComponentsInChildren<Button>().Where(b => b.name == button).ToList().IndexOf(target) + 1));
         }
 
-        private static string[] Texts(Component part, string name)
+        internal static string[] Texts(Component part, string name)
         {
             return part.GetComponentsInChildren<Text>().Where(t => t.name == name).Select(t => t.text).ToArray();
         }
