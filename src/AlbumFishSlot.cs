@@ -18,8 +18,8 @@ public class AlbumFishSlot : WindowComponent {
 		GetElementByName<UnityEngine.UI.Text>("textName").text = fishItem.name;
 		GetElementByName<UnityEngine.UI.Text>("textPoints").text = fish.pointsEarned + "/" + fish.pointsLimit;
 
-		// double.Parse uses the current culture and throws if weight is not a number.
-		double weight = double.Parse(fish.weight);
+		// double.Parse uses the invariant culture and throws if weight is not a number.
+		double weight = double.Parse(fish.weight, System.Globalization.CultureInfo.InvariantCulture);
 		GetElementByName<UnityEngine.UI.Text>("textWeight").text = WeightUtil.getWeightStringWithMinDigits(weight);
         // A weight of 0.0001 or less gets the GrayFish material. A null material restores the
         // default look.
