@@ -62,15 +62,23 @@ public class AlbumProfilePage : ProfileCategoriesPage
 
     public void fillWithData(AlbumContinentFishDTO continentFish)
     {
-        // The response is tied to whatever tab is current when it arrives, so switching tabs
-        // during the request stores it under the new tab.
-        if (albumPages[swipePages.currentPage].subWindow == null) {
+        // Without a page index the response is tied to whatever tab is current when it arrives.
+        fillContinentPage(continentFish, swipePages.currentPage);
+    }
+
+    private void fillContinentPage(AlbumContinentFishDTO continentFish, int page)
+    {
+        if (albumPages[page].subWindow == null) {
             var continent = GameObjectExtensions.AddSubWindow<AlbumContinentPage>(GetElementByName("content")).gameObject;
-            albumPages[swipePages.currentPage].subWindow = continent;
+            albumPages[page].subWindow = continent;
             continent.GetComponent<AlbumContinentPage>().fillWithData(continentFish, PortalID == _.GetSystem<LoginSystem>().portalId);
         }
 
-        setPage(swipePages.currentPage);
+        if (page == swipePages.currentPage) {
+            setPage(page);
+        } else {
+            albumPages[page].subWindow.SetActive(false);
+        }
     }
 
     void OnDisable() {
@@ -142,7 +150,7 @@ public class AlbumProfilePage : ProfileCategoriesPage
                     }
 
                     var pr = _.WindowsManager.GetWindowOnTop() as ProfileCategories;
-                    if (pr != null) pr.GetComponentInChildren<AlbumProfilePage>().fillWithData(albumDTO);
+                    if (pr != null) pr.GetComponentInChildren<AlbumProfilePage>().fillContinentPage(albumDTO, page);
                 });
             }
 

@@ -98,6 +98,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAlbumPageKeepsItsOwnFishWhenTheTabMovesOnBeforeTheyCome()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAs("angler");
+                OpenMyProfile(game, "btnRight", 1);
+                game.Do("click btnAlbumRight", "click btnAlbumRight");
+                game.Run(0.5f);
+                Assert.Equal("Europe", Text("albumTextPages"));
+                Assert.Equal(new[] { "Chub", "Perch", "Pike", "Roach", "Trout" }, Texts<FishInfoSlot>("textName").OrderBy(n => n));
+                game.Do("click btnAlbumLeft");
+                Assert.Equal(new[] { "Roach" }, Texts<FishInfoSlot>("textName"));
+            }
+        }
+
+        [Fact]
         public void ChoosingATalentPathSelectsItAndOpensIt()
         {
             using (TestGame game = new TestGame())
