@@ -28,6 +28,7 @@ public class AlbumRanking : WindowComponent
 
         if (me != null) {
             GetElementByName("panelPlayer").SetActive(true);
+            RankingBestFishSlot mySlot = null;
 
             // Social name and avatar are filled when the profile resolves. This can happen after
             // the slot below is already filled.
@@ -37,9 +38,13 @@ public class AlbumRanking : WindowComponent
                 me.social.portalId = me.portalId;
                 // Parsing the level throws if the text is not an integer.
                 me.social.level = int.Parse (me.level);
+                if (mySlot != null) {
+                    mySlot.FillWithData(me, true);
+                }
             });
 
-            GameObjectExtensions.AddSubWindow<RankingBestFishSlot>(GetElementByName("playerContainer")).FillWithData(me, true);
+            mySlot = GameObjectExtensions.AddSubWindow<RankingBestFishSlot>(GetElementByName("playerContainer"));
+            mySlot.FillWithData(me, true);
         }
 
         // Filtered before the ids are collected, so the profile lookup and the wheel use the same
