@@ -6,9 +6,9 @@ public class AvatarNew : AvatarWindow
     [SubscribeTo(typeof(PlayerStatsDTO))]
     public void updateScore(PlayerStatsDTO stats)
     {
-        // Writes the points into the level text rather than textWeight, unlike
+        // Writes the points into textWeight, like
         // updateScore(string).
-        GetText("textLevel").text = stats.player.pointsEarned;
+        GetText("textWeight").text = stats.player.pointsEarned;
     }
 
     public void updateLevel(int level)
