@@ -112,8 +112,8 @@ public class BlackjackResult : WindowComponent
 			{
 				num = new int?(list[l].clubInfo.id);
 			}
-			// Ranked rows pass the social id while eliminated rows pass the portal id.
-			component.PlugInButtons(num, list[l].social.id);
+			// Ranked rows and eliminated rows both pass the portal id.
+			component.PlugInButtons(num, list[l].portalId);
 		}
 		UnityEngine.Object.Destroy(this.firstSlot);
 		PlayerBlackjackEntry[] eliminated = msg.entries.eliminated;
