@@ -15,7 +15,7 @@ namespace BottleClient
 		readonly object state;
 		object result;
 		readonly ManualResetEvent waitHandle;
-		bool completed = false;
+		volatile bool completed = false;
 		Exception exception = null;
 
 		public BottleAsyncResult(AsyncCallback callback, object state)
@@ -72,8 +72,8 @@ namespace BottleClient
 
         public void Complete(object res)
         {
-            this.completed = true;
             this.result = res;
+            this.completed = true;
             waitHandle.Set();
 
             if (callback != null)
@@ -84,8 +84,8 @@ namespace BottleClient
 
         public void Complete(Exception ex)
         {
-            this.completed = true;
             this.exception = ex;
+            this.completed = true;
             waitHandle.Set();
 
             if (callback != null)
