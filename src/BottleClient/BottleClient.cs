@@ -51,6 +51,7 @@ namespace BottleClient
 
         private State state;
         private readonly Queue<Frame> outputQueue;
+        private int unsentFrames = 0;
 
         private readonly Queue<Frame> inputQueue;
 
@@ -106,9 +107,22 @@ namespace BottleClient
             // Frames are queued even while not connected, so Resend sends them once the upgrade
             // succeeds. The oldest frames beyond the limit are dropped.
             outputQueue.Enqueue(frame);
+            if (state != State.CONNECTED)
+            {
+                ++unsentFrames;
+            }
             while (outputQueue.Count > OUTPUT_BUFFER_SIZE)
             {
-                outputQueue.Dequeue();
+                Frame dropped = outputQueue.Dequeue();
+                // A dropped frame that was never written gets no reply.
+                if (unsentFrames > outputQueue.Count)
+                {
+                    --unsentFrames;
+                    if (dropped.requestNo != 0)
+                    {
+                        --inFlightRequests;
+                    }
+                }
             }
 
             // A requestNo of 0 marks a notification, which is not counted as awaiting a reply.
@@ -134,6 +148,7 @@ namespace BottleClient
          */
         private void Resend()
         {
+            unsentFrames = 0;
             if (outputQueue.Count > 0)
             {
                 // Every retained frame is written again in its original order, including frames
@@ -203,7 +218,6 @@ namespace BottleClient
             DisarmTimeout();
             // The retry counter resets only after a successful upgrade.
             retry = 0;
-            this.inputBufferOffset = 0;
             state = State.CONNECTED;
 
             // Queued frames are sent before the first read so they go out right after the upgrade.
@@ -237,7 +251,7 @@ namespace BottleClient
             {
                 // Runs on the timer thread, so it takes the lock itself.
                 connection = new BottleConnection(host, port, encrypted, certificatePins);
-                connection.BeginConnect(ConnectFinished, null);
+                connection.BeginConnect(ConnectFinished, connection);
             }
         }
 
@@ -272,7 +286,7 @@ namespace BottleClient
 
                 state = State.CONNECTING;
                 connection = new BottleConnection(host, port, encrypted, certificatePins);
-                connection.BeginConnect(this.ConnectFinished, null);
+                connection.BeginConnect(this.ConnectFinished, connection);
             }
         }
 
@@ -318,6 +332,10 @@ namespace BottleClient
         {
             lock (locker)
             {
+                if (!ReferenceEquals(ar.AsyncState, connection))
+                {
+                    return;
+                }
                 try
                 {
                     connection.EndConnect(ar);
@@ -344,7 +362,7 @@ namespace BottleClient
                 req.setHeader("bottle-last-seq-received", lastSeqReceived.ToString());
             }
             byte[] reqBytes = req.FormatBytes();
-            connection.Stream.BeginWrite(reqBytes, 0, reqBytes.Length, WriteHttpUpgradeFinished, null);
+            connection.Stream.BeginWrite(reqBytes, 0, reqBytes.Length, WriteHttpUpgradeFinished, connection);
             // One 10 s timeout covers both the write and the response read; when it fires, the
             // attempt is retried.
             this.ArmTimeout(TimeoutCallback, HTTP_TIMEOUT);
@@ -354,6 +372,10 @@ namespace BottleClient
         {
             lock (locker)
             {
+                if (!ReferenceEquals(ar.AsyncState, connection))
+                {
+                    return;
+                }
                 try
                 {
                     connection.Stream.EndWrite(ar);
@@ -369,13 +391,17 @@ namespace BottleClient
 
         private void ReadHttpResponse()
         {
-            connection.Stream.BeginRead(inputBuffer, inputBufferOffset, inputBuffer.Length - inputBufferOffset, HttpResponseFinished, null);
+            connection.Stream.BeginRead(inputBuffer, inputBufferOffset, inputBuffer.Length - inputBufferOffset, HttpResponseFinished, connection);
         }
 
         private void HttpResponseFinished(IAsyncResult ar)
         {
             lock (locker)
             {
+                if (!ReferenceEquals(ar.AsyncState, connection))
+                {
+                    return;
+                }
                 try
                 {
                     int len = connection.Stream.EndRead(ar);
@@ -401,12 +427,14 @@ namespace BottleClient
                 }
 
                 string response = Encoding.UTF8.GetString(inputBuffer, 0, inputBufferOffset);
+                int headerEnd = response.IndexOf("\r\n\r\n", StringComparison.Ordinal);
 
-                // The header is complete only when the data ends with a blank line. Otherwise
+                // The header is complete once the data contains a blank line. Otherwise
                 // reading continues after the bytes already received.
-                if (response.EndsWith("\r\n\r\n"))
+                if (headerEnd >= 0)
                 {
-                    HttpResponse res = HttpResponse.Parse(response);
+                    string header = response.Substring(0, headerEnd + 4);
+                    HttpResponse res = HttpResponse.Parse(header);
                     if (res != null)
                     {
                         if ("HTTP/1.1 101 Switching Protocols".Equals(res.ResponseLine) && "upgrade".Equals(res.getHeader("connection")) && "bottle".Equals(res.getHeader("upgrade")))
@@ -420,6 +448,10 @@ namespace BottleClient
                                 return;
                             }
                             session = reqSession;
+                            // Bytes after the header already belong to the first frames.
+                            int headerLength = Encoding.UTF8.GetByteCount(header);
+                            inputBufferOffset -= headerLength;
+                            Array.Copy(inputBuffer, headerLength, inputBuffer, 0, inputBufferOffset);
                             Connected();
                         }
                         // A 400 response is final. Any other parsed status neither retries nor
@@ -444,13 +476,17 @@ namespace BottleClient
 
         private void TryToReadSomething()
         {
-            connection.Stream.BeginRead(inputBuffer, inputBufferOffset, inputBuffer.Length - inputBufferOffset, ReadSomething, null);
+            connection.Stream.BeginRead(inputBuffer, inputBufferOffset, inputBuffer.Length - inputBufferOffset, ReadSomething, connection);
         }
 
         private void ReadSomething(IAsyncResult ar)
         {
             lock (locker)
             {
+                if (!ReferenceEquals(ar.AsyncState, connection))
+                {
+                    return;
+                }
                 try
                 {
                     int len = connection.Stream.EndRead(ar);
@@ -485,7 +521,10 @@ namespace BottleClient
                     }
                     FrameReceived(frame);
                 }
-                TryToReadSomething();
+                if (state == State.CONNECTED)
+                {
+                    TryToReadSomething();
+                }
             }
         }
 
