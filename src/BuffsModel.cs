@@ -68,7 +68,7 @@ public class BuffsModel {
 
 	public bool gotThatBuff(BuffType type) {
 		// Requires setBuffs to have run, since buffsDTO is null before then.
-		return null != buffsDTO.get()[type];
+		return null != get(type);
 	}
 
 	public bool isNetForGems() {
