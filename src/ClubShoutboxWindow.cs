@@ -73,6 +73,7 @@ public class ClubShoutboxWindow : SingleTab
         var coolingDown = buff.request != null && buff.request.duration > 0;
         if (!coolingDown)
         {
+            GetElementByName<Button>("askForGiftButton").interactable = true;
             return;
         }
 
