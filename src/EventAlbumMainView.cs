@@ -91,6 +91,7 @@ public class EventAlbumMainView
                 break;
             }
         }
+        LastSelectedDayId = intDayId;
         connector.onDaysClick(eventInHub.id, text, intDayId);
     }
 
@@ -102,6 +103,7 @@ public class EventAlbumMainView
     {
         int num = fishes.Aggregate(0, (int a, FishDTO f) => f.pointsEarned + a);
         connector.GetText("PointsText").text = @_.GetSystem<LockitSystem>().GetLockit("fls.album.day.points").Replace("{score}", num.ToString()).Replace("{goal}", (fishes.Length * fishes[0].pointsLimit).ToString());
+        LastSelectedDayId = selectedDayId;
         connector.DaysPanel.GetComponentFromInstance<DaysPanel>().ChangeSelected(selectedDayId);
     }
 }
