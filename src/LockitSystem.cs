@@ -44,7 +44,8 @@ public class LockitSystem : AGameSystem
 	{
 		if (resp == null)
 		{
-			// A null response is dropped silently, so queued callbacks never run.
+			// A null response is handled like any other failure to get the file.
+			onErrorGettingLockit("onLockitResponse", "Lockit resp is null");
 			return;
 		}
 		JS.Data json = JS.JSON.parse(resp);
