@@ -215,11 +215,14 @@ public class EventMagazineWindow : WindowComponent
     int currentRequestNumber = 1;
 
     /// <summary>
-    /// Indexes dto.days[currentDay] directly, so currentDay must be a valid index here; -1 would
-    /// throw.
+    /// Indexes dto.days[currentDay] directly, so with no selected day (-1) nothing is requested.
     /// </summary>
     public void RefreshDay()
     {
+        if (currentDay < 0)
+        {
+            return;
+        }
         ++currentRequestNumber;
         var requestNumber = currentRequestNumber;
         // Clears old items and shows the loader before sending, so stale rows never sit under a

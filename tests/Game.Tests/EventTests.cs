@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -464,6 +465,23 @@ namespace Game.Tests
                 OneDay[] days = _.WindowsManager.GetWindow<EventAlbumMainConnector>().GetComponentsInChildren<OneDay>();
                 Assert.Equal(days[1].pressedColor, days[1].GetText("textDate").color);
                 Assert.Equal(days[0].unpressedColor, days[0].GetText("textDate").color);
+            }
+        }
+
+        [Fact]
+        public void AnEndedMagazineEventOpensAndTellsThatItIsOver()
+        {
+            using (TestGame game = new TestGame(TestGame.EditData("events.json", data =>
+                data["events"].AsArray().Single(e => (string)e["name"] == "Study Month")["end"] = -60)))
+            {
+                OpenHub(game);
+                List<string> exceptions = new List<string>();
+                Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+                // No day is on, so no day's items are asked for.
+                ClickIn(game, Card("Study Month"), "btnTakePart");
+                game.RunUntil(() => game.Top<MessageSmallWindow>() != null);
+                Assert.Equal("The event is over", game.Top<MessageSmallWindow>().GetText("textMessage").text);
+                Assert.Empty(exceptions);
             }
         }
 
