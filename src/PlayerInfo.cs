@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine.UI;
 
 public class PlayerInfo : ProfileCategoriesPage
@@ -94,7 +95,7 @@ public class PlayerInfo : ProfileCategoriesPage
         if (PlayerStats.player.fish != null) {
             // The weight comes as a string and is parsed with double.Parse, which throws on text
             // that is not a number.
-            GetElementByName<Text>("textWeight").text = WeightUtil.GetWeightString(double.Parse(PlayerStats.player.fish.weight));
+            GetElementByName<Text>("textWeight").text = WeightUtil.GetWeightString(double.Parse(PlayerStats.player.fish.weight, CultureInfo.InvariantCulture));
         } else {
             // With no caught fish the weight shows a fixed zero text instead of going through the
             // formatter.

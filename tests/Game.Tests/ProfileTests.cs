@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -60,6 +61,26 @@ namespace Game.Tests
                 game.Run(0.5f);
                 Assert.Equal("Badges", Text("textPages"));
                 Assert.Equal("Joined the lakes", Text("textDesc"));
+            }
+        }
+
+        [Fact]
+        public void OnADeviceWithADecimalCommaTheBiggestFishWeighsTheSame()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("pl-PL");
+            try
+            {
+                using (TestGame game = new TestGame())
+                {
+                    game.LogInAs("angler");
+                    OpenMyProfile(game);
+                    Assert.Equal("1.250 kg", game.Top<ProfileCategories>().GetComponentInChildren<PlayerInfo>().GetText("textWeight").text);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 
