@@ -55,9 +55,9 @@ public class ProfileModel {
 	}
 
 	public bool isEqConsistentWithMode() {
-		// Throws when getFishinModeByEquipment returns null, because Equals is called on that
-		// result.
-		return _.Model.ProfileModel.getFishinModeByEquipment().Equals(currentFishingMode);
+		// Returns false when getFishinModeByEquipment returns null.
+		FishingMode eqMode = _.Model.ProfileModel.getFishinModeByEquipment();
+		return eqMode != null && eqMode.Equals(currentFishingMode);
 	}
 
 	public void setFishingMode(string fishingMode) {
