@@ -20,6 +20,10 @@ public class QuestDescription : WindowElement
 	
 	public void fillWithData(QuestItem quest) {		
 		
+		if (this.quest != null) {
+			this.quest.onQuestTimeUpdate -= updateTime;
+			this.quest.onQuestFailed -= onQuestFailed;
+		}
 		this.quest = quest;
 		
 		GetElementByName("panelShowQuest").SetActive(!this.quest.questData.acknowledged);
@@ -44,6 +48,8 @@ public class QuestDescription : WindowElement
 		GetElementByName("textQuestExplain").SetActive(rewards.Count > 3 || rewards.Count == 0);
 		
 		GetElementByName("rewardsContent").SetActive(rewards.Count < 4 && rewards.Count > 0);
+		
+		GetElementByName("rewardsContent").HideChildren();
 		
 		if (rewards.Count < 4 && rewards.Count > 0) {
 			foreach (var reward in rewards) {
@@ -87,12 +93,15 @@ public class QuestDescription : WindowElement
 			pages.Add( null );
 		}
 		
-		// Keeps the current page across a refill; a quest with fewer tasks could leave it out of
-		// range.
+		// Keeps the current page across a refill when the new quest still has that page.
 		int curPage = 0;
 		
 		if( this.tabsPanel != null ){
 			curPage = this.tabsPanel.currentPage;	
+		}
+		
+		if( curPage >= quest.questData.tasks.Count ){
+			curPage = 0;
 		}
 		
 		this.tabsPanel = new TabsPanel{
