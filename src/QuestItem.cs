@@ -60,6 +60,9 @@ public class QuestItem
 		// would count down at double speed.
 		if (questData._Status == QuestStatus.Active && questData.timeRemaining > 0 && !_markedForTimer) {
 			startQuest();
+		} else if (questData._Status != QuestStatus.Active && _markedForTimer) {
+			_.Timer.onEachSecondWithTime -= updateTime;
+			_markedForTimer = false;
 		}
 	}
 
