@@ -181,14 +181,8 @@ public class RankingSlot : WindowElement
     }
     public void SetPlayerData(PlayerAvatarDTO player)
     {
-        // The name and picture change only when both are non-empty; otherwise the row keeps
-        // whatever it showed before.
-        if (player.social.getName() != String.Empty && player.social.getPhotoURL() != string.Empty)
-        {
-            playerNameText.text = player.social.getName();
-            _.TextureManager.SetTexture(playerPicture, player.social.getPhotoURL());
-
-        }
+        // The name is always written; the picture changes only when a photo URL is present.
+        SetPlayerData(player.social.getName(), player.social.getPhotoURL());
     }
 
     /// <summary>
