@@ -274,7 +274,7 @@ public class Shop : WindowComponent {
             new PlayersCurrencyController(item.Value, item.Key, _.Model.Profile.GetAmount(item.Key), item.Key == Currency.Gold || item.Key == Currency.Gems ? new Pair<ButtonIcon, System.Action>(ButtonIcon.Plus, delegate { _.GetSystem<PaymentsSystem>().OpenGoldpacksWindow(); }) : null);
         }
 
-        UpdateLowerFields(shopType);
+        UpdateLowerFields(shopType, lastTime);
     }
 
 }

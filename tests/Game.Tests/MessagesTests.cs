@@ -294,5 +294,26 @@ namespace Game.Tests
                 Assert.Equal("1", row.GetText("ammountField").text);
             }
         }
+
+        [Fact]
+        public void DuringAPromotionTheMagazineShopStaysOpenAfterABuy()
+        {
+            using (TestGame game = new TestGame(data =>
+            {
+                TestGame.EditData("messages.json", messages => messages["owned"] = new JsonObject())(data);
+                TestGame.EditData("initialData.json", initial => initial["currentPromotion"] = new JsonObject { ["active"] = true, ["toEnd"] = 3600 })(data);
+            }))
+            {
+                game.LogInAsGuest();
+                MagazineIcon(game);
+                game.Do("click MagazineIcon(Clone)");
+                game.Run(2f);
+                Shop shop = game.Top<Shop>();
+                game.Do("click btnBuy", "click btnBuyGold");
+                game.RunUntil(() => _.Model.Profile.gold < 20);
+                game.Run(1f);
+                Assert.Same(shop, _.WindowsManager.GetWindow<Shop>());
+            }
+        }
     }
 }
