@@ -317,10 +317,10 @@ public class SlotsWheel : MonoBehaviour {
 
     Vector2 GetElementPosition(int index) {
 
-        // Places by index row-major over Columns; y is negative because content grows downward
-        // from its top.
-        int x = (index % Columns) * (XSpacing) + PaddingLeft;
-        int y = -((index / Columns) * (YSpacing) + PaddingTop);
+        // Places by index row-major over Columns, or column-major over Rows when horizontal; y is
+        // negative because content grows downward from its top.
+        int x = orientation == Orientation.Horizontal ? (index / Rows) * (XSpacing) + PaddingLeft : (index % Columns) * (XSpacing) + PaddingLeft;
+        int y = orientation == Orientation.Horizontal ? -((index % Rows) * (YSpacing) + PaddingTop) : -((index / Columns) * (YSpacing) + PaddingTop);
         return new Vector2(x, y);
     }
 
