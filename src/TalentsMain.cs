@@ -90,16 +90,18 @@ public class TalentsMain : ProfileCategoriesPage
 			GetElementByName("leftButton").SetActive(false);
 		}
 
+		if (playerStatsDTO.talents.all.Length == 0) return;
+
 		var slots = GetElementByName("talentItemsFrame").GetComponent<SlotsWheel>();
 
 		// The lambda reads this.page at fill time, so it uses the clamped value.
 		slots.PopulateScroll<TalentItem>((index, slot) =>
 		{
 			(slot as TalentItem).Init(playerStatsDTO.talents.all[this.page].talents[index]);
-		}, playerStatsDTO.talents.all[page].talents.Length);
+		}, playerStatsDTO.talents.all[this.page].talents.Length);
 
 
-		GetElementByName<Text>("textLabel").text = playerStatsDTO.talents.all[page].name;
+		GetElementByName<Text>("textLabel").text = playerStatsDTO.talents.all[this.page].name;
 
 		// Resets every status widget first so only the case below decides what is visible.
 		GetElementByName("textChoose").SetActive(false);
@@ -108,7 +110,7 @@ public class TalentsMain : ProfileCategoriesPage
 		GetElementByName<Button>("btnChooseInner").enabled = false;
 		GetElementByName<Image>("btnChooseInner").color = Color.white;
 
-		var t = playerStatsDTO.talents.all[page];
+		var t = playerStatsDTO.talents.all[this.page];
 
 		// Only these four statuses are handled, and any other value throws.
 		switch (t.status.ToTalentPathStatus())
@@ -142,7 +144,7 @@ public class TalentsMain : ProfileCategoriesPage
 				break;
 			}
 		default:
-			throw new System.Exception("Don't know what to do with talent path status: " + playerStatsDTO.talents.all[page].status.ToTalentPathStatus());
+			throw new System.Exception("Don't know what to do with talent path status: " + playerStatsDTO.talents.all[this.page].status.ToTalentPathStatus());
 		}
 	}
 
