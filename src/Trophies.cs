@@ -51,7 +51,7 @@ public class Trophies : ProfileCategoriesPage
 		GetElementByName("btnAddSlots").transform.SetAsLastSibling();
 		// Hides the add-slots button when no further tier exists or when the profile belongs to
 		// another player.
-		if (trophies != null) if (trophies.next == null || (playerIdPassed && _.GetSystem<LoginSystem>().portalId != playerId)) GetElementByName("btnAddSlots").SetActive(false);
+		if (trophies == null || trophies.next == null || (playerIdPassed && _.GetSystem<LoginSystem>().portalId != playerId)) GetElementByName("btnAddSlots").SetActive(false);
 	}
 
 	protected virtual void OnEnable()
@@ -66,6 +66,7 @@ public class Trophies : ProfileCategoriesPage
 
 	public void showAddSlotMsg()
 	{
+		if (trophies == null || trophies.next == null) return;
 		AddTrophiesSlotsMsg buy = _.WindowsManager.OpenWindow<AddTrophiesSlotsMsg>();
 		buy.init(trophies.next);
 	}
