@@ -70,14 +70,19 @@ public class Underline : MonoBehaviour
 
         // Surplus lines are removed from the end, so indices of the remaining lines match text
         // lines.
-        while (diff > 0) { diff--; var item = lines[lines.Count - 1]; lines.Remove(item); Destroy(item.gameObject); }
+        while (diff > 0) { diff--; var item = lines[lines.Count - 1]; lines.Remove(item); DestroyLine(item); }
         while (diff < 0) { diff++; CreateLine(); }
     }
 
     void Clear()
     {
-        foreach (var line in lines) Destroy(line.gameObject);
+        foreach (var line in lines) DestroyLine(line);
         lines.Clear();
+    }
+
+    void DestroyLine(RectTransform item)
+    {
+        if (Application.isPlaying) Destroy(item.gameObject); else DestroyImmediate(item.gameObject);
     }
 
     void CreateLine()

@@ -69,6 +69,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
         public static bool genuineCheckAvailable { get { return false; } }
         public static ApplicationInstallMode installMode { get { return ApplicationInstallMode.Unknown; } }
         public static string installerName { get { return ""; } }
