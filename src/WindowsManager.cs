@@ -88,7 +88,7 @@ public class WindowsManager : MonoBehaviour {
         float S = Time.realtimeSinceStartup;
         Debug.Log("Populated prefabs, time: " + (S - F).ToString("0.0"));
         OnWindowOpen += wc => UpdateVisibility();
-        OnWindowClose += wc => UpdateVisibility();
+        AfterWindowClose += wc => UpdateVisibility();
     }
 
     /// <summary>

@@ -62,6 +62,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GoingBackFromTheShopShowsTheWindowsBelowAgain()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.LogInAsGuest();
+                // Three fullscreen windows: the lowest is hidden until the top one closes.
+                game.Do("click btnShop", "click btnCategory", "click btnSubCategory 4");
+                Assert.False(_.WindowsManager.GetWindow<ShopMainCategories>().gameObject.activeSelf);
+                game.Do("back");
+                Assert.True(_.WindowsManager.GetWindow<ShopMainCategories>().gameObject.activeSelf);
+                game.Do("back");
+                Assert.True(_.WindowsManager.GetWindow<MainScreenWindow>().gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
         public void BuyingTakesThePriceAndTheBoughtItemIsUsed()
         {
             using (TestGame game = new TestGame())
