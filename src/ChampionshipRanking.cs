@@ -76,14 +76,16 @@ public class ChampionshipRanking : ChampionshipSubpage
         }
         else
         {
-            // Name and avatar are set when the profile arrives, after the slot below is already
-            // built from the same object.
+            // Name and avatar are set when the profile arrives; if the slot below is already
+            // built from the same object, it is filled again.
+            RankingBestFishSlot rbfs = null;
             profileFuture = _.GetSystem<LoginSystem>().getMyProfile().then((SocialPlayerProfile myProfile) =>
             {
                 me.avatarUrl = myProfile.getPhotoURL();
                 me.displayName = myProfile.getName();
+                if (rbfs != null) rbfs.Init(me, new object[] { false });
             });
-            RankingBestFishSlot rbfs = GetElementByName("playerContainer").AddSubWindow<RankingBestFishSlot>();
+            rbfs = GetElementByName("playerContainer").AddSubWindow<RankingBestFishSlot>();
             rbfs.Init(me, new object[] { false });
         }
     }
