@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The rules of the shared own code (src/Missing) that many areas' jobs rest on.</summary>
+	/// <summary>The rules of the shared own code that many areas' jobs rest on.</summary>
 	public class SharedCodeTests
 	{
 		[Fact]
