@@ -51,48 +51,43 @@ public class BlackjackResult : WindowComponent
 	public void Init(BlackjackResultMessageDTO msg)
 	{
 		this.SetLockits();
-		PlayerBlackjackEntry[] list = msg.entries.list.ToArray<PlayerBlackjackEntry>();
+		PlayerBlackjackEntry[] ranked = msg.entries.list.ToArray<PlayerBlackjackEntry>();
 		// A player counts as a winner when any reward currency amount is above zero; an empty
 		// reward means loser.
-		bool flag = (from c in msg.reward.Currencies.All()
+		bool isWinner = (from c in msg.reward.Currencies.All()
 		where c.amount > 0L
 		select c).Any<CurrencyAmount>();
-		GameObject[] array = this.winnerObjects;
-		for (int i = 0; i < array.Length; i++)
+		foreach (GameObject winnerObject in this.winnerObjects)
 		{
-			GameObject gameObject = array[i];
-			gameObject.SetActive(flag);
+			winnerObject.SetActive(isWinner);
 		}
-		GameObject[] array2 = this.loserObjects;
-		for (int j = 0; j < array2.Length; j++)
+		foreach (GameObject loserObject in this.loserObjects)
 		{
-			GameObject gameObject2 = array2[j];
-			gameObject2.SetActive(!flag);
+			loserObject.SetActive(!isWinner);
 		}
-		string text = null;
-		// Place is the 1-based index of the local player in list; first place gets a trailing dot,
+		string place = null;
+		// Place is the 1-based index of the local player in the ranked list; first place gets a trailing dot,
 		// e.g. index 0 gives "1." and index 2 gives "3".
-		for (int k = 0; k < list.Length; k++)
+		for (int k = 0; k < ranked.Length; k++)
 		{
-			if (list[k].portalId == msg.entry.portalId)
+			if (ranked[k].portalId == msg.entry.portalId)
 			{
-				text = (k + 1).ToString();
+				place = (k + 1).ToString();
 				if (k == 0)
 				{
-					text += ".";
+					place += ".";
 				}
 				break;
 			}
 		}
-		Text text2 = this.ribbonTextLoser;
-		// If the local player is not in the list, text stays null and the placeholder is replaced
+		// If the local player is not in the list, place stays null and the placeholder is replaced
 		// with an empty string.
-		string text3 = base.GetLockit("str.fls.blackjack.event.finished.message").Replace("{place}", text);
-		this.ribbonTextWinner.text = text3;
-		text2.text = text3;
+		string message = base.GetLockit("str.fls.blackjack.event.finished.message").Replace("{place}", place);
+		this.ribbonTextWinner.text = message;
+		this.ribbonTextLoser.text = message;
 		this.scoreText.text = WeightUtil.GetWeightString(msg.entry.result.score);
 		this.limitText.text = WeightUtil.GetWeightString(msg.entry.result.weight);
-		if (flag)
+		if (isWinner)
 		{
 			// Only the first positive currency is shown, even when several are granted.
 			CurrencyAmount currencyAmount = (from c in msg.reward.Currencies.All()
@@ -101,32 +96,32 @@ public class BlackjackResult : WindowComponent
 			this.rewardText.text = currencyAmount.amount.ToString();
 			this.currencyImage.sprite = currencyAmount.Currency.GetSprite();
 		}
-		for (int l = 0; l < list.Length; l++)
+		for (int l = 0; l < ranked.Length; l++)
 		{
-			int? num = default(int?);
+			int? clubId = null;
 			// firstSlot is a template cloned per row and destroyed afterwards, so Init can run
 			// only once per instance.
-			RankingSlot component = UnityEngine.Object.Instantiate<GameObject>(this.firstSlot, this.firstSlot.transform.parent).GetComponent<RankingSlot>();
-			component.InitForBlackjack(list[l], (l + 1).ToString(), false, false);
-			if (list[l].clubInfo != null)
+			RankingSlot slot = UnityEngine.Object.Instantiate<GameObject>(this.firstSlot, this.firstSlot.transform.parent).GetComponent<RankingSlot>();
+			slot.InitForBlackjack(ranked[l], (l + 1).ToString(), false, false);
+			if (ranked[l].clubInfo != null)
 			{
-				num = new int?(list[l].clubInfo.id);
+				clubId = ranked[l].clubInfo.id;
 			}
 			// Ranked rows and eliminated rows both pass the portal id.
-			component.PlugInButtons(num, list[l].portalId);
+			slot.PlugInButtons(clubId, ranked[l].portalId);
 		}
 		UnityEngine.Object.Destroy(this.firstSlot);
 		PlayerBlackjackEntry[] eliminated = msg.entries.eliminated;
 		for (int m = 0; m < eliminated.Length; m++)
 		{
-			int? num2 = default(int?);
-			RankingSlot component2 = UnityEngine.Object.Instantiate<GameObject>(this.firstElminatedSlot, this.firstElminatedSlot.transform.parent).GetComponent<RankingSlot>();
-			component2.InitForBlackjack(eliminated[m], null, false, false);
+			int? clubId = null;
+			RankingSlot slot = UnityEngine.Object.Instantiate<GameObject>(this.firstElminatedSlot, this.firstElminatedSlot.transform.parent).GetComponent<RankingSlot>();
+			slot.InitForBlackjack(eliminated[m], null, false, false);
 			if (eliminated[m].clubInfo != null)
 			{
-				num2 = new int?(eliminated[m].clubInfo.id);
+				clubId = eliminated[m].clubInfo.id;
 			}
-			component2.PlugInButtons(num2, eliminated[m].portalId);
+			slot.PlugInButtons(clubId, eliminated[m].portalId);
 		}
 		UnityEngine.Object.Destroy(this.firstElminatedSlot);
 	}
