@@ -114,8 +114,8 @@ public class EventAlbumMainConnector : WindowComponent
     /// </summary>
     public static void UpdateTasks(EventAlbumMainConnector connector, FishDTO[] fishes, int selectedDayId)
     {
-        int num = fishes.Aggregate(0, (int a, FishDTO f) => f.pointsEarned + a);
-        connector.GetText("PointsText").text = @_.GetSystem<LockitSystem>().GetLockit("fls.album.day.points").Replace("{score}", num.ToString()).Replace("{goal}", (fishes.Length * fishes[0].pointsLimit).ToString());
+        int points = fishes.Aggregate(0, (int a, FishDTO f) => f.pointsEarned + a);
+        connector.GetText("PointsText").text = @_.GetSystem<LockitSystem>().GetLockit("fls.album.day.points").Replace("{score}", points.ToString()).Replace("{goal}", (fishes.Length * fishes[0].pointsLimit).ToString());
         connector.DaysPanel.GetComponentFromInstance<DaysPanel>().ChangeSelected(selectedDayId);
     }
     public void onDaysClick(int EventId, string DayId, int intDayId)
@@ -135,7 +135,7 @@ public class EventAlbumMainConnector : WindowComponent
             }
             pairsOfFishes.Clear();
             FishDTO[] fish = msg.fish;
-            GameObject gameObject2 = null;
+            GameObject row = null;
             // The templates are switched on only while they are cloned, so the copies start
             // active, and then hidden again afterwards.
             pair.SetActive(true);
@@ -146,13 +146,13 @@ public class EventAlbumMainConnector : WindowComponent
                 // slot under the row just made. An odd count leaves the last row with one fish.
                 if (i % 2 == 0)
                 {
-                    gameObject2 = Object.Instantiate<GameObject>(pair, fishContainer.transform);
-                    SetFish(gameObject2.GetElementByName("fishSlot", true, false), fish[i]);
-                    pairsOfFishes.Add(gameObject2);
+                    row = Object.Instantiate<GameObject>(pair, fishContainer.transform);
+                    SetFish(row.GetElementByName("fishSlot", true, false), fish[i]);
+                    pairsOfFishes.Add(row);
                 }
                 else
                 {
-                    SetFish(Object.Instantiate<GameObject>(slot, gameObject2.transform), fish[i]);
+                    SetFish(Object.Instantiate<GameObject>(slot, row.transform), fish[i]);
                 }
             }
             pair.SetActive(false);

@@ -44,22 +44,22 @@ public class LoginMainWindow : WindowComponent
             }
             // Falls back to FishFb's name when nothing is saved. First throws if the saved name no
             // longer matches any entry in BuildData.Urls.
-            string @string = PlayerPrefs.GetString("lastBuildParams", BuildData.FishFb.name);
-            BuildData data = BuildData.Urls.First<BuildData>((BuildData t) => t.name == @string);
+            string lastName = PlayerPrefs.GetString("lastBuildParams", BuildData.FishFb.name);
+            BuildData data = BuildData.Urls.First<BuildData>((BuildData t) => t.name == lastName);
             this.GetElementByName<Text>("Label", false).text = data.name;
             _.BuildParams = data;
             // The dropdown index is found by reference equality. If no entry matches, it stays 0.
-            int num2 = 0;
+            int index = 0;
             for (int i = 0; i < BuildData.Urls.Count; i++)
             {
                 if (BuildData.Urls[i] == data)
                 {
-                    num2 = i;
+                    index = i;
                 }
             }
             // Setting value after the options are filled may fire onValueChanged. That handler
             // assigns the same BuildData that was just set.
-            componentByName.value = num2;
+            componentByName.value = index;
             Toggle child = this.GetElementByName<Toggle>("Toggle", false);
             // Unlike the dropdown, this listener is never cleared. Every call to
             // InitializeDropdown adds one more.

@@ -20,12 +20,12 @@ public class LoginPortal : WindowComponent
 
     public void onLoginStandaloneClick()
     {
-        string text = this.input.text;
-        string text2 = this.input2.text;
+        string login = this.input.text;
+        string password = this.input2.text;
         // Disabled straight away so a second click can't send another login before the started
         // event arrives.
         this.GetElementByName<Button>("btnLogin", false).interactable = false;
-        _.GetSystem<LoginSystem>().LogIn(LoginSystem.StandalonePlatform.setLoginData(text, text2));
+        _.GetSystem<LoginSystem>().LogIn(LoginSystem.StandalonePlatform.setLoginData(login, password));
     }
 
     private void OnEnable()
