@@ -30,7 +30,7 @@ public class DaysPanel : WindowElement
 			this.Days.Remove(injectPrefab);
 			UnityEngine.Object.Destroy(injectPrefab.gameObject);
 		}
-		int num = -1;
+		int firstOnDay = -1;
 		for (int i = 0; i < daysDTO.Length; i++)
 		{
 			InjectPrefab injectPrefab2;
@@ -51,35 +51,35 @@ public class DaysPanel : WindowElement
 				isClickable = (daysDTO[i].end > 0);
 			}
 			component.Init(eventId, daysDTO, daysDTO[i], selectedDayId, isClickable, participating, null);
-			// num becomes the first Active or Idle day, falling back to day 0.
-			if (num < 0 && (daysDTO[i]._Status == DayDTO.Status.Active || daysDTO[i]._Status == DayDTO.Status.Idle))
+			// firstOnDay becomes the first Active or Idle day, falling back to day 0.
+			if (firstOnDay < 0 && (daysDTO[i]._Status == DayDTO.Status.Active || daysDTO[i]._Status == DayDTO.Status.Idle))
 			{
-				num = i;
+				firstOnDay = i;
 			}
 		}
-		if (num < 0)
+		if (firstOnDay < 0)
 		{
-			num = 0;
+			firstOnDay = 0;
 		}
 		if (daysDTO.Length > 8)
 		{
 			// Scrolls so the day before the target sits at the left, e.g. 12 days with the target
 			// at 5 gives (5-1)/4 = 1.0.
-			float temp = Mathf.Clamp01((float)(num - 1) / (float)(daysDTO.Length - 8));
-			base.StartCoroutine(this.LateScrollStartup(temp));
+			float position = Mathf.Clamp01((float)(firstOnDay - 1) / (float)(daysDTO.Length - 8));
+			base.StartCoroutine(this.LateScrollStartup(position));
 		}
 		if (selectFirstActive)
 		{
-			// num is 0-based, the day ids 1-based.
-			this.ChangeSelected(num + 1);
+			// firstOnDay is 0-based, the day ids 1-based.
+			this.ChangeSelected(firstOnDay + 1);
 		}
 	}
 
-	private IEnumerator LateScrollStartup(float temp)
+	private IEnumerator LateScrollStartup(float position)
 	{
 		// Waits one frame so the layout has set the content width before scrolling.
 		yield return null;
-		base.GetComponent<ScrollRect>().horizontalNormalizedPosition = temp;
+		base.GetComponent<ScrollRect>().horizontalNormalizedPosition = position;
 		yield break;
 	}
 
@@ -107,12 +107,10 @@ public class DaysPanel : WindowElement
 
 	internal void ChangeSelected(int selectedDayId)
 	{
-		int num = 0;
 		foreach (InjectPrefab injectPrefab in this.Days)
 		{
 			// Every day is told the selected id so each can update its own highlight.
-			this.Days[num].GetComponentFromInstance<OneDay>().ChangeSelected(selectedDayId);
-			num++;
+			injectPrefab.GetComponentFromInstance<OneDay>().ChangeSelected(selectedDayId);
 		}
 	}
 
@@ -124,7 +122,7 @@ public class DaysPanel : WindowElement
 		float x = pointerEventData.delta.x;
 		// Drag distance is turned into a normalized delta over the scrollable overflow; a negative
 		// overflow inverts the direction to follow the finger, and zero overflow divides by zero.
-		float num = x / (rectTransform.GetWidth() - rectTransform2.GetWidth());
-		base.GetComponent<ScrollRect>().horizontalNormalizedPosition = Mathf.Clamp01(base.GetComponent<ScrollRect>().horizontalNormalizedPosition + num);
+		float delta = x / (rectTransform.GetWidth() - rectTransform2.GetWidth());
+		base.GetComponent<ScrollRect>().horizontalNormalizedPosition = Mathf.Clamp01(base.GetComponent<ScrollRect>().horizontalNormalizedPosition + delta);
 	}
 }

@@ -129,12 +129,12 @@ public class OpenMagazinesWindow : WindowComponent
     /// </summary>
     private void SetPages(ShopItemDTO shopMag)
     {
-        int num = 0;
+        int index = 0;
         foreach (MagazinePageDTO pageInfo in this.magazine.pages)
         {
             // The values are copied into locals in the loop so each lambda keeps its own index.
-            int pageNumberToDisplay = num + 1;
-            int pageNumberToIterate = num;
+            int pageNumberToDisplay = index + 1;
+            int pageNumberToIterate = index;
             GameObject item = UnityEngine.Object.Instantiate<GameObject>(this.pagePrefab, this.pagesObject.transform);
             string bgURL = shopMag.pages.pages.First<MagazineShopPagesDTO.PagesUrlsDTO>(p => p.type == pageInfo.type).image;
             item.GetComponent<MagazinePage>().Fill(pageInfo, pageNumberToDisplay, () => this.ShowPage(pageNumberToDisplay), bgURL);
@@ -142,10 +142,10 @@ public class OpenMagazinesWindow : WindowComponent
             this.pages.Add(item);
             // Needs a GlowWithId whose id equals every page type, or First throws.
             this.glowsPerPage.Add(this.glows.First<GlowWithId>(g => (g.id == pageInfo.type)).glow);
-            FishToggle component = UnityEngine.Object.Instantiate<GameObject>(this.clickPrefab, this.pagesClicks.transform).GetComponent<FishToggle>();
-            this.pagesClicksList.Add(component);
-            component.onClick += () => this.ShowPage(pageNumberToIterate);
-            num++;
+            FishToggle toggle = UnityEngine.Object.Instantiate<GameObject>(this.clickPrefab, this.pagesClicks.transform).GetComponent<FishToggle>();
+            this.pagesClicksList.Add(toggle);
+            toggle.onClick += () => this.ShowPage(pageNumberToIterate);
+            index++;
         }
         // The last page moves on to the summary. It throws if the magazine has no pages.
         this.pages[this.pages.Count - 1].GetComponent<MagazinePage>().presser.onClick.AddListener(() => this.ShowSummary());
@@ -157,34 +157,34 @@ public class OpenMagazinesWindow : WindowComponent
     /// </summary>
     private void SetSummaryPages(ShopItemDTO shopMag)
     {
-        MagazinePageDTO item = this.magazine.pages.Last<MagazinePageDTO>();
-        List<MagazinePageDTO> source = new List<MagazinePageDTO>();
-        int num = 0;
-        foreach (MagazinePageDTO local2 in this.magazine.pages)
+        MagazinePageDTO lastPage = this.magazine.pages.Last<MagazinePageDTO>();
+        List<MagazinePageDTO> group = new List<MagazinePageDTO>();
+        int summaryIndex = 0;
+        foreach (MagazinePageDTO page in this.magazine.pages)
         {
-            source.Add(local2);
+            group.Add(page);
             // The last page is found by reference, so a page object that appears twice would close
             // a group early.
-            if ((source.Count >= 6) || ((source.Count > 0) && (local2 == item)))
+            if ((group.Count >= 6) || ((group.Count > 0) && (page == lastPage)))
             {
-                int _page = num++;
-                MagazineSummaryPage component = UnityEngine.Object.Instantiate<GameObject>(this.summaryPagePrefab, this.summariesObject.transform).GetComponent<MagazineSummaryPage>();
-                component.Fill(source.ToArray(), shopMag.pages.summary_page, shopMag);
-                if (local2 == item)
+                int summary = summaryIndex++;
+                MagazineSummaryPage summaryPage = UnityEngine.Object.Instantiate<GameObject>(this.summaryPagePrefab, this.summariesObject.transform).GetComponent<MagazineSummaryPage>();
+                summaryPage.Fill(group.ToArray(), shopMag.pages.summary_page, shopMag);
+                if (page == lastPage)
                 {
                     // Clicking the final summary closes the window; earlier summaries show the
                     // next one.
-                    component.onClick += () => this.Close();
+                    summaryPage.onClick += () => this.Close();
                 }
                 else
                 {
-                    component.onClick += () => this.ShowSummaryPage(_page + 1);
+                    summaryPage.onClick += () => this.ShowSummaryPage(summary + 1);
                 }
-                FishToggle toggle2 = UnityEngine.Object.Instantiate<GameObject>(this.clickPrefab, this.summaryClicks.transform).GetComponent<FishToggle>();
-                this.summaryClicksList.Add(toggle2);
-                toggle2.onClick += () => this.ShowSummaryPage(_page);
-                this.sumPages.Add(component.gameObject);
-                source = new List<MagazinePageDTO>();
+                FishToggle toggle = UnityEngine.Object.Instantiate<GameObject>(this.clickPrefab, this.summaryClicks.transform).GetComponent<FishToggle>();
+                this.summaryClicksList.Add(toggle);
+                toggle.onClick += () => this.ShowSummaryPage(summary);
+                this.sumPages.Add(summaryPage.gameObject);
+                group = new List<MagazinePageDTO>();
             }
         }
     }
@@ -203,7 +203,7 @@ public class OpenMagazinesWindow : WindowComponent
         this.gotoAlbum.SetActive(true);
     }
 
-    public void ShowPage(int num)
+    public void ShowPage(int index)
     {
         this.PlayAudio();
         foreach (GameObject obj2 in this.pages)
@@ -215,16 +215,16 @@ public class OpenMagazinesWindow : WindowComponent
             toggle.Turn(false);
         }
         // An index out of range hides every page and leaves none shown.
-        if ((num >= 0) && (num < this.pages.Count))
+        if ((index >= 0) && (index < this.pages.Count))
         {
-            this.pages[num].SetActive(true);
-            this.pagesClicksList[num].Turn(true);
-            this.glow.sprite = this.glowsPerPage[num];
+            this.pages[index].SetActive(true);
+            this.pagesClicksList[index].Turn(true);
+            this.glow.sprite = this.glowsPerPage[index];
             this.AnimateGlow();
         }
     }
 
-    public void ShowSummaryPage(int num)
+    public void ShowSummaryPage(int index)
     {
         this.PlayAudio();
         this.StopGlowAnimation();
@@ -237,10 +237,10 @@ public class OpenMagazinesWindow : WindowComponent
             toggle.Turn(false);
         }
         // Out-of-range indexes just hide all summaries, the same as in ShowPage.
-        if ((num >= 0) && (num < this.sumPages.Count))
+        if ((index >= 0) && (index < this.sumPages.Count))
         {
-            this.sumPages[num].SetActive(true);
-            this.summaryClicksList[num].Turn(true);
+            this.sumPages[index].SetActive(true);
+            this.summaryClicksList[index].Turn(true);
         }
     }
 
