@@ -31,10 +31,10 @@ public class BlackjackElminated : WindowComponent
 	public void Init(BlackjackMessageDTO bj)
 	{
 		// Reset so a club id from an earlier Init cannot leak into this one.
-		this.clubId = default(int?);
+		this.clubId = null;
 		if (_.Model.Profile.clubInfo != null)
 		{
-			this.clubId = new int?(_.Model.Profile.clubInfo.id);
+			this.clubId = _.Model.Profile.clubInfo.id;
 		}
 		this.SetLockits();
 		this.eventNameText.text = bj.name;
@@ -51,8 +51,7 @@ public class BlackjackElminated : WindowComponent
 		this.clubbutton.onClick.AddListener(delegate
 		{
 			// The club button does nothing when the player has no club.
-			int? num = this.clubId;
-			if (num.HasValue)
+			if (this.clubId.HasValue)
 			{
 				_.GetSystem<ClubSystem>().OpenClubWindow(new ClubWindowOpenContextOther(this.clubId.Value), 0);
 			}

@@ -44,7 +44,7 @@ public class BlackjackPersonalResult : WindowComponent
 		this.SetLockits();
 		if (person.clubInfo != null)
 		{
-			this.clubId = new int?(person.clubInfo.id);
+			this.clubId = person.clubInfo.id;
 		}
 		// Going over the limit takes precedence over surrender colouring.
 		if (person.result.score > person.result.weight)
@@ -75,8 +75,7 @@ public class BlackjackPersonalResult : WindowComponent
 		this.clubbutton.onClick.RemoveAllListeners();
 		this.clubbutton.onClick.AddListener(delegate
 		{
-			int? num = this.clubId;
-			if (num.HasValue)
+			if (this.clubId.HasValue)
 			{
 				_.GetSystem<ClubSystem>().OpenClubWindow(new ClubWindowOpenContextOther(this.clubId.Value), 0);
 			}

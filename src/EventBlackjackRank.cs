@@ -26,7 +26,7 @@ public class EventBlackjackRank : WindowComponent
 	{
 		if (rankDTO.me.clubInfo != null)
 		{
-			this.clubId = new int?(rankDTO.me.clubInfo.id);
+			this.clubId = rankDTO.me.clubInfo.id;
 		}
 		this.GetElementByName<InjectPrefab>("bg", false).GetComponentFromInstance<FullscreenWindow>().Init(this.GetLockit("fls.event.blackjack.rank.description"), this, false);
 		this.GetElementByName<InjectPrefab>("topTextAndButtonPanel", false).GetComponentFromInstance<TopTextAndButtonForBlackJackEventRank>().Init(this.GetLockit("mobile.eventRank.shadeText"), rankDTO.background);
@@ -42,9 +42,9 @@ public class EventBlackjackRank : WindowComponent
 			{
 				_.GetSystem<LoginSystem>().GetProfiles(ids).then(delegate(List<SocialPlayerProfile> socials)
 				{
-					for (int num = 0; num < rankDTO.players.Length; num++)
+					for (int i = 0; i < rankDTO.players.Length; i++)
 					{
-						PersonDTO player = rankDTO.players[num];
+						PersonDTO player = rankDTO.players[i];
 						// Fetched profiles that lack a player keep whatever social data the player
 						// already had.
 						player.social = (from s in socials
@@ -67,8 +67,7 @@ public class EventBlackjackRank : WindowComponent
 		this.clubbutton.onClick.RemoveAllListeners();
 		this.clubbutton.onClick.AddListener(delegate
 		{
-			int? num = this.clubId;
-			if (num.HasValue)
+			if (this.clubId.HasValue)
 			{
 				_.GetSystem<ClubSystem>().OpenClubWindow(new ClubWindowOpenContextOther(this.clubId.Value), 0);
 			}

@@ -17,30 +17,30 @@ public class LoginMainWindow : WindowComponent
     /// </summary>
     private void InitializeDropdown()
     {
-        DeveloperMode component = base.GetComponent<DeveloperMode>();
+        DeveloperMode developerMode = base.GetComponent<DeveloperMode>();
         // The cheat sequence flips ReleaseMode. That raises the version-changed event, which calls
         // this method again.
-        component.AddOnActivatedCallback(() => _.Initializer.ReleaseMode = !_.Initializer.ReleaseMode);
-        component.initCheatSequence();
+        developerMode.AddOnActivatedCallback(() => _.Initializer.ReleaseMode = !_.Initializer.ReleaseMode);
+        developerMode.initCheatSequence();
         bool releaseMode = _.Initializer.ReleaseMode;
         // The developer panel is only shown outside release mode.
         this.GetElementByName("devPanel", false).gameObject.SetActive(!releaseMode);
         this.GetText("versionText").text = _.Initializer.playerSettings_version;
         if (!releaseMode)
         {
-            Dropdown componentByName = this.GetElementByName<Dropdown>("Dropdown", false);
+            Dropdown dropdown = this.GetElementByName<Dropdown>("Dropdown", false);
             // Old listeners are cleared because this method runs again. Without that, each call
             // would stack one more handler on the same dropdown.
-            componentByName.onValueChanged.RemoveAllListeners();
-            componentByName.onValueChanged.AddListener(delegate (int valueChosen)
+            dropdown.onValueChanged.RemoveAllListeners();
+            dropdown.onValueChanged.AddListener(delegate (int valueChosen)
             {
                 _.BuildParams = BuildData.Urls[valueChosen];
             });
-            componentByName.options.Clear();
-            componentByName.options = new List<Dropdown.OptionData>();
+            dropdown.options.Clear();
+            dropdown.options = new List<Dropdown.OptionData>();
             foreach (BuildData buildData in BuildData.Urls)
             {
-                componentByName.options.Add(new Dropdown.OptionData(buildData.name));
+                dropdown.options.Add(new Dropdown.OptionData(buildData.name));
             }
             // Falls back to FishFb's name when nothing is saved. First throws if the saved name no
             // longer matches any entry in BuildData.Urls.
@@ -59,7 +59,7 @@ public class LoginMainWindow : WindowComponent
             }
             // Setting value after the options are filled may fire onValueChanged. That handler
             // assigns the same BuildData that was just set.
-            componentByName.value = index;
+            dropdown.value = index;
             Toggle child = this.GetElementByName<Toggle>("Toggle", false);
             // Unlike the dropdown, this listener is never cleared. Every call to
             // InitializeDropdown adds one more.

@@ -83,15 +83,14 @@ public class TreasureBoxRewardPopUp : WindowComponent
 		}
 		if (!justStandard)
 		{
-			foreach (Showable showable2 in dto.premium_reward.GetShowables())
+			foreach (Showable premiumShowable in dto.premium_reward.GetShowables())
 			{
-				GameObject obj2 = UnityEngine.Object.Instantiate(prefab, extraRewardItemsParent);
-				RewardInfoSlot component = obj2.GetComponent<RewardInfoSlot>();
-				component.Init(showable2, null);
+				RewardInfoSlot slot = UnityEngine.Object.Instantiate(prefab, extraRewardItemsParent).GetComponent<RewardInfoSlot>();
+				slot.Init(premiumShowable, null);
 				// Extra slots start locked and are tracked so UnlockRewards can open them after a
 				// premium claim succeeds.
-				component.SetRewardLockStatus(true);
-				lockedRewards.Add(component);
+				slot.SetRewardLockStatus(true);
+				lockedRewards.Add(slot);
 			}
 			txtBtnClaimWithExtra.text = dto.premium_fee.amount.ToString();
 			// Rough width of 11 units per character, so a fee of 250 gets a 33-unit label.
@@ -124,9 +123,7 @@ public class TreasureBoxRewardPopUp : WindowComponent
 	/// </summary>
 	private bool HasEnoughtCurrencyToUnlockExtra()
 	{
-		long num = _.Model.Profile.Currencies.Get(currency);
-		int amount = dto.premium_fee.amount;
-		return num >= (long)amount;
+		return _.Model.Profile.Currencies.Get(currency) >= dto.premium_fee.amount;
 	}
 
 	private void SendClaimRewardsRequest(bool isPremium)
