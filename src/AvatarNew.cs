@@ -6,8 +6,7 @@ public class AvatarNew : AvatarWindow
     [SubscribeTo(typeof(PlayerStatsDTO))]
     public void updateScore(PlayerStatsDTO stats)
     {
-        // Writes the points into textWeight, like
-        // updateScore(string).
+        // Writes the points into textWeight, like updateScore(string).
         GetText("textWeight").text = stats.player.pointsEarned;
     }
 

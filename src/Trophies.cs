@@ -49,8 +49,8 @@ public class Trophies : ProfileCategoriesPage
 		addSlots(trophies == null ? 10 : trophies.limit);
 
 		GetElementByName("btnAddSlots").transform.SetAsLastSibling();
-		// Hides the add-slots button when no further tier exists or when the profile belongs to
-		// another player.
+		// Hides the add-slots button without trophies data, when no further tier exists or when
+		// the profile belongs to another player.
 		if (trophies == null || trophies.next == null || (playerIdPassed && _.GetSystem<LoginSystem>().portalId != playerId)) GetElementByName("btnAddSlots").SetActive(false);
 	}
 
