@@ -49,7 +49,7 @@ public class QuestDescription : WindowElement
 		
 		GetElementByName("rewardsContent").SetActive(rewards.Count < 4 && rewards.Count > 0);
 		
-		GetElementByName("rewardsContent").HideChildren();
+		GetElementByName("rewardsContent").RemoveChildren();
 		
 		if (rewards.Count < 4 && rewards.Count > 0) {
 			foreach (var reward in rewards) {
