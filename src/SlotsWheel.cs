@@ -319,8 +319,10 @@ public class SlotsWheel : MonoBehaviour {
 
         // Places by index row-major over Columns, or column-major over Rows when horizontal; y is
         // negative because content grows downward from its top.
-        int x = orientation == Orientation.Horizontal ? (index / Rows) * (XSpacing) + PaddingLeft : (index % Columns) * (XSpacing) + PaddingLeft;
-        int y = orientation == Orientation.Horizontal ? -((index % Rows) * (YSpacing) + PaddingTop) : -((index / Columns) * (YSpacing) + PaddingTop);
+        int column = orientation == Orientation.Horizontal ? index / Rows : index % Columns;
+        int row = orientation == Orientation.Horizontal ? index % Rows : index / Columns;
+        int x = column * (XSpacing) + PaddingLeft;
+        int y = -(row * (YSpacing) + PaddingTop);
         return new Vector2(x, y);
     }
 
