@@ -66,8 +66,8 @@ public class BlackjackResult : WindowComponent
 			loserObject.SetActive(!isWinner);
 		}
 		string place = null;
-		// Place is the 1-based index of the local player in the ranked list; first place gets a trailing dot,
-		// e.g. index 0 gives "1." and index 2 gives "3".
+		// Place is the 1-based index of the local player in the ranked list; first place gets a
+		// trailing dot, e.g. index 0 gives "1." and index 2 gives "3".
 		for (int k = 0; k < ranked.Length; k++)
 		{
 			if (ranked[k].portalId == msg.entry.portalId)

@@ -91,8 +91,8 @@ public class EventProgressWindow : WindowComponent
 			IsAnimating = false;
 			return;
 		}
-		// The step is scaled by the curve at the share of one width already covered. With Speed 3, a
-		// 400 px card, a curve value of 1 and 16 ms per frame, the step is about 19 px.
+		// The step is scaled by the curve at the share of one width already covered. With Speed 3,
+		// a 400 px card, a curve value of 1 and 16 ms per frame, the step is about 19 px.
 		float speedDist = Time.deltaTime * Speed * elWidth * SlideAnimCurve.Evaluate(1 - diffAbs / elWidth);
 		float clampedDiff = Mathf.Clamp(diff, -speedDist, speedDist);
 		element.anchoredPosition = new Vector2(curPos.x + clampedDiff, curPos.y);
