@@ -203,9 +203,11 @@ public class EventHubElement : WindowElement
         {
             // Any other case asks the player to confirm the entry fee, then sends the join request
             // that matches the event type. Lottery asks for the lottery event itself, not an enter
-            // call. A type with no branch only closes the popup.
+            // call. A type with no branch only closes the popup. A free event, with no entry, asks
+            // the same for 0 gold.
+            EntryDTO entry = EventInHubDTO.entry ?? new EntryDTO { currency = Currency.Gold.Id };
             YesNoCurrencyWindow popup = @_.WindowsManager.OpenWindow<YesNoCurrencyWindow>(addToQueue:false);
-            popup.init(GetLockit("goldConfirmationMessage"), GetLockit("confirmPopupYesLabel"), Currency.FromId(EventInHubDTO.entry.currency), EventInHubDTO.entry.value, (Action)(() =>
+            popup.init(GetLockit("goldConfirmationMessage"), GetLockit("confirmPopupYesLabel"), Currency.FromId(entry.currency), entry.value, (Action)(() =>
             {
                 @_.WindowsManager.CloseWindow(popup, addToQueue:false);
                 if (EventInHubDTO._Type == EventInHubDTO.Type.Seasonal)

@@ -106,6 +106,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEventWithNoEntryFeeIsJoinedForNothing()
+        {
+            using (TestGame game = new TestGame(TestGame.EditData("events.json", data =>
+                data["events"].AsArray().Single(e => (string)e["name"] == "Spring Festival").AsObject().Remove("entry"))))
+            {
+                OpenHub(game);
+                ClickIn(game, Card("Spring Festival"), "btnTakePart");
+                Assert.Equal("0", game.Top<YesNoCurrencyWindow>().GetText("currencyAmount").text);
+                game.Do("click btnYes");
+                game.RunUntil(() => Texts(Card("Spring Festival"), "textDate").Any());
+                Assert.Equal(20, Profile.gold);
+            }
+        }
+
+        [Fact]
         public void APlayerOutsideTheLevelsGetsAMessageAndPaysNothing()
         {
             using (TestGame game = new TestGame())
