@@ -302,11 +302,6 @@ public class GoldpackLottery : WindowComponent
 		{
 			card.GetComponent<Animator>().SetBool("swap", true);
 			
-			var item = @_.InitialData.shop.Items[dto.other[i].id];
-	
-			// This writes the amount into the shared shop item data.
-			item.amount = dto.other[i].amount;
-			
 			card.setItem(dto.other[i].id, dto.other[i].amount);
 			i++;
 		}

@@ -154,9 +154,13 @@ namespace Game.Tests
                 Assert.Equal("Confirm", lottery.GetText("btnConfirmTxt").text);
                 Assert.False(lottery.GetElementByName<Button>("btnConfirm").interactable);
 
+                int[] prizes = { 1005, 1021, 1023 };
+                int[] shopAmounts = prizes.Select(id => _.InitialData.shop.Items[id].amount).ToArray();
                 game.Do("click qMark 2");
                 game.RunUntil(() => cards[1].GetElementByName("panelQuantity").activeSelf);
                 Assert.Equal(new[] { "10", "2", "3" }, cards.Select(card => card.GetText("textQuantity").text).OrderBy(amount => amount));
+                // The cards' amounts leave the shop's own amounts as they were.
+                Assert.Equal(shopAmounts, prizes.Select(id => _.InitialData.shop.Items[id].amount));
                 Assert.True(cards[1].GetElementByName("cardSelector").activeSelf);
                 Assert.True(lottery.GetElementByName<Button>("btnConfirm").interactable);
                 // Shown again after a pick, a member's cards stay open.
