@@ -115,7 +115,7 @@ public class QuestDescription : WindowElement
 	
 	public void updateCurrent(){
 		
-		if( quest == null || quest.questData == null || quest.questData.tasks == null ) return;
+		if( quest == null || quest.questData == null || quest.questData.tasks == null || pages.Count == 0 ) return;
 		
 		// Throws when the current page's slot has not been built yet or has no matching task.
 		pages[this.tabsPanel.currentPage].updateCurrent(quest.questData.tasks[this.tabsPanel.currentPage]);
@@ -202,7 +202,9 @@ public class QuestDescription : WindowElement
 		GetElementByName("taskPanel").HideChildren();
 
 		// Each slot is built and filled on first visit, then only reactivated later.
-		if( pages[this.tabsPanel.currentPage] == null ){
+		if( pages.Count == 0 ){
+			// A quest with no tasks has no slot to build or show.
+		} else if( pages[this.tabsPanel.currentPage] == null ){
 			pages[this.tabsPanel.currentPage] = GetElementByName("taskPanel").AddSubWindow<QuestTaskSlot>();
 			pages[this.tabsPanel.currentPage].fillWithData(quest.questData.tasks[this.tabsPanel.currentPage]);
 		} else {

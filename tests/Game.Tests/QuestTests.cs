@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -306,6 +307,23 @@ namespace Game.Tests
 					pages += Text("textCategory");
 					Assert.Equal(club ? "Club quests,Tutorial,Club quests,Tutorial" : "Quests,Talent quests,Tutorial,Talent quests", pages);
 				}
+			}
+		}
+
+		[Fact]
+		public void AQuestWithNoTasksShowsNoTaskAndIsBribedWithItsName()
+		{
+			using (TestGame game = Player(editQuests: quests => ServerQuest(quests, 31)["tasks"] = new JsonArray()))
+			{
+				List<string> exceptions = new List<string>();
+				Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+				OpenLog(game);
+				ShowQuest(game, "Club quests", "Net haul");
+				Assert.Null(Text("textDescription"));
+				game.Do("click btnSkip", "click btnYes");
+				game.RunUntil(() => game.Top<QuestCompleted>() != null);
+				Assert.Equal("Net haul", Text("textDescription"));
+				Assert.Empty(exceptions);
 			}
 		}
 
